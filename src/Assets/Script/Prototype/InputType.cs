@@ -1,0 +1,8 @@
+namespace Aptitude
+{
+	public enum InputType 
+	{
+		MOUSE = 0,
+		KEYBOARD,
+	}
+}

@@ -1,0 +1,388 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using GameUtil;
+using SFSLitJson;
+
+namespace FC1{
+public class InfoPanel_FC : MonoBehaviour {
+
+	[Space]
+	public Button closeBtn;
+	[Header("Buttons")]
+	public Button historyBtn;
+	public Button resultBtn;
+	public Button rulesBtn;
+	public Button reportBtn;
+
+	[Header("Sprite")]
+	public Sprite enableBtnBg;
+	public Sprite disableBtnBg;
+
+	[Header("Panels")]
+	public GameObject historyPanel;
+	public GameObject resultPanel;
+	public GameObject rulesPanel;
+	public GameObject reportPanel;
+
+    [Header("Loading panels")]
+    public GameObject historyloadingpanel;
+    public GameObject reportloadingpanel;
+
+	[Header("Prefabs")]
+	public GameObject historyPrefab;
+	public GameObject resultPrefab;
+    public GameObject reportPrefab;
+
+	[Header("Constants")]
+	public GameObject gameHistoryCont;
+	public GameObject resultCont;
+    public GameObject reportCont;
+
+	GameFC gameS{ get{return GetComponentInParent<GameFC> ();} }
+
+    public List<ReportObject> reportHistory = new List<ReportObject>();
+
+	void Awake(){
+		historyBtn.onClick.RemoveAllListeners ();
+		resultBtn.onClick.RemoveAllListeners ();
+		rulesBtn.onClick.RemoveAllListeners ();
+        reportBtn.onClick.RemoveAllListeners();
+
+		historyBtn.onClick.AddListener (()=> { OnHistoryClicked(false);});
+		resultBtn.onClick.AddListener (OnResultClicked);
+		rulesBtn.onClick.AddListener (OnRuleClicked);
+        reportBtn.onClick.AddListener(OnReportClicked);
+
+        reportViewBtn.onClick.AddListener(OnViewReportPressed);
+        reportPrintBtn.onClick.AddListener(OnPrintReport);
+		closeBtn.onClick.AddListener (()=> { EnablePanel (false);});
+	}
+		
+	public void OnHistoryClicked (bool useDate) {
+		gameS.PlayMusic (Music.CHIPS);
+		EnablePanel (PanelState.HISTORY, true);
+        historyloadingpanel.SetActive(true);
+        System.DateTime origin = new System.DateTime(1970, 1, 1);
+
+        System.DateTime currentData = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day);
+
+        System.TimeSpan timeSpan = currentData - origin;
+
+        string from = timeSpan.TotalMilliseconds.ToString("####");
+        string to = timeSpan.TotalMilliseconds.ToString("####");
+        Debug.Log(from + " " + to);
+
+            historyloadingpanel.SetActive(true);
+        string url = "http://203.0.113.10/SS/SS_API/api/gameHistory.php?username=" + Aptitude.GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate=" + from + "&toDate=" + to;
+
+        Debug.Log(url);
+
+        WWW www = new WWW(url);
+        StartCoroutine(LoadData(www));
+		gameObject.SetActive (true);
+	}
+
+	void OnResultClicked () {
+		gameS.PlayMusic (Music.CHIPS);
+		EnablePanel (PanelState.RESULT, true);
+	}
+
+    IEnumerator LoadReportData(WWW url)
+    {
+        while (!url.isDone)
+        {
+            yield return null;
+        }
+
+        string data = jsonData(url);
+        JsonData Data = JsonMapper.ToObject(data);
+
+        reportHistory.Clear();
+        for (int i = 0; i < Data.Count; i++)
+        {
+            string date = (string)Data[i]["date"];
+            double playedChips = (double)Data[i]["playedChips"];
+            double winChips = (double)Data[i]["winChips"];
+            double claimedChips = (double)Data[i]["claimedChips"];
+            double unClaimedChips = (double)Data[i]["unClaimedChips"];
+            double stokezPoints = (double)Data[i]["stokezPoints"];
+            double ntp = (double)Data[i]["ntp"];
+
+            reportHistory.Add(new ReportObject(date, playedChips, winChips, claimedChips, unClaimedChips, stokezPoints, ntp));     
+        }
+
+        PrepareReport();
+
+        reportViewBtn.interactable = true;
+        reportPrintBtn.interactable = true;
+    }
+
+    void PrepareReport()
+    {
+        //Clear objects
+        ClearReportObjects(reportCont);
+
+        //add the history in the objects
+        PopulateReport(reportHistory);
+    }
+
+    void ClearReportObjects(GameObject reportContainer)
+    {
+        foreach (Transform child in reportContainer.transform.GetChild(0).GetChild(0))
+        {
+            Destroy(child.gameObject);
+        }
+    }
+
+    void PopulateReport(List<ReportObject> reportList)
+    {
+        Vector2 size = new Vector2(reportCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, reportPrefab.GetComponent<RectTransform>().sizeDelta.y);
+        
+        Debug.Log("count: " + reportList.Count);
+
+        reportCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(size.x, (size.y+10) * reportList.Count);
+        
+        foreach (ReportObject history in reportList)
+        {
+            GameObject child = Instantiate(reportPrefab) as GameObject;
+            child.transform.SetParent(reportCont.transform.GetChild(0).GetChild(0), false);
+            child.GetComponent<ReportItem_JJ>().UpdateReport(history);
+        }
+        reportloadingpanel.SetActive(false);
+    }
+
+    public void OnViewReportPressed()
+    {
+        gameS.PlayMusic(Music.INFO_BTN);
+        reportViewBtn.interactable = false;
+        reportPrintBtn.interactable = false;
+
+        reportCalender0.transform.GetChild(0).gameObject.SetActive(false);
+        reportCalender1.transform.GetChild(0).gameObject.SetActive(false);
+
+
+        string _fromTs = reportCalender0.date;
+
+        string _toTs = reportCalender1.date;
+
+        string url = string.Empty;
+
+        url = "http://203.0.113.10/SS/SS_API/api/playerGames.php?username=" + Aptitude.GameController.Instance.userName + "&fromDate=" + _fromTs + "&toDate=" + _toTs;
+        WWW www = new WWW(url);
+        StartCoroutine(LoadReportData(www));
+    }
+
+    void OnReportClicked(){
+		gameS.PlayMusic (Music.CHIPS);
+		EnablePanel (PanelState.REPORT, true);
+        reportloadingpanel.SetActive(true);
+
+        System.DateTime origin = new System.DateTime(1970, 1, 1);
+
+        System.DateTime currentData = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day);
+        System.TimeSpan timeSpan = currentData - origin;
+
+        string _fromTs = timeSpan.TotalMilliseconds.ToString("####");
+        string _toTs = timeSpan.TotalMilliseconds.ToString("####");
+
+        string url = "http://203.0.113.10/SS/SS_API/api/playerGames.php?username=" + Aptitude.GameController.Instance.userName + "&fromDate=" + _fromTs + "&toDate=" + _toTs;
+
+        WWW www = new WWW(url);
+        StartCoroutine(LoadReportData(www));
+        gameObject.SetActive(true);
+    }
+
+	void OnRuleClicked () {
+		gameS.PlayMusic (Music.CHIPS);
+		EnablePanel (PanelState.RULES, true);
+	}
+
+    void OnPrintReport()
+	{
+
+    }
+
+	string jsonData(WWW url){
+		return (url.isDone ? url.text : "not loaded" );
+	}
+
+	IEnumerator LoadData(WWW url){
+		while (!url.isDone) {
+			yield return null;		// wait while the page is not totally loaded
+		}
+        
+		string data = jsonData (url);
+		JsonData Data = JsonMapper.ToObject (data);
+
+		Aptitude.GameController.Instance.gameHistory.Clear ();
+		totalCurrentEntry = 0;
+		JsonData list = Data ["data"];
+		int totalEntrys = (int)Data ["totalCount"];
+        totalPages = 0;
+
+        Debug.Log(totalEntrys + " total entrys");
+
+        // GET TOTAL PAGES BASED ON TOTAL ENTRYS
+        while (totalEntrys > 200) {
+			totalPages++;
+			totalEntrys -= 200;
+		}
+
+        if (totalEntrys > 0){
+			totalPages++;
+		}
+		for (int i = 0; i < list.Count; i++) {
+			int pCs = (int)list [i] ["playedChips"];
+			int wCs = (int)list [i] ["winChips"];
+			int gameIdd = (int)list [i] ["gameId"];
+            int PSV = (int)list[i]["bonusSpinVal"];
+            string LN = (string)list[i]["luckyNo"];
+            List<Bets> b1 = new List<Bets> ();
+			List<Bets> b2 = new List<Bets> ();
+			List<Bets> b3 = new List<Bets> ();
+            
+			string s = gameIdd.ToString ();
+			int leng = s.Length / 2;
+			string left = s.Substring (0, leng);
+			string right = s.Substring (leng, s.Length - leng);
+			s = left +gameS.gameIDMark+ right;
+			for (int j = 0; j < list [i] ["bets"].Count; j++) {
+				string betSeatNo = (string)list [i] ["bets"] [j] ["seatNo"];
+				int chips = (int)list [i] ["bets"] [j] ["chips"];
+				double prize = (double)list [i] ["bets"] [j] ["prize"];
+				Bets bet = new Bets (betSeatNo, chips, prize);
+				if (betSeatNo.Length == 1)
+                {
+					b1.Add (bet);
+				} else if (betSeatNo.Length == 2){
+					b2.Add (bet);
+				} else if (betSeatNo.Length == 3){
+					b3.Add (bet);
+				}
+            }
+
+			b1.Sort (delegate(Bets x, Bets y) {
+				return x.seatNo.CompareTo (y.seatNo);
+			});
+			b2.Sort (delegate(Bets x, Bets y) {
+				return x.seatNo.CompareTo (y.seatNo);
+			});
+			b3.Sort (delegate(Bets x, Bets y) {
+				return x.seatNo.CompareTo (y.seatNo);
+			});
+			List<GroupBets> groupBets = new List<GroupBets> ();
+			for (int j = 0; j < list [i] ["groupBets"].Count; j++) {
+				string group = (string)list [i] ["groupBets"] [j] ["group"];
+				string groupBetSeatNo = (string)list [i] ["groupBets"] [j] ["seatNo"];
+				int chips = (int)list [i] ["groupBets"] [j] ["chips"];
+				double prize = (double)list [i] ["groupBets"] [j] ["prize"];
+				GroupBets groupBet = new GroupBets (group, groupBetSeatNo, chips, prize);
+				groupBets.Add (groupBet);
+			}
+			GameHistory gameHistroy = new GameHistory (pCs, wCs, s, PSV, LN, b1, b2, b3, groupBets);
+			Aptitude.GameController.Instance.gameHistory.Add (gameHistroy);
+		}
+		PrepareGameHistory ();
+
+
+    }
+
+
+	void PrepareGameHistory () {
+		//Clear objects
+		ClearGameHistory (gameHistoryCont);
+
+		//add the history in the objects
+		Aptitude.GameController ac = Aptitude.GameController.Instance;
+		PopulateGameHistory (ac.gameHistory);
+    }
+
+	void ClearGameHistory (GameObject gameHistoryContainer) {
+		foreach (Transform child in gameHistoryContainer.transform.GetChild(0).GetChild(0)) {
+			Destroy (child.gameObject);
+		}
+	}
+    
+
+	void PopulateGameHistory (List<GameHistory> gameHistoryList)
+	{
+		int sNo = 0;
+		int totalPlayAmount = 0, totalWinAmount = 0, totalEndAmount = 0;
+		Vector2 size = new Vector2(gameHistoryCont.transform.GetChild (0).GetChild (0).GetComponent<RectTransform> ().sizeDelta.x, 50);
+		Debug.Log ("count: " + gameHistoryList.Count);
+		gameHistoryCont.transform.GetChild (0).GetChild (0).GetComponent<RectTransform> ().sizeDelta = new Vector2 (size.x, size.y * (gameHistoryList.Count+gameHistoryList.Count*10));
+		foreach (GameHistory gh in gameHistoryList) 
+		{
+			GameObject child = Instantiate (historyPrefab) as GameObject;
+			child.transform.SetParent(gameHistoryCont.transform.GetChild(0).GetChild(0),false);
+			child.GetComponent<HistoryItem_FC> ().UpdateHistory (sNo + 1, gh);
+			totalPlayAmount += gh.playedChips;
+			totalWinAmount += gh.winChips;
+			int endAmt = gh.playedChips - gh.winChips;
+			totalEndAmount += endAmt;
+			child.name = sNo+"H";
+			child.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
+			child.transform.localPosition = new Vector3 (50, -(sNo * child.GetComponent<RectTransform> ().sizeDelta.y + sNo * 10), 0);
+			sNo++;
+		}
+		if(playTotalT)playTotalT.text = totalPlayAmount.ToString ();
+		if(wonTotalT)wonTotalT.text = totalWinAmount.ToString ();
+		if(endPTotalT)endPTotalT.text = totalEndAmount.ToString ();
+            historyloadingpanel.SetActive(false);
+    }
+
+	void EnablePanel (PanelState panelState, bool enable) {
+		historyPanel.SetActive (false);
+		resultPanel.SetActive (false);
+		rulesPanel.SetActive (false);
+        reportPanel.SetActive (false);
+		historyBtn.image.sprite = disableBtnBg;
+		resultBtn.image.sprite = disableBtnBg;
+		rulesBtn.image.sprite = disableBtnBg;
+        reportBtn.image.sprite = disableBtnBg;
+
+		switch (panelState) {
+		case PanelState.HISTORY:
+			historyPanel.SetActive (enable);
+			historyBtn.image.sprite = enableBtnBg;
+			break;
+		case PanelState.RESULT:
+			resultPanel.SetActive (enable);
+			resultBtn.image.sprite = enableBtnBg;
+			break;
+		case PanelState.RULES:
+			rulesPanel.SetActive (enable);
+			rulesBtn.image.sprite = enableBtnBg;
+			break;
+        case PanelState.REPORT:
+            reportPanel.SetActive(enable);
+            reportBtn.image.sprite = enableBtnBg;
+            break;
+		}
+	}
+
+	internal void EnablePanel (bool enable) {
+		gameObject.SetActive (enable);
+		if (enable) {
+			OnRuleClicked ();
+		}
+	}
+
+	enum PanelState {
+		HISTORY, RESULT, RULES, REPORT
+	}
+    public Text playTotalT;
+    public Text wonTotalT;
+    public Text endPTotalT;
+    public int totalPages;
+    public int currentpageNumber;
+    public int totalCurrentEntry;
+    public int currentOffset;
+    public Button reportViewBtn;
+    public Button reportPrintBtn;
+    public CalendarController reportCalender0;
+    public CalendarController reportCalender1;
+}
+}

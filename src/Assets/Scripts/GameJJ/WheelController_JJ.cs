@@ -1,0 +1,237 @@
+using UnityEngine;
+using UnityEngine.UI;
+using GameUtil; 
+
+public class WheelController_JJ : MonoBehaviour {
+
+    public BonusType bonusType;
+    [Space]
+    public GameObject centerWheel;
+    public Sprite[] bonusValSprite; 
+    [Space]
+    public Image bonusValueImg;
+    public Transform resultObj;
+    public Sprite[] cardValueI;
+    public Sprite[] cardSuiteI;
+
+    [Space]
+    [Header("Wheels")]
+    public Wheel_JJ outerWheel;
+    public Wheel_JJ innerWheel;
+    [Header("Highlights")]
+    public Highlight_JJ highlight;
+
+    bool prevBonusSpin;
+    
+    public enum BonusType
+    {
+        NO_BONUS = 0,
+        BONUS_1 = 1,
+        BONUS_2 = 2
+    }
+
+    GameJJ gameS
+    {
+        get
+        {
+            return gameObject.GetComponentInParent<GameJJ>();
+        }
+    }
+
+    public void Reset()
+    {
+        outerWheel.Reset();
+        innerWheel.Reset();
+        highlight.ResetResult();
+        ResetWheelComponents();
+    }
+
+    void Awake()
+    {
+        outerWheel.OnSpinComplete = null;
+        innerWheel.OnSpinComplete = null;
+        outerWheel.OnSpinComplete += OnSpinCompleteOuter;
+        innerWheel.OnSpinComplete += OnSpinCompleteInner;
+
+        ResetWheelComponents();
+    }
+
+
+    internal void SetWinPos(string winNum)
+    {
+        ResetWheelComponents();
+        var x = winNum.Substring(0, 1);
+        var y = winNum.Substring(1, 1);
+
+        outerWheel.StartRotationImmediate(x);
+        innerWheel.StartRotationImmediate(y);
+    }
+
+    internal void StartSpin(string winNum, bool bonusS, int bonusV)
+    {
+        ResetWheelComponents();
+        gameS.audioManager.StartWheelSpin();
+        prevBonusSpin = bonusS;
+        var x = winNum.Substring(0, 1);
+        var y = winNum.Substring(1, 1);
+
+        outerWheel.StartRotation(x);
+        innerWheel.StartRotation(y);
+        
+        if (gameS.playerBonus)
+        {
+            CentreWheelAnim(bonusType);
+            if (bonusS)
+            {
+                bonusValueImg.sprite = bonusValSprite[bonusV - 1];
+            }
+            else
+            {
+                bonusValueImg.sprite = bonusValSprite[0];
+            }
+        }
+        
+        resultObj.gameObject.SetActive(false);
+        UpdateWinNumber(winNum);
+    }
+
+    public void UpdateWinNumber(string number)
+    {
+        if (number != string.Empty)
+        {
+            resultObj.GetChild(0).GetComponent<Image>().enabled = true;
+            resultObj.GetChild(1).GetComponent<Image>().enabled = true;
+            int n = int.Parse(number.Substring(0, 1));
+            int s = int.Parse(number.Substring(1, 1));
+            resultObj.GetChild(0).GetComponent<Image>().sprite = cardValueI[n];
+            resultObj.GetChild(1).GetComponent<Image>().sprite = cardSuiteI[s];
+        }
+        else
+        {
+            resultObj.GetChild(0).GetComponent<Image>().enabled = false;
+            resultObj.GetChild(1).GetComponent<Image>().enabled = false;  
+        }
+    }
+
+    private void CentreWheelAnim(BonusType bonusT)
+    {
+        bonusType = bonusT;
+        switch (bonusT)
+        {
+            case BonusType.NO_BONUS:
+                centerWheel.GetComponent<Animator>().Play("IdleSpin");
+                break;
+            case BonusType.BONUS_1:
+            case BonusType.BONUS_2:
+                centerWheel.GetComponent<Animator>().Play("2xAnim");
+                break;
+        }
+    }
+
+    public void ResetWheelComponents()
+    {
+        highlight.ResetResult();
+        LeanTween.cancel(bonusValueImg.gameObject);
+        LeanTween.cancel(resultObj.gameObject);
+
+        bonusValueImg.color = new Color(255, 255, 255, 255);
+        bonusValueImg.transform.localPosition = new Vector3(0, 0, 0);
+        bonusValueImg.transform.localScale = new Vector3(1, 1, 1);
+        bonusValueImg.gameObject.SetActive(false);
+        resultObj.transform.localPosition = Vector3.zero;
+        resultObj.transform.localScale = new Vector3(1, 1, 1);
+        resultObj.gameObject.SetActive(false);
+        UpdateWinNumber(string.Empty);
+    }
+
+    public void ShowBonusBeforeSpin()
+    {
+    }
+
+    public void ShowBonusAfterSpin()
+    {
+        switch (bonusType)
+        {
+            case BonusType.BONUS_1:
+                bonusValueImg.gameObject.SetActive(false);
+                resultObj.transform.localPosition = Vector3.zero;
+                break;
+            case BonusType.BONUS_2:
+                bonusValueImg.gameObject.SetActive(true);
+                resultObj.transform.localPosition = new Vector3(0, 10, 0);
+                break;
+            case BonusType.NO_BONUS:
+                bonusValueImg.gameObject.SetActive(false);
+                resultObj.transform.localPosition = Vector3.zero;
+                break;
+        }
+        
+        resultObj.gameObject.SetActive(true);
+        
+    }
+    
+
+    public void ShowBonusOnSpin()
+    {
+        if (gameS.playerBonus)
+        {
+            LeanTween.cancel(bonusValueImg.GetComponent<RectTransform>());
+            LeanTween.cancel(resultObj.gameObject);
+            bonusValueImg.gameObject.SetActive(true);
+
+            switch (bonusType)
+            {
+                case BonusType.BONUS_2:
+                    LeanTween.scale(bonusValueImg.GetComponent<RectTransform>(), new Vector3(0.5f, 0.5f, 0.5f), 0.3f);
+                    LeanTween.moveLocal(bonusValueImg.gameObject, new Vector3(0, -35, 0), 0.3f);
+                    break;
+            }
+        }
+        else
+        {
+            bonusValueImg.gameObject.SetActive(false);
+        }           
+    }
+
+    public void ShowBonusOnReset()
+    {
+        switch (bonusType)
+        {
+            case BonusType.NO_BONUS:
+                break;
+            case BonusType.BONUS_1:
+            case BonusType.BONUS_2:
+                if (prevBonusSpin)
+                {
+                    bonusValueImg.gameObject.SetActive(true);
+                    bonusValueImg.transform.localPosition = new Vector3(0, 0, 0);
+                    resultObj.transform.localPosition = new Vector3(0, 0, 0);
+                    
+                    bonusValueImg.color = new Color(255, 255, 255, 0);
+                    bonusValueImg.transform.localScale = new Vector3(1, 1, 1);
+                    LeanTween.cancel(bonusValueImg.GetComponent<RectTransform>());
+                    LeanTween.cancel(resultObj.gameObject);
+                    LeanTween.scale(resultObj.gameObject, new Vector3(0, 0, 0), 1).setLoopPingPong(int.MaxValue);
+                    LeanTween.alpha(bonusValueImg.GetComponent<RectTransform>(), 1, 1).setLoopPingPong(int.MaxValue);
+                }
+                break;
+        }
+    }
+
+    public void OnSpinCompleteOuter(string winNumber)
+    {
+    }
+
+    public void OnSpinCompleteMid(string winNumber)
+    {
+        highlight.ShowResult(1, winNumber);
+    }
+
+    public void OnSpinCompleteInner(string winNumber)
+    {
+        highlight.ShowResult(2, winNumber);
+        gameS.SpinComplete();
+        ShowBonusAfterSpin();
+        gameS.audioManager.StopWheelSpin();
+    }
+}

@@ -1,0 +1,14 @@
+namespace GameUtil
+{
+	public enum ButtonType 
+	{
+		CLEAR = 0,
+		REPEAT,
+		DOUBLE,
+		INFO,
+		ODD,
+		EVEN,
+		TRIPLE,
+		BET
+	}
+}

@@ -1,0 +1,8 @@
+namespace GameUtil
+{
+	public enum GameSpinState
+	{
+		SESSION,
+		SPINNING
+	}
+}

@@ -1,0 +1,13 @@
+namespace GameUtil
+{
+	public enum GameState
+	{
+		INITIATED,
+		COUNTDOWN,
+		WAITING_TO_END_TIME,
+		SPINNING,
+		SHOWING_RESULT,
+		STOP_BETTING,
+		STOP_COUNTDOWN
+	}
+}

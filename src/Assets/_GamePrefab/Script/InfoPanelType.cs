@@ -1,0 +1,8 @@
+namespace GameUtil
+{
+	public enum InfoPanelType
+	{
+		COMMON=0,
+		UNIQUE
+	}
+}

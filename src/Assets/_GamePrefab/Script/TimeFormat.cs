@@ -1,0 +1,8 @@
+namespace GameUtil
+{
+	public enum TimeFormat
+	{
+		SEC,
+		MIN_SEC
+	}
+}
