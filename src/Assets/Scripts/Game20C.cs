@@ -606,7 +606,7 @@ namespace SYVOLOR {
                 }
             }
 
-            this.UpdateRoomID (resetData.gameID);
+            this.UpdateRoomID (resetData.spinNo);
             this.gameTime = resetData.gameTime;
             this.UpdateTimer (this.gameTime, GameUtil.TimeFormat.SEC);
 

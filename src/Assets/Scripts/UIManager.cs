@@ -10,44 +10,6 @@ using SFSLitJson;
 
 namespace Aptitude
 {
-    public enum LobbyState
-    {
-        LOGIN,
-        LOBBY,
-        JAC_GAME,
-        NETWORK_ERROR,
-        IN_GAME,
-        UPDATE_PANEL,
-        STOPPED,
-        RECONNECTING
-    }
-
-    public enum GameType
-    {
-        TC1,
-        STW1,
-        JJ1,
-        DC_AB1,
-        SC1,
-        FC1,
-        SYVOLOR
-    }
-
-    public enum InputType
-    {
-        MOUSE,
-        TOUCH,
-        KEYBOARD,
-        CHIPSPINNER
-    }
-
-    public enum PanelType
-    {
-        Lobby, Login, Bulletin,
-        Password, Loader, Update,
-        RetryConnection, NetworkError
-    }
-
     public class UIManager : MonoBehaviour
     {
 

@@ -116,7 +116,7 @@ public class Button_JJ : MonoBehaviour, IPointerClickHandler, IPointerEnterHandl
 
     public void ButtonClick()
     {
-        if (Aptitude.UIManager.Instance.inputType == Aptitude.InputType.Normal)
+        if (Aptitude.UIManager.Instance.inputType == Aptitude.InputType.MOUSE)
         {
             gameS.SendBetRequest(seat, OnError);
             gameS.PlayMusic(GameUtil.Music.BUTTON);

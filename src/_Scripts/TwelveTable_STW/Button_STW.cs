@@ -133,7 +133,7 @@ public class Button_STW :  MonoBehaviour , IPointerClickHandler, IPointerEnterHa
     {
         gameS.PlayMusic(GameUtil.Music.BUTTON);
 
-        if (Aptitude.UIManager.Instance.inputType == Aptitude.UIManager.InputType.UI)
+        if (Aptitude.UIManager.Instance.inputType == Aptitude.InputType.MOUSE)
         {
             gameS.SendBetRequest(gameObject.name, OnError);
         }

@@ -5,7 +5,7 @@ using System.Collections;
 using System;
 using GameUtil;
 using Aptitude;
-using PopupManager;
+using static PopupManager;
 using Sfs2X.Entities.Data;
 
 [RequireComponent(typeof(AudioManager_STW))]

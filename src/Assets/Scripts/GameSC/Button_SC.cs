@@ -4,9 +4,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using Aptitude;
 using GameUtil;
-using Aptitude.Xml;
 using System.Linq;
-using Aptitude.Unity;
 
 namespace SC1
 {
@@ -138,7 +136,7 @@ namespace SC1
 
         public void ButtonClick()
         {
-            if (UIManager.Instance.inputType == InputType.BUTTON)
+            if (UIManager.Instance.inputType == InputType.MOUSE)
             {
                 gameS.SendBetRequest(seat, OnError);
                 gameS.PlayMusic(GameUtil.Music.BUTTON);

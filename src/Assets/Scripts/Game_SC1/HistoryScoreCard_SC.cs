@@ -1,10 +1,8 @@
 using UnityEngine;
-using SmartFoxClientAPI.Data;
 using System.Collections.Generic;
 using GameUtil;
 using UnityEngine.UI;
 using Aptitude;
-using SmartFoxClientAPI;
 using System.Collections;
 using System;
 using SFSLitJson;

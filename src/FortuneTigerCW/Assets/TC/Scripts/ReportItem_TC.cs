@@ -35,7 +35,7 @@ public class ReportItem_TC : MonoBehaviour {
         wonTxt.text = reportObj.wonChips.ToString("F");
         claimTxt.text = reportObj.claimedChips.ToString("F");
         endPointTxt.text = eChips.ToString("F");
-        commTxt.text = reportObj.elrarioPoint.ToString("F");
+        commTxt.text = reportObj.stockezPoint.ToString("F");
         ntpTxt.text = reportObj.ntpPoint.ToString("F");
         ntpPerTxt.text = percentCalc.ToString("F");
     }

@@ -28,7 +28,7 @@ public class ReportItem_JJ : MonoBehaviour
         // endpoint chips
         endPointTxt.text = endPoint.ToString("F");
         // commision chips
-        commTxt.text = reportObj.elrarioPoint.ToString("F");
+        commTxt.text = reportObj.stockezPoint.ToString("F");
         // ntp chips 
         ntpTxt.text = reportObj.ntpPoint.ToString("F");
         // ntp percrentage

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SignupController : MonoBehaviour
+{
+    public void EnablePanel(bool enable)
+    {
+        gameObject.SetActive(enable);
+    }
+}
