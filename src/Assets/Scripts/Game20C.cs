@@ -8,7 +8,7 @@ using Aptitude;
 
 namespace SYVOLOR {
 
-    [RequireComponent (typeof (AudioManager_20C))]
+    [RequireComponent (typeof (AudioManager_DC_AB))]
     public class Game20C : MonoBehaviour, GameUtil.GameCentre {
         GameUtil.GameState gameState;
         GameUtil.GameDeviceType deviceType;
@@ -135,8 +135,8 @@ namespace SYVOLOR {
         int[] randomBetValues = { 4, 6, 8, 10 };
         #endregion
         #region GAME CENTRE
-        internal AudioManager_20C audioManager {
-            get { return GetComponent<AudioManager_20C> (); }
+        internal AudioManager_DC_AB audioManager {
+            get { return GetComponent<AudioManager_DC_AB> (); }
         }
         public int gameTimeR {
             set { gameTime = value; }

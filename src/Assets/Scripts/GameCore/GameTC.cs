@@ -106,7 +106,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     [Space(15)]
     [Header("Info Components")]
     public Transform infoLayer;
-    public Windialog_TC winDialog;
+    public Windialog_JJ winDialog;
     public InfoPanel_TC infoPanel;
     [Space(15)]
     public GameObject betSlotInfoPrefab;

@@ -1,0 +1,8 @@
+public class Constants_JJ
+{
+    public static string PLACE_YOUR_CHIPS = "Place your chips";
+    public static string NO_MORE_PLAY = "No More Play";
+    public static string NOT_ENOUGH_POINTS = "NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT";
+    public static string MAX_LIMIT_REACHED = "Maximum bet limit reached";
+    public static string YOU_WIN = "YOU WIN";
+}
