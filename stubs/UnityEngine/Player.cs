@@ -155,6 +155,7 @@ namespace UnityEngine
                     case Toggle t: parts.Append(t.isOn ? " [x]" : " [ ]"); break;
                     case Slider s: parts.Append(" =").Append(s.value.ToString("0.##")); break;
                     case Animator a when a.enabled && a.state != "": parts.Append(" ~").Append(a.state); break;
+                    case CanvasGroup g when g.alpha <= 0: parts.Append(" (transparent)"); break;
                 }
                 if (c is Selectable sel && !sel.interactable) parts.Append(" (disabled)");
             }

@@ -187,8 +187,13 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick { get; private set; } = new ButtonClickedEvent();
     }
 
-    public class Toggle : Selectable
+    public class Toggle : Selectable, IPointerClickHandler
     {
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (interactable && eventData.button == PointerEventData.InputButton.Left) isOn = !isOn;
+        }
+
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged { get; private set; } = new ToggleEvent();
         bool on;

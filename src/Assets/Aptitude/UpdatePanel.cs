@@ -13,7 +13,7 @@ public class UpdatePanel : MonoBehaviour {
 
 	public string url{
 		get{
-			return "http://203.0.113.10/SS/Builds/"+appName;
+			return Aptitude.GameController.domainURL + "Builds/"+appName;
 		}
 	}
 	

@@ -103,7 +103,7 @@ namespace SYVOLOR
             Debug.Log(fromTime+" "+endAt);
             historyloadingpanel.SetActive(true);
 
-            string url = "http://203.0.113.10/SS/SS_API/api/gameHistory.php?username="
+            string url = Aptitude.GameController.baseURL + "gameHistory.php?username="
                         + WWW.EscapeURL(Aptitude.GameController.Instance.userName)
                         + "&gameName=" + gameS.gameID
                         + "&fromDate=" + fromTime
@@ -143,7 +143,7 @@ namespace SYVOLOR
             var fromTime = ts.TotalMilliseconds.ToString("####");
             var endAt = ts.TotalMilliseconds.ToString("####");
 
-            string url = "http://203.0.113.10/SS/SS_API/api/playerGames.php?username="
+            string url = Aptitude.GameController.baseURL + "playerGames.php?username="
                         + WWW.EscapeURL(Aptitude.GameController.Instance.userName)
                         + "&fromDate=" + fromTime
                         + "&toDate=" + endAt;
@@ -167,7 +167,7 @@ namespace SYVOLOR
 
             string url = string.Empty;
 
-            url = "http://203.0.113.10/SS/SS_API/api/playerGames.php?username="
+            url = Aptitude.GameController.baseURL + "playerGames.php?username="
                         + WWW.EscapeURL(Aptitude.GameController.Instance.userName)
                         + "&fromDate=" + WWW.EscapeURL(fromTime)
                         + "&toDate=" + WWW.EscapeURL(endAt);

@@ -128,7 +128,7 @@ public class InfoPanel_DC_AB : MonoBehaviour
         string tempToDate = spanTime.TotalMilliseconds.ToString("####");
         Debug.Log(tempFromDate + " " + tempToDate);
         historyloadingpanel.SetActive(true);
-        string url = "http://203.0.113.10/SS/SS_API/api/gameHistory.php?username=" + GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate=" + tempFromDate + "&toDate=" + tempToDate;
+        string url = Aptitude.GameController.baseURL + "gameHistory.php?username=" + GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate=" + tempFromDate + "&toDate=" + tempToDate;
         Debug.Log(url);
         WWW www = new WWW(url);
         StartCoroutine(LoadData(www));
@@ -157,7 +157,7 @@ public class InfoPanel_DC_AB : MonoBehaviour
         TimeSpan spanTime = dateTime - start;
         string tempFromDate = spanTime.TotalMilliseconds.ToString("####");
         string tempToDate = spanTime.TotalMilliseconds.ToString("####");
-        string url = "http://203.0.113.10/SS/SS_API/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + tempFromDate + "&toDate=" + tempToDate;
+        string url = Aptitude.GameController.baseURL + "playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + tempFromDate + "&toDate=" + tempToDate;
         WWW www = new WWW(url);
         StartCoroutine(LoadReportData(www));
         gameObject.SetActive(true);
@@ -173,7 +173,7 @@ public class InfoPanel_DC_AB : MonoBehaviour
         string fromDate = reportCalender0.date;
         string toDate = reportCalender1.date;
         string url = string.Empty;
-        url = "http://203.0.113.10/SS/SS_API/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
+        url = Aptitude.GameController.baseURL + "playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
         WWW www = new WWW(url);
         StartCoroutine(LoadReportData(www));
     }

@@ -27,8 +27,9 @@ namespace Aptitude
         public string userName;
         public int playerBalance;
         public bool playerBonus;
-        public const string domainURL = "http://203.0.113.10/SS/";
-        public const string baseURL = "http://203.0.113.10/SS/SS_API/api/";
+        public static readonly string serverHost = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "203.0.113.10";
+        public static readonly string domainURL = "http://" + serverHost + "/SS/";
+        public static readonly string baseURL = domainURL + "SS_API/api/";
 
         public Dictionary<int, int> betPriceMap = new Dictionary<int, int>();
         public List<GameUtil.GameHistory> gameHistory = new List<GameUtil.GameHistory>();

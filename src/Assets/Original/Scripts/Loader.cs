@@ -42,7 +42,7 @@ public class Loader : MonoBehaviour {
 
     string data = string.Empty;
 
-    string versionUrl = "http://203.0.113.10/SS/SS_API/index.php?api=game_details";
+    string versionUrl = Aptitude.GameController.domainURL + "SS_API/index.php?api=game_details";
     WWW www = new WWW(versionUrl);
 
     while(!www.isDone)

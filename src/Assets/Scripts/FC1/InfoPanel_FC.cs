@@ -75,7 +75,7 @@ public class InfoPanel_FC : MonoBehaviour {
         Debug.Log(from + " " + to);
 
             historyloadingpanel.SetActive(true);
-        string url = "http://203.0.113.10/SS/SS_API/api/gameHistory.php?username=" + Aptitude.GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate=" + from + "&toDate=" + to;
+        string url = Aptitude.GameController.baseURL + "gameHistory.php?username=" + Aptitude.GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate=" + from + "&toDate=" + to;
 
         Debug.Log(url);
 
@@ -169,7 +169,7 @@ public class InfoPanel_FC : MonoBehaviour {
 
         string url = string.Empty;
 
-        url = "http://203.0.113.10/SS/SS_API/api/playerGames.php?username=" + Aptitude.GameController.Instance.userName + "&fromDate=" + _fromTs + "&toDate=" + _toTs;
+        url = Aptitude.GameController.baseURL + "playerGames.php?username=" + Aptitude.GameController.Instance.userName + "&fromDate=" + _fromTs + "&toDate=" + _toTs;
         WWW www = new WWW(url);
         StartCoroutine(LoadReportData(www));
     }
@@ -187,7 +187,7 @@ public class InfoPanel_FC : MonoBehaviour {
         string _fromTs = timeSpan.TotalMilliseconds.ToString("####");
         string _toTs = timeSpan.TotalMilliseconds.ToString("####");
 
-        string url = "http://203.0.113.10/SS/SS_API/api/playerGames.php?username=" + Aptitude.GameController.Instance.userName + "&fromDate=" + _fromTs + "&toDate=" + _toTs;
+        string url = Aptitude.GameController.baseURL + "playerGames.php?username=" + Aptitude.GameController.Instance.userName + "&fromDate=" + _fromTs + "&toDate=" + _toTs;
 
         WWW www = new WWW(url);
         StartCoroutine(LoadReportData(www));

@@ -129,7 +129,7 @@ namespace SC1 {
             Debug.Log(a + " " + b);
             historyloadingpanel.SetActive(true);
 
-            string historyurl = "http://203.0.113.10/SS/SS_API/api/gameHistory.php?username=" + GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate="+a + "&toDate="+ b;
+            string historyurl = Aptitude.GameController.baseURL + "gameHistory.php?username=" + GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate="+a + "&toDate="+ b;
             Debug.Log(historyurl);
             WWW resultwww = new WWW(historyurl);
                 StartCoroutine(LoadData(resultwww));
@@ -166,7 +166,7 @@ namespace SC1 {
             String a = diff.TotalMilliseconds.ToString("####");
             String b = diff.TotalMilliseconds.ToString("####");
 
-            string reporturl = "http://203.0.113.10/SS/SS_API/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + a + "&toDate=" + b;
+            string reporturl = Aptitude.GameController.baseURL + "playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + a + "&toDate=" + b;
 
             WWW resultwww = new WWW(reporturl);
             StartCoroutine(LoadReportData(resultwww));
@@ -397,7 +397,7 @@ namespace SC1 {
             string frm_D = reportCalender0.date;
             string toD = reportCalender1.date;
             string x = string.Empty;
-            x = "http://203.0.113.10/SS/SS_API/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + frm_D + "&toDate=" + toD;
+            x = Aptitude.GameController.baseURL + "playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + frm_D + "&toDate=" + toD;
 
 
             WWW www = new WWW(x);

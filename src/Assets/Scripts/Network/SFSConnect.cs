@@ -39,7 +39,7 @@ public class SFSConnect : MonoBehaviour {
 
 	public SFSConnect()
 	{
-		defaultHost = "203.0.113.10";
+		defaultHost = GameController.serverHost;
 		defaultZone = "GamingSSPHP";
 		defaultTcpPort = 9938;
 	}

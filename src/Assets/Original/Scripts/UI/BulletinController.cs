@@ -12,7 +12,7 @@ public class BulletinController : MonoBehaviour {
   public bool active = false;
   public string url {
     get {
-      return "http://203.0.113.10/SS/SS_API/api/message.php";
+      return Aptitude.GameController.baseURL + "message.php";
     }
   }
 

@@ -153,7 +153,7 @@ public class InfoPanel_TC : MonoBehaviour
         Debug.Log(fromDate + " "+ toDate);
 
         historyloadingpanel.SetActive(true);
-        string url = "http://203.0.113.10/api/gameHistory.php?username=" + GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate=" + fromDate + "&toDate=" + toDate;
+        string url = "http://" + Aptitude.GameController.serverHost + "/api/gameHistory.php?username=" + GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate=" + fromDate + "&toDate=" + toDate;
         Debug.Log(url);
         WWW www = new WWW(url);
 
@@ -187,7 +187,7 @@ public class InfoPanel_TC : MonoBehaviour
         string fromDate = timeSpan.TotalMilliseconds.ToString("####");
         string toDate = timeSpan.TotalMilliseconds.ToString("####");
 
-        string url = "http://203.0.113.10/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
+        string url = "http://" + Aptitude.GameController.serverHost + "/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
         WWW www = new WWW(url);
 
         StartCoroutine(LoadReportData(www));
@@ -208,7 +208,7 @@ public class InfoPanel_TC : MonoBehaviour
         var toDate = reportCalender1.date;
         string url = string.Empty;
 
-        url = "http://203.0.113.10/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
+        url = "http://" + Aptitude.GameController.serverHost + "/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
         WWW www = new WWW(url);
 
         StartCoroutine(LoadReportData(www));

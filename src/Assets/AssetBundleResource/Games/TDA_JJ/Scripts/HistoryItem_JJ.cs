@@ -95,7 +95,7 @@ public class InfoPanel_JJ : MonoBehaviour
         historyloadingpanel.SetActive(true);
 
         string urlString =
-            "http://203.0.113.10/SS/SS_API/api/gameHistory.php?username=" +
+            Aptitude.GameController.baseURL + "gameHistory.php?username=" +
             Aptitude.GameController.Instance.userName +
             "&gameName=" + gameS.gameID + "&fromDate=" +
             from + "&toDate=" + to;
@@ -140,7 +140,7 @@ public class InfoPanel_JJ : MonoBehaviour
                to = span.TotalMilliseconds.ToString("####");
 
         string urlString =
-            "http://203.0.113.10/SS/SS_API/api/playerGames.php?username=" +
+            Aptitude.GameController.baseURL + "playerGames.php?username=" +
             Aptitude.GameController.Instance.userName +
             "&fromDate=" + from + "&toDate=" + to;
 
@@ -169,7 +169,7 @@ public class InfoPanel_JJ : MonoBehaviour
 
         string urlTest = string.Empty;
         urlTest =
-            "http://203.0.113.10/SS/SS_API/api/playerGames.php?username=" +
+            Aptitude.GameController.baseURL + "playerGames.php?username=" +
             Aptitude.GameController.Instance.userName +
             "&fromDate=" + start + "&toDate=" + end;
 

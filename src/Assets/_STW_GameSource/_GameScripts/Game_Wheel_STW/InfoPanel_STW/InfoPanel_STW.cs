@@ -98,7 +98,7 @@ public class InfoPanel_STW : MonoBehaviour
 
         historyloadingpanel.SetActive(true);
 
-        var url = "http://203.0.113.10/SS/SS_API/api/gameHistory.php?username=" + GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate=" + fromDate + "&toDate=" + toDate;
+        var url = Aptitude.GameController.baseURL + "gameHistory.php?username=" + GameController.Instance.userName + "&gameName=" + gameS.gameID + "&fromDate=" + fromDate + "&toDate=" + toDate;
         Debug.Log(url);
         WWW localFile = new WWW(url);
         StartCoroutine(LoadData(localFile));
@@ -131,7 +131,7 @@ public class InfoPanel_STW : MonoBehaviour
         var fromDate = diff.TotalMilliseconds.ToString("####");
         var toDate = diff.TotalMilliseconds.ToString("####");
 
-        var fullpath = "http://203.0.113.10/SS/SS_API/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
+        var fullpath = Aptitude.GameController.baseURL + "playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
 
         WWW localfile = new WWW(fullpath);
         StartCoroutine(LoadReportData(localfile));
@@ -151,7 +151,7 @@ public class InfoPanel_STW : MonoBehaviour
 
         string url = string.Empty;
 
-        url = "http://203.0.113.10/SS/SS_API/api/playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromreportCalender0 + "&toDate=" + fromreportCalender1;
+        url = Aptitude.GameController.baseURL + "playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromreportCalender0 + "&toDate=" + fromreportCalender1;
 
         WWW localFile = new WWW(url);
         StartCoroutine(LoadReportData(localFile));
