@@ -228,6 +228,7 @@ namespace Sfs2X
         public void Disconnect()
         {
             closing = true;
+            connected = false;
             lagTimer?.Dispose();
             try { tcp?.Close(); } catch (Exception) { }
         }

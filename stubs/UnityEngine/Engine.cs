@@ -266,6 +266,7 @@ namespace UnityEngine
         /// <summary>Forgets every scene, coroutine, invoke and tween (a fresh player).</summary>
         public static void ResetAll()
         {
+            SendQuit();
             coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); operations.Clear(); waits.Clear();
             SceneManager.ResetScenes();
             LeanTween.Clear();
