@@ -25,7 +25,7 @@ namespace Start
             SceneManager.Register("Loader", LobbyScenes.Loader);
             SceneManager.Register("Lobby", LobbyScenes.Lobby);
             SceneManager.Register("GameTC", () => GameScenes.NotBuilt("GameTC"));
-            SceneManager.Register("GameSTW", () => GameScenes.NotBuilt("GameSTW"));
+            SceneManager.Register("GameSTW", GameScenes.STW);
             SceneManager.Register("GameJJ", () => GameScenes.NotBuilt("GameJJ"));
             SceneManager.Register("GameDC_AB", () => GameScenes.NotBuilt("GameDC_AB"));
             SceneManager.Register("GameSC", () => GameScenes.NotBuilt("GameSC"));
