@@ -131,7 +131,7 @@ namespace Start
             header.disableTabSprite = Ui.Art("tab_off");
             header.enableKeySprite = Ui.Art("key_on");
             header.disableKeySprite = Ui.Art("key_off");
-            header.exitContainer = Ui.Img("ExitContainer", header.transform);
+            header.exitContainer = Ui.Img("ExitContainer", parent);
             header.exitBtn = Ui.Btn("Exit", header.exitContainer.transform, "Exit");
             header.exitBtn.onClick.AddPersistentListener(ui, "CloseGame");
             header.minBtn = Ui.Btn("Minimize", header.exitContainer.transform, "_");

@@ -102,6 +102,7 @@ namespace GameServer
         readonly List<Session> sessions = new List<Session>();
         readonly Dictionary<string, Room> rooms = new Dictionary<string, Room>();
         readonly List<Ticket> tickets = new List<Ticket>();
+        readonly Dictionary<string, int> lag = new Dictionary<string, int>();
         TcpListener listener;
         HttpListener web;
         Timer ticker;
@@ -198,7 +199,11 @@ namespace GameServer
         {
             switch ((string)m["c"])
             {
-                case "ping": Send(s, new JsonObject { ["c"] = "pong", ["n"] = m["n"]?.DeepClone() }); break;
+                case "ping":
+                    var pong = new JsonObject { ["c"] = "pong", ["n"] = m["n"]?.DeepClone() };
+                    if (s.user != null && lag.TryGetValue(s.user.name, out int delay)) System.Threading.Tasks.Task.Delay(delay).ContinueWith(_ => Send(s, pong));
+                    else Send(s, pong);
+                    break;
                 case "login": Login(s, (string)m["user"], (string)m["pass"], SFSObject.NewFromJsonData(m["params"].ToJsonString())); break;
                 case "logout":
                     if (s.user == null) return;
@@ -473,7 +478,7 @@ namespace GameServer
         }
 
         // ---------------- operator ----------------
-        /// <summary>Reads operator commands: transfer_points USER N, adjust_points USER N, stop ROOM, quit.</summary>
+        /// <summary>Reads operator commands: transfer_points USER N, adjust_points USER N, stop ROOM, lag USER MS, quit.</summary>
         public bool Operator(TextReader input, TextWriter output)
         {
             string line;
@@ -505,13 +510,18 @@ namespace GameServer
                     }
                     return u.name + " balance " + u.balance;
                 }
+                if (w[0] == "lag" && w.Length == 3 && int.TryParse(w[2], out int ms))
+                {
+                    lag[w[1]] = ms;
+                    return "pongs to " + w[1] + " wait " + ms + " ms";
+                }
                 if (w[0] == "stop" && w.Length == 2 && rooms.TryGetValue(w[1], out Room room))
                 {
                     room.stopped = true;
                     foreach (Session s in InRoom(room)) { Ext(s, "stop", new SFSObject()); s.room = null; }
                     return "stopped " + room.name;
                 }
-                return "commands: transfer_points USER N, adjust_points USER N, stop ROOM, quit";
+                return "commands: transfer_points USER N, adjust_points USER N, stop ROOM, lag USER MS, quit";
             }
         }
 

@@ -17,14 +17,23 @@ namespace UnityEngine
         /// <summary>Seconds between frames.</summary>
         public static float FrameTime = 1f / 60f;
 
-        /// <summary>Set by the stand-in of Windows' ShowWindow; shown at the top of `show`.</summary>
-        public static bool Minimized;
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        static extern int GetWindowShowState();
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        static extern void ResetWindowShowState();
+
+        /// <summary>Whether the window was minimized through the stand-in of Windows' ShowWindow (stubs/User32).</summary>
+        public static bool Minimized
+        {
+            get { try { return GetWindowShowState() == 2; } catch (DllNotFoundException) { return false; } }
+        }
 
         /// <summary>Loads the scene at this build index and wakes it, as the player does at launch.</summary>
         public static void Launch(int sceneIndex)
         {
             Engine.ResetAll();
-            Minimized = false;
+            try { ResetWindowShowState(); } catch (DllNotFoundException) { }
             SceneManager.Load(sceneIndex, LoadSceneMode.Single);
         }
 

@@ -80,7 +80,7 @@ public class GameSTW : MonoBehaviour, GameCentre {
     }
     private int inPlay;
     public bool playerBonus;
-    public int gameTimeR { get; set; }
+    public int gameTimeR { get { return (int)gameTime; } }
     public string gameNameR { get { return gameName; } }
     public bool bonusSpin;
     public int bonusValue;
