@@ -128,6 +128,9 @@ namespace GameServer
 
         public UserData User(string name) { lock (gate) return data.users.FirstOrDefault(u => u.name == name); }
 
+        /// <summary>The newest result drawn in a room.</summary>
+        public string LastResult(string room) { lock (gate) return rooms[room].results[0].lucky; }
+
         public void Start()
         {
             running = true;

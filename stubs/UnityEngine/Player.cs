@@ -159,7 +159,10 @@ namespace UnityEngine
                 switch (c)
                 {
                     case Text t when t.enabled: parts.Append(" \"").Append(t.text.Replace("\n", "\\n")).Append('"'); break;
-                    case Image i when i.enabled && i.sprite != null: parts.Append(" [").Append(i.sprite.name).Append(']'); break;
+                    case Image i when i.enabled:
+                        if (i.sprite != null) parts.Append(" [").Append(i.sprite.name).Append(']');
+                        if (i.fillAmount < 1) parts.Append(" fill=").Append(i.fillAmount.ToString("0.##"));
+                        break;
                     case InputField f: parts.Append(" <").Append(f.text).Append('>'); break;
                     case Toggle t: parts.Append(t.isOn ? " [x]" : " [ ]"); break;
                     case Slider s: parts.Append(" =").Append(s.value.ToString("0.##")); break;

@@ -79,7 +79,7 @@ public class GameSTW : MonoBehaviour, GameCentre {
         }
     }
     private int inPlay;
-    public bool playerBonus;
+    public bool playerBonus { get { return GameController.Instance.playerBonus; } }
     public int gameTimeR { get { return (int)gameTime; } }
     public string gameNameR { get { return gameName; } }
     public bool bonusSpin;
@@ -1233,6 +1233,7 @@ public class GameSTW : MonoBehaviour, GameCentre {
 
         for (int i = 0; i < 10; i++)
         {
+            if ((i % 2 == 0) != (bType == ButtonType.EVEN)) continue;
             string seat = null;
             switch (bType)
             {

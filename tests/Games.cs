@@ -1,0 +1,38 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Opening a game from the lobby and following its rounds, as a user does.</summary>
+    public static class Games
+    {
+        /// <summary>Logs in, clicks the game's icon, and waits for its scene under the game container.</summary>
+        public static string Open(string room, string scene, string user = "demo", string password = "demo123")
+        {
+            User.StartAndLogIn(user, password);
+            Player.Click("Canvas/FrontPanel/Lobby/Games/" + room);
+            string root = "Canvas/GameContainer/" + scene + "/";
+            User.WaitFor(() => Player.Find("Canvas/GameContainer/" + scene) != null);
+            return root;
+        }
+
+        /// <summary>Seconds left on the game's timer text ("mm:ss" or "ss").</summary>
+        public static int Seconds(string timerPath)
+        {
+            string t = User.Text(timerPath) ?? "";
+            string[] p = t.Split(':');
+            return p.Length == 2 && int.TryParse(p[0], out int m) && int.TryParse(p[1], out int s) ? m * 60 + s : int.TryParse(t, out int x) ? x : -1;
+        }
+
+        /// <summary>Waits until a round's betting is open with at least this many seconds left.</summary>
+        public static void WaitForBetting(string timerPath, Func<bool> open, int seconds = 9)
+        {
+            User.WaitFor(() => open() && Seconds(timerPath) >= seconds, 40);
+        }
+
+        public static bool Interactable(string path) { return Player.Find(path).GetComponent<Button>().interactable; }
+    }
+}
