@@ -81,6 +81,54 @@ namespace Start
             return ring;
         }
 
+        /// <summary>An info panel: the component on an inactive object, its lists (fields ending in Cont),
+        /// its row prefabs (given by field), a calendar per Calendar field, and tab panels with a text each.
+        /// Its other fields the scene-field filler gives placeholders.</summary>
+        static T InfoPanel<T>(Transform parent, string rules, params (string field, GameObject prefab)[] prefabs) where T : MonoBehaviour
+        {
+            T info = Ui.Add<T>("InfoPanel", parent, false);
+            foreach (var f in typeof(T).GetFields())
+            {
+                if (f.FieldType == typeof(GameObject) && f.Name.EndsWith("Cont")) f.SetValue(info, List(f.Name, info.transform));
+                else if (f.FieldType == typeof(CalendarController)) f.SetValue(info, Calendar(f.Name, info.transform));
+                else if (f.FieldType == typeof(GameObject) && f.Name.ToLower().EndsWith("panel"))
+                {
+                    GameObject panel = Ui.Obj(f.Name, info.transform, false);
+                    if (f.Name == "rulesPanel") Ui.Label("Text", panel.transform, rules);
+                    f.SetValue(info, panel);
+                }
+            }
+            foreach (var p in prefabs) typeof(T).GetField(p.field).SetValue(info, p.prefab);
+            return info;
+        }
+
+        /// <summary>A seat prefab: Image, Button and the seat component, with the children the code reaches by index.</summary>
+        static GameObject Seat<T>(string name, params string[] children) where T : MonoBehaviour
+        {
+            GameObject seat = Player.Prefab(name);
+            seat.AddComponent<Image>();
+            seat.AddComponent<Button>();
+            seat.AddComponent<T>();
+            foreach (string c in children)
+            {
+                string[] kind = c.Split(':');
+                if (kind[1] == "Text") Ui.Label(kind[0], seat.transform);
+                else if (kind[1] == "Input") Ui.Field(kind[0], seat.transform);
+                else if (kind[1] == "Animator") Ui.Add<Animator>(kind[0], seat.transform);
+                else Ui.Img(kind[0], seat.transform);
+            }
+            return seat;
+        }
+
+        /// <summary>An info box prefab with the texts the code finds by name.</summary>
+        static GameObject InfoBox(string name, params string[] texts)
+        {
+            GameObject box = Player.Prefab(name);
+            box.AddComponent<Image>();
+            foreach (string t in texts) Ui.Label(t, box.transform);
+            return box;
+        }
+
         public static void NotBuilt(string scene)
         {
             Root(scene);
@@ -202,6 +250,141 @@ namespace Start
             info.resultPrefab = Player.Prefab("ResultItem");
             info.reportPrefab = Row<ReportObj_STW>("ReportItem");
             game.infoPanel = info;
+        }
+    
+
+        public static void TC()
+        {
+            GameObject root = Root("GameTC");
+            root.AddComponent<AudioManager_TC>();
+            GameTC game = root.AddComponent<GameTC>();
+            Transform t = root.transform;
+            game.gameName = "FORTUNE TIGER";
+            game.gameTimeLimit = 90;
+            game.redImg = Ui.Art("red");
+            game.redSelectedImg = Ui.Art("red_bet");
+            game.greenImg = Ui.Art("green");
+            game.greenSelectedImg = Ui.Art("green_bet");
+            game.winNumImg = Ui.Art("win");
+            game.btnEnableSprite = Ui.Art("btn_on");
+
+            WheelController_TC wheel = Ui.Add<WheelController_TC>("Wheel", t);
+            wheel.outerWheel = Ring<Wheel_STW>("OuterWheel", wheel.transform, 10, 1f, 3);
+            wheel.midWheel = Ring<Wheel_STW>("MidWheel", wheel.transform, 10, 1f, 4);
+            wheel.innerWheel = Ring<Wheel_STW>("InnerWheel", wheel.transform, 10, 1f, 5);
+            Highlight_TC highlight = Ui.Add<Highlight_TC>("Highlight", wheel.transform);
+            highlight.outerHightlight = Ui.Img("Outer", highlight.transform).transform;
+            highlight.midHightlight = Ui.Img("Mid", highlight.transform).transform;
+            highlight.innerHightlight = Ui.Img("Inner", highlight.transform).transform;
+            foreach (Transform h in new[] { highlight.outerHightlight, highlight.midHightlight, highlight.innerHightlight }) Ui.Label("Digit", h);
+            highlight.highlightFrame = Ui.Obj("Frame", highlight.transform, false);
+            wheel.highlight = highlight;
+            wheel.bonusValSprite = Ui.Arts("bonus_x", 5);
+            game.wheelController = wheel;
+
+            string[] seatChildren = { "Number:Text", "Amount:Text", "Hover:Animator", "Input:Input" };
+            game.singleBetPrefab = Seat<Button_TC>("Single", seatChildren);
+            game.doubleBetPrefab = Seat<Button_TC>("Double", seatChildren);
+            game.tripleBetPrefab = Seat<Button_TC>("Triple", seatChildren);
+            game.singleBtnContainer = Ui.Obj("Singles", t).transform;
+            game.doubleBtnContainer = Ui.Obj("Doubles", t).transform;
+            GroupButtons(Ui.Obj("DoubleGroups", t).transform, GroupBtn_TC.Section.DOUBLE);
+
+            TabsManager_TC tabs = Ui.Add<TabsManager_TC>("Triples", t);
+            tabs.tabs = new GameObject[10];
+            tabs.tabButtons = new TabButton_TC[10];
+            for (int i = 0; i < 10; i++)
+            {
+                tabs.tabButtons[i] = Ui.Btn("Tab" + i, tabs.transform, i + "00-" + i + "99").gameObject.AddComponent<TabButton_TC>();
+                tabs.tabs[i] = Ui.Obj(i + "xx", tabs.transform, i == 0);
+            }
+            tabs.highlightedSprite = Ui.Art("tab_hover");
+            tabs.normalSprite = Ui.Art("tab");
+            tabs.selectedSprite = Ui.Art("tab_selected");
+            tabs.betSprite = Ui.Art("tab_bet");
+            game.tripleTabManager = tabs;
+            GroupButtons(Ui.Obj("TripleGroups", t).transform, GroupBtn_TC.Section.TRIPLE);
+
+            game.clearBtn = Ui.Btn("Clear", t, "Clear");
+            game.repeatBtn = Ui.Btn("Repeat", t, "Repeat");
+            game.doubleBtn = Ui.Btn("DoubleBets", t, "Double");
+            game.infoBtn = Ui.Btn("Info", t, "Info");
+            game.leftRandomButton = RandomButtons<RandomButton_TC>(Ui.Obj("RandomLeft", t).transform, new[] { 5, 10, 20 });
+            game.rightRandomButton = RandomButtons<RandomButton_TC>(Ui.Obj("RandomRight", t).transform, new[] { 5, 10, 20 });
+
+            BetChipController_TC chips = Ui.Add<BetChipController_TC>("BetChips", t);
+            chips.betChips = Chips<BetChip_TC>(chips.transform, ChipValues);
+            chips.chipHighlight = Ui.Obj("ChipHighlight", chips.transform).transform;
+            game.betChipsController = chips;
+
+            game.timerTxt = Ui.Label("Timer", t);
+            game.inplayTxt = Ui.Label("InPlay", t);
+            game.winTxt = Ui.Label("Win", t);
+            game.balanceTxt = Ui.Label("Balance", t);
+            game.roomIDTxt = Ui.Label("RoomID", t);
+            game.statusMsgTxt = Ui.Label("Status", t);
+            game.statusBlinker = Ui.Add<Animator>("StatusBlinker", t);
+            game.statusBlinker.gameObject.AddComponent<StatusBlink>();
+
+            ScoreCard_TC score = Ui.Add<ScoreCard_TC>("ScoreCard", t);
+            score.gamehistoryObjs = new Transform[8];
+            for (int i = 0; i < 8; i++)
+            {
+                Transform slot = Ui.Obj("Result" + i, score.transform).transform;
+                Ui.Label("Number", slot);
+                Ui.Label("LastTwo", slot);
+                Ui.Label("Last", slot);
+                score.gamehistoryObjs[i] = slot;
+            }
+            score.drawTimeTxt = new Text[0];
+            game.scoreCard = score;
+
+            game.buttonBlocker = Ui.Obj("Blocker", t, false);
+            game.infoLayer = Ui.Obj("InfoLayer", t).transform;
+            Windialog_JJ win = Ui.Add<Windialog_JJ>("WinDialog", t, false);
+            win.winTxt = Ui.Label("WinTxt", win.transform);
+            win.winSingleTxt = Ui.Label("WinSingleTxt", win.transform);
+            game.winDialog = win;
+            game.betSlotInfoPrefab = InfoBox("SeatInfo", "NumberTxt", "PlayForTxt", "WinTxt");
+            game.betSlotInfoRPrefab = InfoBox("SeatInfoR", "NumberTxt", "PlayForTxt", "WinTxt");
+            game.totalPlayInfoPrefab = InfoBox("GroupInfo", "WinTxt");
+            game.totalPlayInfoRPrefab = InfoBox("GroupInfoR", "WinTxt");
+            game.insuffBalanceBox = InfoBox("InsufficientBox", "Text");
+            game.insuffBalanceBox.transform.SetParent(game.infoLayer, false);
+            game.insuffBalanceBox.SetActive(false);
+            game.insuffBalanceBoxR = InfoBox("InsufficientBoxR", "Text");
+            game.insuffBalanceBoxR.transform.SetParent(game.infoLayer, false);
+            game.insuffBalanceBoxR.SetActive(false);
+            game.winParticlePrefab = Player.Prefab("WinParticles");
+            game.winParticlePrefab.AddComponent<ParticleSystem>();
+
+            game.infoPanel = InfoPanel<InfoPanel_TC>(t, "A single seat wins on the last digit (9x), a double seat on the last two digits (90x), a triple seat on all three (900x).",
+                ("paySlipPrefab", Row<PaySlipItem_TC>("PaySlipItem")), ("historyPrefab", Row<HistoryItem_TC>("HistoryItem")),
+                ("resultPrefab", Row<ResultItem_TC>("ResultItem")), ("reportPrefab", Row<ReportItem_TC>("ReportItem")));
+        }
+
+        /// <summary>Row buttons R0-R9 and column buttons C0-C9 of a 10 x 10 grid.</summary>
+        static void GroupButtons(Transform parent, GroupBtn_TC.Section section)
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                Button b = Ui.Btn((i < 10 ? "R" : "C") + (i % 10), parent, (i < 10 ? "Row " : "Column ") + (i % 10));
+                GroupBtn_TC group = b.gameObject.AddComponent<GroupBtn_TC>();
+                group.rowBtn = i < 10;
+                group.section = section;
+            }
+        }
+
+        /// <summary>Random buttons, each betting on the given number of random seats.</summary>
+        static Button[] RandomButtons<T>(Transform parent, int[] counts) where T : MonoBehaviour
+        {
+            return counts.Select(n =>
+            {
+                Button b = Ui.Btn("Random" + n, parent, "Random " + n);
+                T r = b.gameObject.AddComponent<T>();
+                typeof(T).GetField("totalButtons").SetValue(r, n);
+                return b;
+            }).ToArray();
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Start
             SceneManager.ClearRegistry();
             SceneManager.Register("Loader", LobbyScenes.Loader);
             SceneManager.Register("Lobby", LobbyScenes.Lobby);
-            SceneManager.Register("GameTC", () => GameScenes.NotBuilt("GameTC"));
+            SceneManager.Register("GameTC", GameScenes.TC);
             SceneManager.Register("GameSTW", GameScenes.STW);
             SceneManager.Register("GameJJ", () => GameScenes.NotBuilt("GameJJ"));
             SceneManager.Register("GameDC_AB", () => GameScenes.NotBuilt("GameDC_AB"));

@@ -66,7 +66,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
 
     public int gameTimeR
     {
-        get; set;
+        get { return (int)gameTime; }
     }
 
     public string gameNameR
@@ -135,7 +135,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
     internal AudioManager_TC audioManager { get { return GetComponent<AudioManager_TC>(); } }
 
     int inPlay = 0;
-    public bool playerBonus;
+    public bool playerBonus { get { return GameController.Instance.playerBonus; } }
     public bool bonusSpin;
     public int bonusValue;
     GameUtil.TotalWinAmount winTotal;
@@ -317,6 +317,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
                 {
                     UpdateStatusMsg(Constants_TC.YOU_WIN);
                     PlayMusic(GameUtil.Music.WIN);
+                    winDialog.SetWinData(totalWinAmount, winTotal);
 
                 }
 

@@ -179,6 +179,7 @@ public class GroupBtn_TC : MonoBehaviour, IPointerClickHandler, IPointerEnterHan
     }
     public static void RefreshInfoUI()
     {
+        if (groupBetBtn == null) return;
         var gameInfoUI = GameTC.totalPlayInfoUI;
         if (groupBetBtn.section == Section.TRIPLE)
             gameInfoUI = GameTC.totalPlayInfoRUI;
