@@ -386,5 +386,152 @@ namespace Start
                 return b;
             }).ToArray();
         }
+    
+
+        /// <summary>Sets a field if the component has it (the card games name their fields alike).</summary>
+        static void Set(object target, string field, object value)
+        {
+            var f = target.GetType().GetField(field);
+            if (f != null) f.SetValue(target, value);
+        }
+
+        /// <summary>The two-ring card wheel the card games share: the outer ring gives the value, the inner
+        /// ring the suit, the centre shows the card. Rings have one segment per value or suit.</summary>
+        static TWheel CardWheel<TWheel, TRing, THighlight>(Transform parent, string[] values, int suits)
+            where TWheel : MonoBehaviour where TRing : MonoBehaviour where THighlight : MonoBehaviour
+        {
+            TWheel wheel = Ui.Add<TWheel>("Wheel", parent);
+            Set(wheel, "outerWheel", Ring<TRing>("OuterWheel", wheel.transform, values.Length, 1f, 3));
+            Set(wheel, "innerWheel", Ring<TRing>("InnerWheel", wheel.transform, suits, 1f, 4));
+            GameObject centre = Ui.Obj("Centre", wheel.transform);
+            centre.AddComponent<Animator>();
+            GameObject centreWheel = Ui.Obj("CentreWheel", centre.transform);
+            centreWheel.AddComponent<Animator>();
+            Set(wheel, "centerWheel", centreWheel);
+            Set(wheel, "bonusValSprite", Ui.Arts("bonus_x", 5));
+            Set(wheel, "bonusValueImg", Ui.Img("BonusValue", wheel.transform));
+            Transform result = Ui.Obj("Card", wheel.transform).transform;
+            Ui.Img("Value", result).gameObject.AddComponent<Text>();
+            Ui.Img("Suit", result);
+            Set(wheel, "resultObj", result);
+            Set(wheel, "cardValueI", values.Select(v => Ui.Art("value_" + v)).ToArray());
+            Set(wheel, "cardSuiteI", Suits(suits));
+            THighlight highlight = Ui.Add<THighlight>("Highlight", wheel.transform);
+            foreach (var f in typeof(THighlight).GetFields().Where(f => f.FieldType == typeof(GameObject)))
+            {
+                Image i = Ui.Img(f.Name, highlight.transform);
+                i.gameObject.AddComponent<Animator>();
+                i.gameObject.SetActive(false);
+                f.SetValue(highlight, i.gameObject);
+            }
+            Set(wheel, "highlight", highlight);
+            return wheel;
+        }
+
+        static Sprite[] Suits(int n) { return new[] { "spade", "heart", "club", "diamond" }.Take(n).Select(Ui.Art).ToArray(); }
+
+        /// <summary>The chip shown on a seat: an Image with two texts.</summary>
+        static GameObject ChipValue()
+        {
+            GameObject chip = Player.Prefab("ChipValue");
+            chip.AddComponent<Image>();
+            Ui.Label("Value", chip.transform);
+            Ui.Label("Play", chip.transform);
+            return chip;
+        }
+
+        /// <summary>Group buttons over a value x suit board: rows share a suit, columns a value.</summary>
+        static TGroup[] Groups<TGroup>(Transform parent, bool row, int count, int across) where TGroup : MonoBehaviour
+        {
+            var groups = new TGroup[count];
+            for (int t = 0; t < count; t++)
+            {
+                Button b = Ui.Btn((row ? "Row" : "Column") + t, parent, (row ? "Row " : "Column ") + t);
+                TGroup g = b.gameObject.AddComponent<TGroup>();
+                Set(g, "row", row);
+                Set(g, "tab", t);
+                Set(g, "ConnectButtons", Enumerable.Range(0, across).Select(i => row ? i + "" + t : t + "" + i).ToArray());
+                groups[t] = g;
+            }
+            return groups;
+        }
+
+        public static void JJ()
+        {
+            GameObject root = Root("GameJJ");
+            root.AddComponent<AudioManager_JJ>();
+            GameJJ game = root.AddComponent<GameJJ>();
+            Transform t = root.transform;
+            game.gameName = "JHANDA JHULAN";
+            game.gameTimeLimit = 90;
+            string[] values = { "J", "Q", "K" };
+            WheelController_JJ wheel = CardWheel<WheelController_JJ, Wheel_JJ, Highlight_JJ>(t, values, 4);
+            wheel.centerWheel.AddComponent<WheelCentre_JJ>();
+            game.wheelController = wheel;
+
+            game.betBtnContainer = Ui.Obj("Seats", t).transform;
+            game.betButton = new Button_JJ[12];
+            for (int v = 0; v < 3; v++)
+                for (int su = 0; su < 4; su++)
+                {
+                    Button b = Ui.Btn(v + "" + su, game.betBtnContainer);
+                    Ui.Img("Frame", b.transform).gameObject.AddComponent<Outline>();
+                    Image glow = Ui.Img("Glow", b.transform);
+                    glow.gameObject.AddComponent<Animator>();
+                    glow.gameObject.AddComponent<BtnSpriteChange_JJ>();
+                    Ui.Img("Card", glow.transform, "card_" + values[v] + "_" + Suits(4)[su].name);
+                    Ui.Field("Input", Ui.Obj("InputHolder", b.transform).transform);
+                    game.betButton[v * 4 + su] = b.gameObject.AddComponent<Button_JJ>();
+                }
+            Transform groups = Ui.Obj("Groups", t).transform;
+            game.rowButton = Groups<GroupBtn_JJ>(groups, true, 4, 3);
+            game.columnButton = Groups<GroupBtn_JJ>(groups, false, 3, 4);
+            game.chipVPrefab = ChipValue();
+            game.normalSprite = Ui.Art("seat");
+            game.betSprite = Ui.Art("seat_bet");
+            game.winSprite = Ui.Art("seat_win");
+            game.betGlowSprite = Ui.Art("seat_glow");
+
+            game.clearBtn = Ui.Btn("Clear", t, "Clear");
+            game.repeatBtn = Ui.Btn("Repeat", t, "Repeat");
+            game.doubleBtn = Ui.Btn("Double", t, "Double");
+            game.infoBtn = Ui.Btn("Info", t, "Info");
+            BetChipController_JJ chips = Ui.Add<BetChipController_JJ>("BetChips", t);
+            chips.betChips = Chips<BetChip_JJ>(chips.transform, ChipValues);
+            chips.chipHighlight = Ui.Obj("ChipHighlight", chips.transform).transform;
+            game.betChipsController = chips;
+
+            game.timerTxt = Ui.Label("Timer", t);
+            game.timerBg = Ui.Img("TimerBar", t);
+            game.inplayTxt = Ui.Label("InPlay", t);
+            game.winTxt = Ui.Label("Win", t);
+            game.balanceTxt = Ui.Label("Balance", t);
+            game.roomIDTxt = Ui.Label("RoomID", t);
+            game.statusMsgTxt = Ui.Label("Status", t);
+
+            ScoreCard_JJ score = Ui.Add<ScoreCard_JJ>("ScoreCard", t);
+            score.gamehistoryObjs = new Transform[8];
+            for (int i = 0; i < 8; i++)
+            {
+                Transform slot = Ui.Obj("Result" + i, score.transform).transform;
+                Ui.Img("Value", slot);
+                Ui.Img("Suit", slot);
+                Ui.Img("Bonus", slot);
+                score.gamehistoryObjs[i] = slot;
+            }
+            score.bonusImages = Ui.Arts("bonus_x", 5);
+            score.cardValueI = wheel.cardValueI;
+            score.cardSuiteI = wheel.cardSuiteI;
+            game.scoreCard = score;
+
+            game.buttonBlocker = Ui.Obj("Blocker", t, false);
+            game.infoLayer = Ui.Obj("InfoLayer", t).transform;
+            Windialog_JJ win = Ui.Add<Windialog_JJ>("WinDialog", t, false);
+            win.winTxt = Ui.Label("WinTxt", win.transform);
+            win.winSingleTxt = Ui.Label("WinSingleTxt", win.transform);
+            game.winDialog = win;
+            game.infoPanel = InfoPanel<InfoPanel_JJ>(t, "Bet on the twelve cards, or on a row or column of them. The outer wheel gives the value, the inner wheel the suit; the card pays 11 times the bet.",
+                ("historyPrefab", Row<HistoryItem_JJ>("HistoryItem")), ("reportPrefab", Row<ReportItem_JJ>("ReportItem")), ("resultPrefab", Player.Prefab("ResultItem")));
+        }
     }
 }

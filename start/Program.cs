@@ -26,7 +26,7 @@ namespace Start
             SceneManager.Register("Lobby", LobbyScenes.Lobby);
             SceneManager.Register("GameTC", GameScenes.TC);
             SceneManager.Register("GameSTW", GameScenes.STW);
-            SceneManager.Register("GameJJ", () => GameScenes.NotBuilt("GameJJ"));
+            SceneManager.Register("GameJJ", GameScenes.JJ);
             SceneManager.Register("GameDC_AB", () => GameScenes.NotBuilt("GameDC_AB"));
             SceneManager.Register("GameSC", () => GameScenes.NotBuilt("GameSC"));
             SceneManager.Register("GameFC", () => GameScenes.NotBuilt("GameFC"));

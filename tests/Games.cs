@@ -34,5 +34,33 @@ namespace Tests
         }
 
         public static bool Interactable(string path) { return Player.Find(path).GetComponent<Button>().interactable; }
+
+        static Text Row(string list, string field)
+        {
+            GameObject content = Player.Find(list + "/Viewport/Content");
+            foreach (Transform row in content.transform)
+                if (row.gameObject && row.Find(field) != null) return row.Find(field).GetComponent<Text>();
+            return null;
+        }
+
+        /// <summary>Opens the info panel after a played round: the history lists it, the rules show,
+        /// and the report for a date range shows what the web API answers for the user.</summary>
+        public static void CheckInfoPanel(string g, string user, int played)
+        {
+            string info = g + "InfoPanel/";
+            Player.Click(g + "Info");
+            Player.Click(info + "historyBtn");
+            User.WaitFor(() => Row(info + "gameHistoryCont", "playTxt")?.text == played.ToString());
+            Player.Click(info + "rulesBtn");
+            Assert.True(User.Active(info + "rulesPanel/Text"));
+            Assert.False(User.Active(info + "historyPanel"));
+            Player.Click(info + "reportBtn");
+            Player.Click(info + "reportCalender0/PreviousDay");
+            Player.Click(info + "reportViewBtn");
+            string from = User.Text(info + "reportCalender0/Date"), to = User.Text(info + "reportCalender1/Date");
+            string answer = new System.Net.Http.HttpClient().GetStringAsync("http://127.0.0.1/SS/SS_API/api/playerGames.php?username=" + user + "&fromDate=" + from + "&toDate=" + to).Result;
+            string expected = ((int)SFSLitJson.JsonMapper.ToObject(answer)["playedChips"]).ToString("F");
+            User.WaitFor(() => Row(info + "reportCont", "betTxt")?.text == expected);
+        }
     }
 }

@@ -43,8 +43,7 @@ public class GameJJ : MonoBehaviour, GameUtil.GameCentre
     public int gameTimeLimit;
     public int gameTimeR
     {
-        get;
-        set;
+        get { return (int)gameTime; }
     }
     public string gameName;
     public string gameNameR
@@ -105,7 +104,7 @@ public class GameJJ : MonoBehaviour, GameUtil.GameCentre
         }
     }
 
-    public bool playerBonus = false;
+    public bool playerBonus { get { return Aptitude.GameController.Instance.playerBonus; } }
     public bool bonusSpin = false;
     public int bonusValue;
 
