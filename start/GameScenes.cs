@@ -533,5 +533,104 @@ namespace Start
             game.infoPanel = InfoPanel<InfoPanel_JJ>(t, "Bet on the twelve cards, or on a row or column of them. The outer wheel gives the value, the inner wheel the suit; the card pays 11 times the bet.",
                 ("historyPrefab", Row<HistoryItem_JJ>("HistoryItem")), ("reportPrefab", Row<ReportItem_JJ>("ReportItem")), ("resultPrefab", Player.Prefab("ResultItem")));
         }
+    
+
+        /// <summary>A card seat placed in the scene: the children the card games reach by index, then the
+        /// seat component. Child 2 holds the typed-amount field; the game adds the chip as the next child.</summary>
+        static T CardSeat<T>(string name, Transform parent, string card, bool glowChild) where T : MonoBehaviour
+        {
+            Button b = Ui.Btn(name, parent);
+            Image face = Ui.Img("Face", b.transform, card);
+            face.gameObject.AddComponent<Animator>();
+            if (glowChild) Ui.Img("Card", face.transform, card);
+            Ui.Img("Glow", b.transform).gameObject.AddComponent<Outline>();
+            Ui.Field("Input", Ui.Obj("InputHolder", b.transform).transform);
+            return b.gameObject.AddComponent<T>();
+        }
+
+        static void Buttons(object game, Transform t, params string[] names)
+        {
+            foreach (string n in names) Set(game, n + "Btn", Ui.Btn(char.ToUpper(n[0]) + n.Substring(1), t, n));
+        }
+
+        static void Texts(object game, Transform t, params string[] fields)
+        {
+            foreach (string f in fields) Set(game, f, Ui.Label(char.ToUpper(f[0]) + f.Substring(1).Replace("Txt", ""), t));
+        }
+
+        public static void SC()
+        {
+            GameObject root = Root("GameSC");
+            root.AddComponent<SC1.AudioManager_SC>();
+            SC1.GameSC game = root.AddComponent<SC1.GameSC>();
+            Transform t = root.transform;
+            game.gameName = "SUPER CARDS";
+            game.gameIDMark = "SC";
+            string[] values = { "A", "K", "Q", "J" };
+            SC1.WheelController_SC wheel = CardWheel<SC1.WheelController_SC, SC1.Wheel_SC, SC1.Highlight_SC>(t, values, 4);
+            wheel.centerWheel.AddComponent<SC1.InnerWheel_SC>();
+            game.wheelController = wheel;
+
+            game.betBtnContainer_L = Ui.Obj("SeatsLeft", t).transform;
+            game.betBtnContainer_R = Ui.Obj("SeatsRight", t).transform;
+            game.betButton = new SC1.Button_SC[16];
+            for (int v = 0; v < 4; v++)
+                for (int su = 0; su < 4; su++)
+                {
+                    SC1.Button_SC seat = CardSeat<SC1.Button_SC>(v + "" + su, v < 2 ? game.betBtnContainer_L : game.betBtnContainer_R, "card_" + values[v] + "_" + Suits(4)[su].name, false);
+                    seat.transform.GetChild(0).gameObject.AddComponent<SC1.BtnSpriteChange_SC>();
+                    game.betButton[v * 4 + su] = seat;
+                }
+            Transform groups = Ui.Obj("Groups", t).transform;
+            game.rowButton = Groups<SC1.GroupBtn_SC>(groups, true, 4, 4);
+            game.columnButton = Groups<SC1.GroupBtn_SC>(groups, false, 4, 4);
+            game.chipVPrefab = ChipValue();
+            game.randButton = RandomButtons(Ui.Obj("Random", t).transform, new[] { 4, 6, 8, 10 });
+            game.normalSprite = Ui.Art("seat");
+            game.betSprite = Ui.Art("seat_bet");
+            game.winSprite = Ui.Art("seat_win");
+            game.betGlowSprite = Ui.Art("seat_glow");
+            game.btnSprite = Ui.Art("btn");
+            Buttons(game, t, "clear", "repeat", "double", "info", "bet");
+
+            SC1.BetChipController_SC chips = Ui.Add<SC1.BetChipController_SC>("BetChips", t);
+            chips.betChips = Chips<SC1.BetChip_SC>(chips.transform, ChipValues);
+            chips.chipHighlight = Ui.Obj("ChipHighlight", chips.transform).transform;
+            game.betChipsController = chips;
+            Texts(game, t, "timerTxt", "inplayTxt", "winTxt", "balanceTxt", "roomIDTxt", "currentTime", "gameVersion", "drawTime");
+            game.timerBg = Ui.Img("TimerBar", t);
+            game.instructionPanel = Ui.Add<SC1.InstructionPanel_SC>("InstructionPanel", t);
+
+            SC1.ScoreCard_SC score = Ui.Add<SC1.ScoreCard_SC>("ScoreCard", t);
+            score.gamehistoryObjs = new Transform[8];
+            for (int i = 0; i < 8; i++)
+            {
+                Transform slot = Ui.Obj("Result" + i, score.transform).transform;
+                Ui.Img("Value", slot);
+                Ui.Img("Suit", slot);
+                Ui.Img("Bonus", slot);
+                Ui.Obj("New", slot);
+                score.gamehistoryObjs[i] = slot;
+            }
+            score.bonusImages = Ui.Arts("bonus_x", 5);
+            score.cardValueI = wheel.cardValueI;
+            score.cardSuiteI = wheel.cardSuiteI;
+            game.scoreCard = score;
+
+            game.buttonBlocker = Ui.Obj("Blocker", t, false);
+            game.infoLayer = Ui.Obj("InfoLayer", t).transform;
+            SC1.Windialog_SC win = Ui.Add<SC1.Windialog_SC>("WinDialog", t, false);
+            win.winTxt = Ui.Label("WinTxt", win.transform);
+            win.winSingleTxt = Ui.Label("WinSingleTxt", win.transform);
+            game.winDialog = win;
+            game.infoPanel = InfoPanel<SC1.InfoPanel_SC>(t, "Bet on the sixteen cards, on a row or column, or on 4, 6, 8 or 10 random cards. The winning card pays 15 times the bet.",
+                ("historyPrefab", Row<SC1.HistoryItem_SC>("HistoryItem")), ("reportPrefab", Row<ReportItem_JJ>("ReportItem")), ("resultPrefab", Player.Prefab("ResultItem")));
+        }
+
+        /// <summary>Random buttons in the order of the game's own random counts.</summary>
+        static Button[] RandomButtons(Transform parent, int[] counts)
+        {
+            return counts.Select(n => Ui.Btn("Random" + n, parent, "Random " + n)).ToArray();
+        }
     }
 }

@@ -28,7 +28,7 @@ namespace Start
             SceneManager.Register("GameSTW", GameScenes.STW);
             SceneManager.Register("GameJJ", GameScenes.JJ);
             SceneManager.Register("GameDC_AB", () => GameScenes.NotBuilt("GameDC_AB"));
-            SceneManager.Register("GameSC", () => GameScenes.NotBuilt("GameSC"));
+            SceneManager.Register("GameSC", GameScenes.SC);
             SceneManager.Register("GameFC", () => GameScenes.NotBuilt("GameFC"));
             SceneManager.Register("Game20C", () => GameScenes.NotBuilt("Game20C"));
         }

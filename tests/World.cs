@@ -29,7 +29,7 @@ namespace Tests
         public void StartServer()
         {
             Data = ServerData.Load(Path.Combine(AppContext.BaseDirectory, "data.json"));
-            Data.roundSeconds = 14;
+            Data.roundSeconds = 18;
             Data.spinSeconds = 8;
             Data.powerSpinChance = 0;
             Server = new Server(Data);

@@ -95,7 +95,7 @@ namespace SC1
 
 		int inPlay;
 
-		public int gameTimeR { get; set; }
+		public int gameTimeR { get { return (int)gameTime; } }
 		public string gameNameR { get { return gameName; } }
 
 		public string gameIDMark;
@@ -369,6 +369,10 @@ namespace SC1
 			UpdateBalance(balance);
 			UpdateStatusMsg(Constants_SC.PLACE_YOUR_CHIPS);
 			audioManager.PlayMusic(GameUtil.Music.PLACE_BETS);
+			if (seatBetDict.Count > 0)
+			{
+				previousBetDict = new Dictionary<string, int>(seatBetDict);
+			}
 			if (previousBetDict.Count > 0)
 			{
 				EnableGameButtons(GameUtil.ButtonType.REPEAT, true);
@@ -1909,7 +1913,7 @@ namespace SC1
 			{
 
 
-				for (int i = 0; i < 3; i++)
+				for (int i = 0; i < 4; i++)
 				{
 					chipsRequired = (betChipsController.curSelectedChip) * 3;
 					if (chipsRequired > balance)
