@@ -632,5 +632,73 @@ namespace Start
         {
             return counts.Select(n => Ui.Btn("Random" + n, parent, "Random " + n)).ToArray();
         }
+    
+
+        public static void FC()
+        {
+            GameObject root = Root("GameFC");
+            root.AddComponent<FC1.AudioManager_FC>();
+            FC1.GameFC game = root.AddComponent<FC1.GameFC>();
+            Transform t = root.transform;
+            game.gameName = "FUN CARDS";
+            game.gameIDMark = "FC";
+            game.gameTimeLimit = 90;
+            FC1.WheelController_FC wheel = CardWheel<FC1.WheelController_FC, FC1.Wheel_FC, FC1.Highlight_FC>(t, game.CardValueI, 4);
+            wheel.centerWheel.AddComponent<FC1.InnerWheel_FC>();
+            game.wheelController = wheel;
+            game.CardSuiteI = Suits(4);
+            game.betButtonSuites = Suits(4);
+            game.normalButtonBg = Ui.Art("seat");
+            game.betButtonBg = Ui.Art("seat_win");
+
+            GameObject seat = Player.Prefab("Seat");
+            seat.AddComponent<Image>();
+            seat.AddComponent<Button>();
+            FC1.Button_FC button = seat.AddComponent<FC1.Button_FC>();
+            button.valueTxt = Ui.Label("Value", seat.transform);
+            button.suiteImg = Ui.Img("Suit", seat.transform);
+            Ui.Field("Input", seat.transform);
+            Transform play = Ui.Obj("Play", seat.transform).transform;
+            Ui.Img("Chip", play);
+            Ui.Label("Text", play, "Play");
+            button.valueChipG = Ui.Img("ChipValue", seat.transform).gameObject;
+            Ui.Label("Value", button.valueChipG.transform);
+            game.buttonPrefab = seat;
+            game.betBtnContainer = Ui.Obj("Seats", t).transform;
+            game.randButton = RandomButtons(Ui.Obj("Random", t).transform, new[] { 5, 10, 15, 20 });
+            Buttons(game, t, "clear", "repeat", "double", "info", "bet");
+
+            FC1.BetChipController_FC chips = Ui.Add<FC1.BetChipController_FC>("BetChips", t);
+            chips.betChips = Chips<FC1.BetChip_FC>(chips.transform, ChipValues);
+            chips.chipHighlight = Ui.Obj("ChipHighlight", chips.transform).transform;
+            game.betChipsController = chips;
+            Texts(game, t, "timerTxt", "inplayTxt", "winTxt", "balanceTxt", "roomIDTxt", "currentTime", "currentDate", "gameVersion", "drawTime");
+            game.timerBg = Ui.Img("TimerBar", t);
+            game.instructionPanel = Ui.Add<FC1.InstructionPanel_FC>("InstructionPanel", t);
+
+            FC1.ScoreCard_FC score = Ui.Add<FC1.ScoreCard_FC>("ScoreCard", t);
+            score.gamehistoryObjs = new Transform[8];
+            for (int i = 0; i < 8; i++)
+            {
+                Transform slot = Ui.Obj("Result" + i, score.transform).transform;
+                Transform card = Ui.Obj("Card", slot).transform;
+                Ui.Label("Value", card);
+                Ui.Img("Suit", card);
+                Ui.Img("Bonus", slot);
+                Ui.Obj("New", slot);
+                score.gamehistoryObjs[i] = slot;
+            }
+            score.bonusImages = Ui.Arts("bonus_x", 5);
+            game.scoreCard = score;
+
+            game.buttonBlocker = Ui.Obj("Blocker", t, false);
+            game.infoLayer = Ui.Obj("InfoLayer", t).transform;
+            FC1.Windialog_FC win = Ui.Add<FC1.Windialog_FC>("WinDialog", t, false);
+            win.winTxt = Ui.Label("WinTxt", win.transform);
+            win.winSingleTxt = Ui.Label("WinSingleTxt", win.transform);
+            game.winDialog = win;
+            game.infoPanel = InfoPanel<FC1.InfoPanel_FC>(t, "Bet on the 52 cards, or on 5, 10, 15 or 20 random cards. The winning card pays 50 times the bet.",
+                ("historyPrefab", Row<FC1.HistoryItem_FC>("HistoryItem")), ("reportPrefab", Row<ReportItem_JJ>("ReportItem")), ("resultPrefab", Player.Prefab("ResultItem")));
+        }
     }
 }

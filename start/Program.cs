@@ -29,7 +29,7 @@ namespace Start
             SceneManager.Register("GameJJ", GameScenes.JJ);
             SceneManager.Register("GameDC_AB", () => GameScenes.NotBuilt("GameDC_AB"));
             SceneManager.Register("GameSC", GameScenes.SC);
-            SceneManager.Register("GameFC", () => GameScenes.NotBuilt("GameFC"));
+            SceneManager.Register("GameFC", GameScenes.FC);
             SceneManager.Register("Game20C", () => GameScenes.NotBuilt("Game20C"));
         }
 

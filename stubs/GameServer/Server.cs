@@ -587,7 +587,7 @@ namespace GameServer
             return tickets.Where(t => string.Equals(t.user, user, StringComparison.OrdinalIgnoreCase) && t.time >= from && t.time < to);
         }
 
-        static JsonNode Number(int v, string kind) { return kind == "double" ? JsonValue.Create((double)v + 0.0) : JsonValue.Create(v); }
+        static JsonNode Number(int v, string kind) { return kind == "double" ? JsonNode.Parse(v + ".0") : JsonValue.Create(v); }
 
         JsonObject GameHistory(string user, string game, DateTime from, DateTime to)
         {

@@ -158,7 +158,7 @@ namespace UnityEngine
             {
                 switch (c)
                 {
-                    case Text t when t.enabled: parts.Append(" \"").Append(t.text.Replace("\n", "\\n")).Append('"'); break;
+                    case Text t when t.enabled: parts.Append(" \"").Append((t.text ?? "").Replace("\n", "\\n")).Append('"'); break;
                     case Image i when i.enabled:
                         if (i.sprite != null) parts.Append(" [").Append(i.sprite.name).Append(']');
                         if (i.fillAmount < 1) parts.Append(" fill=").Append(i.fillAmount.ToString("0.##"));

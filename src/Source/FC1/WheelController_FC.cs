@@ -58,7 +58,7 @@ namespace FC1
 		internal void SetWinPos(string winNum)
         {
 			ResetWheelComponents();
-			string innerWheelStop = winNum.Substring(1, 1);
+			string innerWheelStop = winNum.Substring(1);
 			string OuterWheelStop = winNum.Substring(0, 1);
 			outerWheel.StartRotationImmediate(innerWheelStop);
 			innerWheel.StartRotationImmediate(OuterWheelStop);
@@ -105,7 +105,7 @@ namespace FC1
 				resultObj.GetChild(0).GetComponent<Text>().enabled = true;
 				resultObj.GetChild(1).GetComponent<Image>().enabled = true;
 
-				int value = int.Parse(number.Substring(1,1));
+				int value = int.Parse(number.Substring(1));
 				int suitInd = int.Parse(number.Substring(0, 1));
 
 				resultObj.GetChild(0).GetComponent<Text>().text = gameS.CardValueI[value];

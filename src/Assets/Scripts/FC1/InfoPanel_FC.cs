@@ -100,15 +100,14 @@ public class InfoPanel_FC : MonoBehaviour {
         JsonData Data = JsonMapper.ToObject(data);
 
         reportHistory.Clear();
-        for (int i = 0; i < Data.Count; i++)
         {
-            string date = (string)Data[i]["date"];
-            double playedChips = (double)Data[i]["playedChips"];
-            double winChips = (double)Data[i]["winChips"];
-            double claimedChips = (double)Data[i]["claimedChips"];
-            double unClaimedChips = (double)Data[i]["unClaimedChips"];
-            double stokezPoints = (double)Data[i]["stokezPoints"];
-            double ntp = (double)Data[i]["ntp"];
+            string date = System.DateTime.Now.ToString("dd-MM-yyyy");
+            double playedChips = (int)Data["playedChips"];
+            double winChips = (int)Data["winChips"];
+            double claimedChips = (int)Data["claimedChips"];
+            double unClaimedChips = (int)Data["unClaimedChips"];
+            double stokezPoints = (int)Data["stokezPoints"];
+            double ntp = (int)Data["ntp"];
 
             reportHistory.Add(new ReportObject(date, playedChips, winChips, claimedChips, unClaimedChips, stokezPoints, ntp));     
         }

@@ -61,7 +61,7 @@ namespace FC1
         [Header("Timer Components")]
         [Range(0, 180)]
         public float gameTime;
-        public int gameTimeR { get; set; }
+        public int gameTimeR { get { return (int)gameTime; } }
         public int totalGameTime;
         public int gameTimeLimit;
         public string gameName;
@@ -369,6 +369,10 @@ namespace FC1
 
             UpdateStatusMsg(Constants_FC.PLACE_YOUR_CHIPS);
             audioManager.PlayMusic(GameUtil.Music.PLACE_BETS);
+            if (seatBetDict.Count > 0)
+            {
+                previousBetDict = new Dictionary<string, int>(seatBetDict);
+            }
 
             if (previousBetDict.Count > 0)
             {
@@ -727,11 +731,11 @@ namespace FC1
                 int mid = roomid.Length / 2;
                 string left = roomid.Substring(0, mid);
                 string right = roomid.Substring(mid, (roomid.Length - mid));
-                roomid = left + "SC" + right;
+                roomid = left + gameIDMark + right;
             }
             else
             {
-                roomid += "SC";
+                roomid += gameIDMark;
             }
             if (roomIDTxt)
             {
