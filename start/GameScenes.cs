@@ -700,5 +700,66 @@ namespace Start
             game.infoPanel = InfoPanel<FC1.InfoPanel_FC>(t, "Bet on the 52 cards, or on 5, 10, 15 or 20 random cards. The winning card pays 50 times the bet.",
                 ("historyPrefab", Row<FC1.HistoryItem_FC>("HistoryItem")), ("reportPrefab", Row<ReportItem_JJ>("ReportItem")), ("resultPrefab", Player.Prefab("ResultItem")));
         }
+    
+
+        public static void C20()
+        {
+            GameObject root = Root("Game20C");
+            root.AddComponent<AudioManager_DC_AB>();
+            SYVOLOR.Game20C game = root.AddComponent<SYVOLOR.Game20C>();
+            Transform t = root.transform;
+            game.gameName = "20 CARDS";
+            game.gameIDMark = "TW";
+            string[] values = { "A", "K", "Q", "J", "10" };
+            SYVOLOR.WheelController_20C wheel = CardWheel<SYVOLOR.WheelController_20C, SYVOLOR.Wheel_20C, SYVOLOR.Highlight_20C>(t, values, 4);
+            wheel.centerWheel.AddComponent<SYVOLOR.InnerWheel_20C>();
+            game.wheelController = wheel;
+
+            game.betBtnContainer = Ui.Obj("Seats", t).transform;
+            game.betButton = new SYVOLOR.Button_20C[20];
+            for (int v = 0; v < 5; v++)
+                for (int su = 0; su < 4; su++)
+                    game.betButton[v * 4 + su] = CardSeat<SYVOLOR.Button_20C>(v + "" + su, game.betBtnContainer, "card_" + values[v] + "_" + Suits(4)[su].name, false);
+            Transform groups = Ui.Obj("Groups", t).transform;
+            Groups<SYVOLOR.GroupBtn_20C>(groups, true, 4, 5);
+            Groups<SYVOLOR.GroupBtn_20C>(groups, false, 5, 4);
+            game.chipVPrefab = ChipValue();
+            game.randButton = RandomButtons(Ui.Obj("Random", t).transform, new[] { 4, 6, 8, 10 });
+            game.btnSprite = Ui.Art("btn");
+            Buttons(game, t, "clear", "repeat", "double", "info", "bet");
+
+            SYVOLOR.BetChipController_20C chips = Ui.Add<SYVOLOR.BetChipController_20C>("BetChips", t);
+            chips.betChips = Chips<SYVOLOR.BetChip_20C>(chips.transform, ChipValues);
+            chips.chipHighlight = Ui.Obj("ChipHighlight", chips.transform).transform;
+            game.betChipsController = chips;
+            Texts(game, t, "timerTxt", "inplayTxt", "winTxt", "balanceTxt", "usernameTxt", "roomIDTxt", "currentTime", "currentDate", "gameVersion", "drawTime");
+            game.timerBg = Ui.Img("TimerBar", t);
+            game.instructionPanel = Ui.Add<SYVOLOR.InstructionPanel_20C>("InstructionPanel", t);
+
+            SYVOLOR.ScoreCard_20C score = Ui.Add<SYVOLOR.ScoreCard_20C>("ScoreCard", t);
+            score.gamehistoryObjs = new Transform[8];
+            for (int i = 0; i < 8; i++)
+            {
+                Transform slot = Ui.Obj("Result" + i, score.transform).transform;
+                Ui.Obj("New", slot);
+                Transform card = Ui.Obj("Card", slot).transform;
+                Ui.Label("Value", card);
+                Ui.Img("Suit", card);
+                Ui.Img("Bonus", slot);
+                score.gamehistoryObjs[i] = slot;
+            }
+            score.cardSuiteI = Suits(4);
+            score.bonusImages = Ui.Arts("bonus_x", 5);
+            game.scoreCard = score;
+
+            game.buttonBlocker = Ui.Obj("Blocker", t, false);
+            game.infoLayer = Ui.Obj("InfoLayer", t).transform;
+            SYVOLOR.Windialog_20C win = Ui.Add<SYVOLOR.Windialog_20C>("WinDialog", t, false);
+            win.winTxt = Ui.Label("WinTxt", win.transform);
+            win.winSingleTxt = Ui.Label("WinSingleTxt", win.transform);
+            game.winDialog = win;
+            game.infoPanel = InfoPanel<SYVOLOR.InfoPanel_20C>(t, "Bet on the twenty cards A, K, Q, J and 10 of each suit, on a row or column, or on 4, 6, 8 or 10 random cards. The winning card pays 19 times the bet.",
+                ("historyPrefab", Row<SYVOLOR.HistoryItem_20C>("HistoryItem")), ("reportPrefab", Row<ReportItem_JJ>("ReportItem")), ("resultPrefab", Player.Prefab("ResultItem")));
+        }
     }
 }

@@ -30,7 +30,7 @@ namespace Start
             SceneManager.Register("GameDC_AB", () => GameScenes.NotBuilt("GameDC_AB"));
             SceneManager.Register("GameSC", GameScenes.SC);
             SceneManager.Register("GameFC", GameScenes.FC);
-            SceneManager.Register("Game20C", () => GameScenes.NotBuilt("Game20C"));
+            SceneManager.Register("Game20C", GameScenes.C20);
         }
 
         public static int Main(string[] args)

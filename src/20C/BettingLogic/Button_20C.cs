@@ -217,6 +217,12 @@ namespace SYVOLOR
         public void ShowHighlight()
         {
             transform.GetChild(1).gameObject.SetActive(true);
+            Invoke("HideHighlight", 5f);
+        }
+
+        void HideHighlight()
+        {
+            transform.GetChild(1).gameObject.SetActive(false);
         }
 
         void BetButtonChipUpdate()

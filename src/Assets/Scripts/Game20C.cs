@@ -217,7 +217,7 @@ namespace SYVOLOR {
                     break;
                 case GameUtil.GameState.STOP_BETTING:
                     switch (deviceType) {
-                        case GameUtil.GameDeviceType.NORMAL:
+                        case GameUtil.GameDeviceType.PRINT:
                             balance += inPlay;
                             seatBetDict.Clear ();
                             inPlay = 0;

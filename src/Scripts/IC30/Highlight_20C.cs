@@ -10,6 +10,7 @@ namespace SYVOLOR
         public void ResetResult()
         {
             highlightFrame.SetActive(false);
+            HighLightBG.SetActive(false);
             this.gameObject.SetActive(false);
         }
 
