@@ -129,11 +129,6 @@ namespace Start
             return box;
         }
 
-        public static void NotBuilt(string scene)
-        {
-            Root(scene);
-        }
-
         public static void STW()
         {
             GameObject root = Root("GameSTW");
@@ -760,6 +755,120 @@ namespace Start
             game.winDialog = win;
             game.infoPanel = InfoPanel<SYVOLOR.InfoPanel_20C>(t, "Bet on the twenty cards A, K, Q, J and 10 of each suit, on a row or column, or on 4, 6, 8 or 10 random cards. The winning card pays 19 times the bet.",
                 ("historyPrefab", Row<SYVOLOR.HistoryItem_20C>("HistoryItem")), ("reportPrefab", Row<ReportItem_JJ>("ReportItem")), ("resultPrefab", Player.Prefab("ResultItem")));
+        }
+    
+
+        /// <summary>An Andar Bahar bet slot: root Image, Button, Animator and Button_DC_AB; child 0 the selected
+        /// overlay (with the win marker on doubles), child 1 the number, child 2 the chip amount, child 3 the field.</summary>
+        static GameObject AbSlot(string name, bool isDouble)
+        {
+            GameObject slot = Player.Prefab(name);
+            slot.AddComponent<Image>();
+            slot.AddComponent<Button>();
+            slot.AddComponent<Animator>();
+            slot.AddComponent<Button_DC_AB>();
+            Image overlay = Ui.Img("Selected", slot.transform);
+            overlay.gameObject.AddComponent<Animator>();
+            if (isDouble) Ui.Img("WinMarker", overlay.transform);
+            Ui.Label("Number", slot.transform).gameObject.AddComponent<Outline>();
+            Ui.Label("Amount", slot.transform);
+            Ui.Field("Input", slot.transform);
+            return slot;
+        }
+
+        public static void AB()
+        {
+            GameObject root = Root("GameDC_AB");
+            root.AddComponent<AudioManager_DC_AB>();
+            GameDC_AB game = root.AddComponent<GameDC_AB>();
+            Transform t = root.transform;
+            game.gameName = "ANDAR BAHAR";
+            game.gameTimeLimit = 90;
+            foreach (string art in new[] { "andarImg", "baharImg", "redImg", "greenImg", "redSelectedImg", "greenSelectedImg", "andarSelectedImg", "baharSelectedImg", "wonImg", "myNumberWonImg", "btnEnableSprite" })
+                Set(game, art, Ui.Art(art));
+
+            WheelController_DC_AB wheel = Ui.Add<WheelController_DC_AB>("Wheel", t);
+            wheel.outerWheel = Ring<Wheel_DC_AB>("OuterWheel", wheel.transform, 10, 1f, 3);
+            wheel.innerWheel = Ring<Wheel_DC_AB>("InnerWheel", wheel.transform, 10, 1f, 4);
+            GameObject centre = Ui.Obj("Centre", wheel.transform);
+            centre.AddComponent<Animator>();
+            wheel.centerWheel = Ui.Obj("CentreWheel", centre.transform);
+            wheel.centerWheel.AddComponent<Animator>();
+            wheel.centerWheel.AddComponent<WheelCentre_DC_AB>();
+            wheel.bonusValSprite = Ui.Arts("bonus_x", 5);
+            wheel.bonusValueImg = Ui.Img("BonusValue", wheel.transform);
+            wheel.resultTxt = Ui.Label("Result", wheel.transform);
+            Highlight_DC_AB highlight = Ui.Add<Highlight_DC_AB>("Highlight", wheel.transform);
+            highlight.outerHightlight = Ui.Img("Outer", highlight.transform).transform;
+            highlight.innerHightlight = Ui.Img("Inner", highlight.transform).transform;
+            Ui.Label("Digit", highlight.outerHightlight);
+            Ui.Label("Digit", highlight.innerHightlight);
+            highlight.highlightFrame = Ui.Obj("Frame", highlight.transform, false);
+            wheel.highlight = highlight;
+            wheel.wheelFrameAnim = Ui.Add<Animator>("FrameAnim", wheel.transform, false).gameObject;
+            wheel.winConfed = Ui.Obj("Confetti", wheel.transform, false);
+            Ui.Add<ParticleSystem>("Particles", wheel.winConfed.transform);
+            game.wheelController = wheel;
+
+            game.andarBetSlotPrefab = AbSlot("Andar", false);
+            game.baharBetSlotPrefab = AbSlot("Bahar", false);
+            game.doubleBetSlotPrefabR = AbSlot("DoubleRed", true);
+            game.doubleBetSlotPrefabG = AbSlot("DoubleGreen", true);
+            game.andarBetContainer = Ui.Obj("Andar", t);
+            game.baharBetContainer = Ui.Obj("Bahar", t);
+            game.doubleBetContainer = Ui.Obj("Doubles", t);
+            Transform groups = Ui.Obj("Groups", t).transform;
+            for (int i = 0; i < 20; i++)
+            {
+                Button b = Ui.Btn((i < 10 ? "R" : "C") + (i % 10), groups, (i < 10 ? "Row " : "Column ") + (i % 10));
+                Ui.Img("Hover", b.transform);
+                GroupBtn_DC_AB group = b.gameObject.AddComponent<GroupBtn_DC_AB>();
+                group.rowBtn = i < 10;
+                group.enableSprite = Ui.Art("group_on");
+                group.disableSprite = Ui.Art("group_off");
+            }
+            Buttons(game, t, "clear", "repeat", "double", "info");
+            game.tripleUpBtn = Ui.Btn("Triple", t, "Triple");
+            game.leftRandomButton = RandomButtons<RandomButton_DC_AB>(Ui.Obj("Random", t).transform, new[] { 5, 10, 20 });
+
+            BetChipController_DC_AB chips = Ui.Add<BetChipController_DC_AB>("BetChips", t);
+            chips.betChips = Chips<BetChip_DC_AB>(chips.transform, ChipValues);
+            chips.chipHighlight = Ui.Obj("ChipHighlight", chips.transform).transform;
+            game.betChipsController = chips;
+            Texts(game, t, "timerTxt", "inplayTxt", "winTxt", "balanceTxt", "roomIDTxt", "statusMsgTxt");
+            game.timerProgressBg = Ui.Img("TimerBar", t);
+            game.statusBlinker = Ui.Add<Animator>("StatusBlinker", t);
+            game.winFrameAnim = Ui.Obj("WinFrame", t, false);
+
+            ScoreCard_DC_AB score = Ui.Add<ScoreCard_DC_AB>("ScoreCard", t);
+            score.gamehistoryObjs = new Transform[8];
+            for (int i = 0; i < 8; i++)
+            {
+                Transform slot = Ui.Obj("Result" + i, score.transform).transform;
+                foreach (string n in new[] { "Bahar", "Andar", "Number", "Bonus" }) Ui.Label(n, slot);
+                score.gamehistoryObjs[i] = slot;
+            }
+            game.scoreCard = score;
+
+            game.buttonBlocker = Ui.Obj("Blocker", t, false);
+            game.infoLayer = Ui.Obj("InfoLayer", t).transform;
+            Windialog_DC_AB win = Ui.Add<Windialog_DC_AB>("WinDialog", t, false);
+            foreach (string n in new[] { "winTxt", "winAndarTxt", "winBaharTxt", "winDoubleTxt" }) Set(win, n, Ui.Label(n, win.transform));
+            game.winDialog = win;
+            game.betSlotInfoPrefab = InfoBox("SeatInfo", "NumberTxt", "PlayForTxt", "WinTxt");
+            game.betSlotInfoRPrefab = InfoBox("SeatInfoR", "NumberTxt", "PlayForTxt", "WinTxt");
+            game.totalPlayInfoPrefab = InfoBox("GroupInfo", "WinTxt");
+            game.totalPlayInfoRPrefab = InfoBox("GroupInfoR", "WinTxt");
+            foreach (string n in new[] { "insuffBalanceBox", "insuffBalanceBoxR" })
+            {
+                GameObject box = InfoBox(n, "Text");
+                box.transform.SetParent(game.infoLayer, false);
+                box.SetActive(false);
+                Set(game, n, box);
+            }
+            game.infoPanel = InfoPanel<InfoPanel_DC_AB>(t, "Andar seats win on the second digit and Bahar seats on the first (9 times); a double seat wins on both digits (90 times).",
+                ("paySlipPrefab", Row<PaySlipItem_DC_AB>("PaySlipItem")), ("historyPrefab", Row<HistoryItem_DC_AB>("HistoryItem")),
+                ("reportPrefab", Row<ReportItem_DC_AB>("ReportItem")), ("resultPrefab", Player.Prefab("ResultItem")));
         }
     }
 }

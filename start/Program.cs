@@ -27,7 +27,7 @@ namespace Start
             SceneManager.Register("GameTC", GameScenes.TC);
             SceneManager.Register("GameSTW", GameScenes.STW);
             SceneManager.Register("GameJJ", GameScenes.JJ);
-            SceneManager.Register("GameDC_AB", () => GameScenes.NotBuilt("GameDC_AB"));
+            SceneManager.Register("GameDC_AB", GameScenes.AB);
             SceneManager.Register("GameSC", GameScenes.SC);
             SceneManager.Register("GameFC", GameScenes.FC);
             SceneManager.Register("Game20C", GameScenes.C20);

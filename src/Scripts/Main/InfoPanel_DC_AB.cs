@@ -334,7 +334,7 @@ public class InfoPanel_DC_AB : MonoBehaviour
             int len = tempgameId.Length / 2;
             string first = tempgameId.Substring(0, len);
             string second = tempgameId.Substring(len, tempgameId.Length - len);
-            tempgameId = first + "TC" + second;
+            tempgameId = first + "AB" + second;
             for (int i = 0; i < gDatas[j]["bets"].Count; i++) {
                 string seatNo = (string)gDatas[j]["bets"][i]["seatNo"];
 

@@ -58,7 +58,7 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
     public float gameTime;
     public int gameTimeLimit;
 
-    public int gameTimeR { get; set; }
+    public int gameTimeR { get { return (int)gameTime; } }
     public string gameName, gameID;
 
 
@@ -145,7 +145,8 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
     /// <summary>
     /// bonusSpin notifies whether the power mode is active or not; bonusValue stores the active bonus value.
     /// </summary>
-    public bool playerBonus, bonusSpin;
+    public bool playerBonus { get { return GameController.Instance.playerBonus; } }
+    public bool bonusSpin;
     public int bonusValue;
     private TotalWinAmount winTotal;
     private int totalWinAmount;
