@@ -202,7 +202,7 @@ namespace Tests
         {
             User.StartAndLogIn();
             Player.Click("Canvas/FrontPanel/Lobby/Games/STW1");
-            Assert.True(User.Active("Canvas/LoaderPanel"));
+            User.WaitFor(() => User.Active("Canvas/LoaderPanel"));
             User.WaitFor(() => User.Active("Canvas/GameContainer/GameSTW/Seats/9"));
             Assert.False(User.Active("Canvas/LoaderPanel"));
             Assert.Equal("SPIN THE WHEEL", User.Text("Canvas/Header/GameTab/GameName"));
