@@ -63,6 +63,24 @@ namespace Start
 
         static readonly int[] ChipValues = { 1, 5, 10, 50, 100, 500 };
 
+        /// <summary>The chip bar: the controller with its chips and highlight.</summary>
+        static TController BetChips<TController, TChip>(Transform parent) where TController : MonoBehaviour where TChip : MonoBehaviour
+        {
+            TController chips = Ui.Add<TController>("BetChips", parent);
+            Set(chips, "betChips", Chips<TChip>(chips.transform, ChipValues));
+            Set(chips, "chipHighlight", Ui.Obj("ChipHighlight", chips.transform).transform);
+            return chips;
+        }
+
+        /// <summary>The hidden win dialog with a child text for each of its Text fields.</summary>
+        static T WinDialog<T>(Transform parent) where T : MonoBehaviour
+        {
+            T win = Ui.Add<T>("WinDialog", parent, false);
+            foreach (var f in typeof(T).GetFields().Where(f => f.FieldType == typeof(Text)))
+                f.SetValue(win, Ui.Label(char.ToUpper(f.Name[0]) + f.Name.Substring(1), win.transform));
+            return win;
+        }
+
         static List<AnimationCurve> SpinCurve()
         {
             return new List<AnimationCurve> { new AnimationCurve(new Vector2(0, 0), new Vector2(0.7f, 0.9f), new Vector2(1, 1)) };
@@ -180,10 +198,7 @@ namespace Start
             game.oddBtn = Ui.Btn("Odd", t, "Odd");
             game.infoBtn = Ui.Btn("Info", t, "Info");
 
-            BetChipController_STW chips = Ui.Add<BetChipController_STW>("BetChips", t);
-            chips.betChips = Chips<BetChip_STW>(chips.transform, ChipValues);
-            chips.chipHighlight = Ui.Obj("ChipHighlight", chips.transform).transform;
-            game.betChipsController = chips;
+            game.betChipsController = BetChips<BetChipController_STW, BetChip_STW>(t);
 
             game.timerTxt = Ui.Label("Timer", t);
             game.timerBG = Ui.Img("TimerBar", t);
@@ -210,10 +225,7 @@ namespace Start
 
             game.buttonBlocker = Ui.Obj("Blocker", t, false);
             game.infoLayer = Ui.Obj("InfoLayer", t).transform;
-            Windialog_STW win = Ui.Add<Windialog_STW>("WinDialog", t, false);
-            win.winTxt = Ui.Label("WinTxt", win.transform);
-            win.winSingleTxt = Ui.Label("WinSingleTxt", win.transform);
-            game.winDialog = win;
+            game.winDialog = WinDialog<Windialog_STW>(t);
 
             InfoPanel_STW info = Ui.Add<InfoPanel_STW>("InfoPanel", t, false);
             Transform it = info.transform;
@@ -307,10 +319,7 @@ namespace Start
             game.leftRandomButton = RandomButtons<RandomButton_TC>(Ui.Obj("RandomLeft", t).transform, new[] { 5, 10, 20 });
             game.rightRandomButton = RandomButtons<RandomButton_TC>(Ui.Obj("RandomRight", t).transform, new[] { 5, 10, 20 });
 
-            BetChipController_TC chips = Ui.Add<BetChipController_TC>("BetChips", t);
-            chips.betChips = Chips<BetChip_TC>(chips.transform, ChipValues);
-            chips.chipHighlight = Ui.Obj("ChipHighlight", chips.transform).transform;
-            game.betChipsController = chips;
+            game.betChipsController = BetChips<BetChipController_TC, BetChip_TC>(t);
 
             game.timerTxt = Ui.Label("Timer", t);
             game.inplayTxt = Ui.Label("InPlay", t);
@@ -336,10 +345,7 @@ namespace Start
 
             game.buttonBlocker = Ui.Obj("Blocker", t, false);
             game.infoLayer = Ui.Obj("InfoLayer", t).transform;
-            Windialog_JJ win = Ui.Add<Windialog_JJ>("WinDialog", t, false);
-            win.winTxt = Ui.Label("WinTxt", win.transform);
-            win.winSingleTxt = Ui.Label("WinSingleTxt", win.transform);
-            game.winDialog = win;
+            game.winDialog = WinDialog<Windialog_JJ>(t);
             game.betSlotInfoPrefab = InfoBox("SeatInfo", "NumberTxt", "PlayForTxt", "WinTxt");
             game.betSlotInfoRPrefab = InfoBox("SeatInfoR", "NumberTxt", "PlayForTxt", "WinTxt");
             game.totalPlayInfoPrefab = InfoBox("GroupInfo", "WinTxt");
@@ -491,10 +497,7 @@ namespace Start
             game.repeatBtn = Ui.Btn("Repeat", t, "Repeat");
             game.doubleBtn = Ui.Btn("Double", t, "Double");
             game.infoBtn = Ui.Btn("Info", t, "Info");
-            BetChipController_JJ chips = Ui.Add<BetChipController_JJ>("BetChips", t);
-            chips.betChips = Chips<BetChip_JJ>(chips.transform, ChipValues);
-            chips.chipHighlight = Ui.Obj("ChipHighlight", chips.transform).transform;
-            game.betChipsController = chips;
+            game.betChipsController = BetChips<BetChipController_JJ, BetChip_JJ>(t);
 
             game.timerTxt = Ui.Label("Timer", t);
             game.timerBg = Ui.Img("TimerBar", t);
@@ -521,10 +524,7 @@ namespace Start
 
             game.buttonBlocker = Ui.Obj("Blocker", t, false);
             game.infoLayer = Ui.Obj("InfoLayer", t).transform;
-            Windialog_JJ win = Ui.Add<Windialog_JJ>("WinDialog", t, false);
-            win.winTxt = Ui.Label("WinTxt", win.transform);
-            win.winSingleTxt = Ui.Label("WinSingleTxt", win.transform);
-            game.winDialog = win;
+            game.winDialog = WinDialog<Windialog_JJ>(t);
             game.infoPanel = InfoPanel<InfoPanel_JJ>(t, "Bet on the twelve cards, or on a row or column of them. The outer wheel gives the value, the inner wheel the suit; the card pays 11 times the bet.",
                 ("historyPrefab", Row<HistoryItem_JJ>("HistoryItem")), ("reportPrefab", Row<ReportItem_JJ>("ReportItem")), ("resultPrefab", Player.Prefab("ResultItem")));
         }
@@ -588,10 +588,7 @@ namespace Start
             game.btnSprite = Ui.Art("btn");
             Buttons(game, t, "clear", "repeat", "double", "info", "bet");
 
-            SC1.BetChipController_SC chips = Ui.Add<SC1.BetChipController_SC>("BetChips", t);
-            chips.betChips = Chips<SC1.BetChip_SC>(chips.transform, ChipValues);
-            chips.chipHighlight = Ui.Obj("ChipHighlight", chips.transform).transform;
-            game.betChipsController = chips;
+            game.betChipsController = BetChips<SC1.BetChipController_SC, SC1.BetChip_SC>(t);
             Texts(game, t, "timerTxt", "inplayTxt", "winTxt", "balanceTxt", "roomIDTxt", "currentTime", "gameVersion", "drawTime");
             game.timerBg = Ui.Img("TimerBar", t);
             game.instructionPanel = Ui.Add<SC1.InstructionPanel_SC>("InstructionPanel", t);
@@ -614,10 +611,7 @@ namespace Start
 
             game.buttonBlocker = Ui.Obj("Blocker", t, false);
             game.infoLayer = Ui.Obj("InfoLayer", t).transform;
-            SC1.Windialog_SC win = Ui.Add<SC1.Windialog_SC>("WinDialog", t, false);
-            win.winTxt = Ui.Label("WinTxt", win.transform);
-            win.winSingleTxt = Ui.Label("WinSingleTxt", win.transform);
-            game.winDialog = win;
+            game.winDialog = WinDialog<SC1.Windialog_SC>(t);
             game.infoPanel = InfoPanel<SC1.InfoPanel_SC>(t, "Bet on the sixteen cards, on a row or column, or on 4, 6, 8 or 10 random cards. The winning card pays 15 times the bet.",
                 ("historyPrefab", Row<SC1.HistoryItem_SC>("HistoryItem")), ("reportPrefab", Row<ReportItem_JJ>("ReportItem")), ("resultPrefab", Player.Prefab("ResultItem")));
         }
@@ -663,10 +657,7 @@ namespace Start
             game.randButton = RandomButtons(Ui.Obj("Random", t).transform, new[] { 5, 10, 15, 20 });
             Buttons(game, t, "clear", "repeat", "double", "info", "bet");
 
-            FC1.BetChipController_FC chips = Ui.Add<FC1.BetChipController_FC>("BetChips", t);
-            chips.betChips = Chips<FC1.BetChip_FC>(chips.transform, ChipValues);
-            chips.chipHighlight = Ui.Obj("ChipHighlight", chips.transform).transform;
-            game.betChipsController = chips;
+            game.betChipsController = BetChips<FC1.BetChipController_FC, FC1.BetChip_FC>(t);
             Texts(game, t, "timerTxt", "inplayTxt", "winTxt", "balanceTxt", "roomIDTxt", "currentTime", "currentDate", "gameVersion", "drawTime");
             game.timerBg = Ui.Img("TimerBar", t);
             game.instructionPanel = Ui.Add<FC1.InstructionPanel_FC>("InstructionPanel", t);
@@ -688,10 +679,7 @@ namespace Start
 
             game.buttonBlocker = Ui.Obj("Blocker", t, false);
             game.infoLayer = Ui.Obj("InfoLayer", t).transform;
-            FC1.Windialog_FC win = Ui.Add<FC1.Windialog_FC>("WinDialog", t, false);
-            win.winTxt = Ui.Label("WinTxt", win.transform);
-            win.winSingleTxt = Ui.Label("WinSingleTxt", win.transform);
-            game.winDialog = win;
+            game.winDialog = WinDialog<FC1.Windialog_FC>(t);
             game.infoPanel = InfoPanel<FC1.InfoPanel_FC>(t, "Bet on the 52 cards, or on 5, 10, 15 or 20 random cards. The winning card pays 50 times the bet.",
                 ("historyPrefab", Row<FC1.HistoryItem_FC>("HistoryItem")), ("reportPrefab", Row<ReportItem_JJ>("ReportItem")), ("resultPrefab", Player.Prefab("ResultItem")));
         }
@@ -723,10 +711,7 @@ namespace Start
             game.btnSprite = Ui.Art("btn");
             Buttons(game, t, "clear", "repeat", "double", "info", "bet");
 
-            SYVOLOR.BetChipController_20C chips = Ui.Add<SYVOLOR.BetChipController_20C>("BetChips", t);
-            chips.betChips = Chips<SYVOLOR.BetChip_20C>(chips.transform, ChipValues);
-            chips.chipHighlight = Ui.Obj("ChipHighlight", chips.transform).transform;
-            game.betChipsController = chips;
+            game.betChipsController = BetChips<SYVOLOR.BetChipController_20C, SYVOLOR.BetChip_20C>(t);
             Texts(game, t, "timerTxt", "inplayTxt", "winTxt", "balanceTxt", "usernameTxt", "roomIDTxt", "currentTime", "currentDate", "gameVersion", "drawTime");
             game.timerBg = Ui.Img("TimerBar", t);
             game.instructionPanel = Ui.Add<SYVOLOR.InstructionPanel_20C>("InstructionPanel", t);
@@ -749,10 +734,7 @@ namespace Start
 
             game.buttonBlocker = Ui.Obj("Blocker", t, false);
             game.infoLayer = Ui.Obj("InfoLayer", t).transform;
-            SYVOLOR.Windialog_20C win = Ui.Add<SYVOLOR.Windialog_20C>("WinDialog", t, false);
-            win.winTxt = Ui.Label("WinTxt", win.transform);
-            win.winSingleTxt = Ui.Label("WinSingleTxt", win.transform);
-            game.winDialog = win;
+            game.winDialog = WinDialog<SYVOLOR.Windialog_20C>(t);
             game.infoPanel = InfoPanel<SYVOLOR.InfoPanel_20C>(t, "Bet on the twenty cards A, K, Q, J and 10 of each suit, on a row or column, or on 4, 6, 8 or 10 random cards. The winning card pays 19 times the bet.",
                 ("historyPrefab", Row<SYVOLOR.HistoryItem_20C>("HistoryItem")), ("reportPrefab", Row<ReportItem_JJ>("ReportItem")), ("resultPrefab", Player.Prefab("ResultItem")));
         }
@@ -831,10 +813,7 @@ namespace Start
             game.tripleUpBtn = Ui.Btn("Triple", t, "Triple");
             game.leftRandomButton = RandomButtons<RandomButton_DC_AB>(Ui.Obj("Random", t).transform, new[] { 5, 10, 20 });
 
-            BetChipController_DC_AB chips = Ui.Add<BetChipController_DC_AB>("BetChips", t);
-            chips.betChips = Chips<BetChip_DC_AB>(chips.transform, ChipValues);
-            chips.chipHighlight = Ui.Obj("ChipHighlight", chips.transform).transform;
-            game.betChipsController = chips;
+            game.betChipsController = BetChips<BetChipController_DC_AB, BetChip_DC_AB>(t);
             Texts(game, t, "timerTxt", "inplayTxt", "winTxt", "balanceTxt", "roomIDTxt", "statusMsgTxt");
             game.timerProgressBg = Ui.Img("TimerBar", t);
             game.statusBlinker = Ui.Add<Animator>("StatusBlinker", t);
@@ -852,9 +831,7 @@ namespace Start
 
             game.buttonBlocker = Ui.Obj("Blocker", t, false);
             game.infoLayer = Ui.Obj("InfoLayer", t).transform;
-            Windialog_DC_AB win = Ui.Add<Windialog_DC_AB>("WinDialog", t, false);
-            foreach (string n in new[] { "winTxt", "winAndarTxt", "winBaharTxt", "winDoubleTxt" }) Set(win, n, Ui.Label(n, win.transform));
-            game.winDialog = win;
+            game.winDialog = WinDialog<Windialog_DC_AB>(t);
             game.betSlotInfoPrefab = InfoBox("SeatInfo", "NumberTxt", "PlayForTxt", "WinTxt");
             game.betSlotInfoRPrefab = InfoBox("SeatInfoR", "NumberTxt", "PlayForTxt", "WinTxt");
             game.totalPlayInfoPrefab = InfoBox("GroupInfo", "WinTxt");

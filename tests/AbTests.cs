@@ -54,10 +54,10 @@ namespace Tests
             Assert.Equal(lucky.Substring(1, 1), User.Text(g + "Wheel/Highlight/Inner/Digit"));
             Assert.Equal("Win", Player.Find(g + "Doubles/" + lucky).GetComponent<Animator>().state);
             Assert.Equal("Win", Player.Find(g + "Andar/A" + lucky[1]).GetComponent<Animator>().state);
-            Assert.Equal("1080", User.Text(g + "WinDialog/winTxt"));
-            Assert.Equal("90", User.Text(g + "WinDialog/winAndarTxt"));
-            Assert.Equal("90", User.Text(g + "WinDialog/winBaharTxt"));
-            Assert.Equal("900", User.Text(g + "WinDialog/winDoubleTxt"));
+            Assert.Equal("1080", User.Text(g + "WinDialog/WinTxt"));
+            Assert.Equal("90", User.Text(g + "WinDialog/WinAndarTxt"));
+            Assert.Equal("90", User.Text(g + "WinDialog/WinBaharTxt"));
+            Assert.Equal("900", User.Text(g + "WinDialog/WinDoubleTxt"));
             Assert.Equal(lucky, User.Text(g + "ScoreCard/Result0/Number"));
 
             Games.WaitForBetting(g + "Timer", () => !User.Active(g + "Blocker") && User.Text(g + "Inplay") == "0");
