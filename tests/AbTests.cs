@@ -54,6 +54,12 @@ namespace Tests
             Assert.Equal(lucky.Substring(1, 1), User.Text(g + "Wheel/Highlight/Inner/Digit"));
             Assert.Equal("Win", Player.Find(g + "Doubles/" + lucky).GetComponent<Animator>().state);
             Assert.Equal("Win", Player.Find(g + "Andar/A" + lucky[1]).GetComponent<Animator>().state);
+            var boxes = new System.Collections.Generic.List<string>();
+            foreach (Transform box in Player.Find(g + "InfoLayer").transform)
+                if (box.gameObject.activeSelf && box.Find("NumberTxt") != null) boxes.Add(box.Find("NumberTxt").GetComponent<Text>().text);
+            Assert.Contains("A" + lucky[1], boxes);
+            Assert.Contains("B" + lucky[0], boxes);
+            Assert.Contains(lucky, boxes);
             Assert.Equal("1080", User.Text(g + "WinDialog/WinTxt"));
             Assert.Equal("90", User.Text(g + "WinDialog/WinAndarTxt"));
             Assert.Equal("90", User.Text(g + "WinDialog/WinBaharTxt"));

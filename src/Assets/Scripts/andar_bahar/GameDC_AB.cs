@@ -119,6 +119,7 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
     public static GameObject totalPlayInfoRUI { get; set; }
     public GameObject winSingleBetSlotInfoUI { get; private set; }
     public GameObject winDoubleBetSlotInfoUI { get; private set; }
+    public GameObject winBaharBetSlotInfoUI { get; private set; }
     [HideInInspector]
     public GameObject section1WinPS;
     [HideInInspector]
@@ -309,11 +310,11 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
 
                     if (GameController.Instance.betPriceMap.ContainsKey(seat.Length))
                     {
-                        winSingleBetSlotInfoUI.SetActive(true);
-                        winSingleBetSlotInfoUI.transform.position = baharButtonLeft.transform.position + pos;
-                        winSingleBetSlotInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
-                        winSingleBetSlotInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = seatBet.ToString();
-                        winSingleBetSlotInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = winTotal.baharWin.ToString();
+                        winBaharBetSlotInfoUI.SetActive(true);
+                        winBaharBetSlotInfoUI.transform.position = baharButtonLeft.transform.position + pos;
+                        winBaharBetSlotInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
+                        winBaharBetSlotInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = seatBet.ToString();
+                        winBaharBetSlotInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = winTotal.baharWin.ToString();
                     }
                 }
                 else
@@ -574,6 +575,10 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
         winSingleBetSlotInfoUI.SetActive(false);
         winSingleBetSlotInfoUI.transform.SetParent(infoLayer.transform);
         winSingleBetSlotInfoUI.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+
+        winBaharBetSlotInfoUI = Instantiate(betSlotInfoPrefab) as GameObject;
+        winBaharBetSlotInfoUI.SetActive(false);
+        winBaharBetSlotInfoUI.transform.SetParent(infoLayer.transform);
 
         winDoubleBetSlotInfoUI = Instantiate(betSlotInfoPrefab) as GameObject;
         winDoubleBetSlotInfoUI.SetActive(false);
@@ -1155,6 +1160,7 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
         ResetBetButtons();
 
         winSingleBetSlotInfoUI.SetActive(false);
+        winBaharBetSlotInfoUI.SetActive(false);
         winDoubleBetSlotInfoUI.SetActive(false);
 
         UpdateRoomID(roomID);
@@ -2272,6 +2278,7 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
         Destroy(betSlotInfoUI);
         Destroy(winSingleBetSlotInfoUI);
         Destroy(winDoubleBetSlotInfoUI);
+        Destroy(winBaharBetSlotInfoUI);
         Destroy(totalPlayInfoUI);
         Destroy(betSlotInfoRUI);
         Destroy(totalPlayInfoRUI);
