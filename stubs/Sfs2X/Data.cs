@@ -15,35 +15,27 @@ namespace Sfs2X.Entities.Data
         string[] GetKeys();
         int GetInt(string key);
         long GetLong(string key);
-        double GetDouble(string key);
         bool GetBool(string key);
         string GetText(string key);
         string GetUtfString(string key);
         ISFSArray GetSFSArray(string key);
-        ISFSObject GetSFSObject(string key);
         void PutInt(string key, int value);
         void PutLong(string key, long value);
-        void PutDouble(string key, double value);
         void PutBool(string key, bool value);
         void PutText(string key, string value);
         void PutUtfString(string key, string value);
         void PutSFSArray(string key, ISFSArray value);
-        void PutSFSObject(string key, ISFSObject value);
         string ToJson();
     }
 
     public interface ISFSArray : ICollection
     {
         void AddSFSObject(ISFSObject value);
-        ISFSObject GetSFSObject(int index);
-        int Size();
     }
 
     public class SFSObject : ISFSObject
     {
         readonly Dictionary<string, object> data = new Dictionary<string, object>();
-
-        public static SFSObject NewInstance() { return new SFSObject(); }
 
         public bool ContainsKey(string key) { return data.ContainsKey(key); }
         public string[] GetKeys() { return data.Keys.ToArray(); }
@@ -52,23 +44,19 @@ namespace Sfs2X.Entities.Data
 
         public int GetInt(string key) { return Get<int>(key); }
         public long GetLong(string key) { return Get<long>(key); }
-        public double GetDouble(string key) { return Get<double>(key); }
         public bool GetBool(string key) { return Get<bool>(key); }
         public string GetText(string key) { return Get<string>(key); }
         public string GetUtfString(string key) { return Get<string>(key); }
         public ISFSArray GetSFSArray(string key) { return Get<ISFSArray>(key); }
-        public ISFSObject GetSFSObject(string key) { return Get<ISFSObject>(key); }
 
         public void PutInt(string key, int value) { data[key] = value; }
         public void PutLong(string key, long value) { data[key] = value; }
-        public void PutDouble(string key, double value) { data[key] = value; }
         public void PutBool(string key, bool value) { data[key] = value; }
         public void PutText(string key, string value) { data[key] = value; }
         public void PutUtfString(string key, string value) { data[key] = value; }
         public void PutSFSArray(string key, ISFSArray value) { data[key] = value; }
-        public void PutSFSObject(string key, ISFSObject value) { data[key] = value; }
 
-        /// <summary>Each value as [type, value]: i int, l long, d double, b bool, s string, a array, o object.</summary>
+        /// <summary>Each value as [type, value]: i int, l long, b bool, s string, a array, o object.</summary>
         public string ToJson() { return ToNode().ToJsonString(); }
 
         internal JsonObject ToNode()
@@ -84,7 +72,6 @@ namespace Sfs2X.Entities.Data
             {
                 case int i: return new JsonArray("i", i);
                 case long l: return new JsonArray("l", l);
-                case double d: return new JsonArray("d", d);
                 case bool b: return new JsonArray("b", b);
                 case string s: return new JsonArray("s", s);
                 case SFSArray a: return new JsonArray("a", a.ToNode());
@@ -103,7 +90,6 @@ namespace Sfs2X.Entities.Data
             {
                 case "i": return v.GetValue<int>();
                 case "l": return v.GetValue<long>();
-                case "d": return v.GetValue<double>();
                 case "b": return v.GetValue<bool>();
                 case "s": return v.GetValue<string>();
                 case "a": return SFSArray.FromNode(v.AsArray());
@@ -128,8 +114,6 @@ namespace Sfs2X.Entities.Data
     {
         readonly List<object> items = new List<object>();
 
-        public static SFSArray NewInstance() { return new SFSArray(); }
-
         public int Count { get { return items.Count; } }
         public bool IsSynchronized { get { return false; } }
         public object SyncRoot { get { return items; } }
@@ -137,8 +121,6 @@ namespace Sfs2X.Entities.Data
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 
         public void AddSFSObject(ISFSObject value) { items.Add(value); }
-        public ISFSObject GetSFSObject(int index) { return (ISFSObject)items[index]; }
-        public int Size() { return items.Count; }
 
         internal JsonArray ToNode()
         {

@@ -26,10 +26,6 @@ namespace SFSLitJson
 
         public JsonData(string s) : this(JsonType.String, s) { }
 
-        public JsonType GetJsonType() { return type; }
-        public bool IsArray { get { return type == JsonType.Array; } }
-        public bool IsObject { get { return type == JsonType.Object; } }
-
         public int Count
         {
             get

@@ -2,7 +2,7 @@
 // server stand-in (stubs/GameServer) and raises the SmartFox events from what the server sends.
 //
 // Wire protocol: one JSON object per line, each way. "c" names the message. SFSObject values travel
-// as SFSObject.ToJson() gives them: every value is [type, value], type one of i l d b s a o.
+// as SFSObject.ToJson() gives them: every value is [type, value], type one of i l b s a o.
 //   client -> server
 //     {"c":"login","user":NAME,"pass":PASSWORD,"zone":ZONE,"params":SFSOBJECT}
 //     {"c":"logout"}

@@ -45,8 +45,6 @@ namespace UnityEngine
 
         class InvokeEntry { public MonoBehaviour target; public string method; public double at; public float repeat; }
 
-        public static int FrameCount { get; private set; }
-
         /// <summary>Sends a message (Awake, Start, OnEnable...) to a behaviour if it defines it; exceptions are logged as Unity does.</summary>
         internal static void Send(MonoBehaviour mb, string message)
         {
@@ -220,7 +218,6 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.BeginFrame();
-            FrameCount++;
             var behaviours = SceneManager.AllActiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled && b.awoken && !b.destroyed).ToList();
             foreach (MonoBehaviour mb in behaviours)
                 if (!mb.started && mb.gameObject.activeInHierarchy && mb.enabled) { mb.started = true; Send(mb, "Start"); }

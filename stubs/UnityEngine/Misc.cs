@@ -173,7 +173,6 @@ namespace UnityEngine
     {
         readonly List<Vector2> keys = new List<Vector2>();
         public AnimationCurve(params Vector2[] points) { keys.AddRange(points.OrderBy(p => p.x)); }
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1) { return new AnimationCurve(new Vector2(t0, v0), new Vector2(t1, v1)); }
 
         public float Evaluate(float t)
         {

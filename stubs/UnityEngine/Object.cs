@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objName; } set { objName = value ?? ""; } }
 
-        internal bool IsAlive { get { return !destroyed; } }
-
         public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 
         public static bool operator ==(Object a, Object b)
