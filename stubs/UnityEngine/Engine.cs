@@ -73,9 +73,7 @@ namespace UnityEngine
         }
 
         /// <summary>An object became active in a scene: fill unwired fields, then Awake/OnEnable its active behaviours.</summary>
-        internal static void Wake(GameObject go) { WakeTree(go); }
-
-        internal static void WakeTree(GameObject go)
+        internal static void Wake(GameObject go)
         {
             SceneFields.Fill(go);
             var list = go.SelfAndDescendants().Where(g => g.activeInHierarchy).ToList();
@@ -155,6 +153,7 @@ namespace UnityEngine
             }
             co.done = true;
             coroutines.Remove(co);
+            waits.Remove(co);
         }
 
         // ---- invoke ----

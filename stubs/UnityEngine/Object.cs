@@ -309,7 +309,7 @@ namespace UnityEngine
                         CopyFields(src, (Component)pair.Value, map);
             }
             finally { Engine.HoldMessages = hold; }
-            if (!Engine.HoldMessages && copy.scene != null && copy.activeInHierarchy) Engine.WakeTree(copy);
+            if (!Engine.HoldMessages && copy.scene != null && copy.activeInHierarchy) Engine.Wake(copy);
             return copy;
         }
 
