@@ -147,6 +147,31 @@ namespace Start
             return box;
         }
 
+        /// <summary>A score card of result slots, each with the children the code reaches by index:
+        /// "Name:img", "Name:text" or "Name:obj", a "/" nesting one under another.</summary>
+        static T ScoreCard<T>(Transform parent, int slots, params string[] children) where T : MonoBehaviour
+        {
+            T score = Ui.Add<T>("ScoreCard", parent);
+            var objs = new Transform[slots];
+            for (int i = 0; i < slots; i++)
+            {
+                objs[i] = Ui.Obj("Result" + i, score.transform).transform;
+                foreach (string c in children)
+                {
+                    string[] kind = c.Split(':');
+                    string[] path = kind[0].Split('/');
+                    Transform under = path.Length > 1 ? objs[i].Find(path[0]) ?? Ui.Obj(path[0], objs[i]).transform : objs[i];
+                    string name = path[path.Length - 1];
+                    if (kind[1] == "img") Ui.Img(name, under);
+                    else if (kind[1] == "text") Ui.Label(name, under);
+                    else Ui.Obj(name, under);
+                }
+            }
+            Set(score, "gamehistoryObjs", objs);
+            Set(score, "bonusImages", Ui.Arts("bonus_x", 5));
+            return score;
+        }
+
         public static void STW()
         {
             GameObject root = Root("GameSTW");
@@ -210,16 +235,8 @@ namespace Start
             game.instructionPanel = Ui.Obj("Instruction", t, false);
             Ui.Label("Text", game.instructionPanel.transform, "Pick a chip, then click a number. Right-click a number to undo.");
 
-            ScoreCard_STW score = Ui.Add<ScoreCard_STW>("ScoreCard", t);
-            score.gamehistoryObjs = new Transform[10];
-            for (int i = 0; i < 10; i++)
-            {
-                Image slot = Ui.Img("Result" + i, score.transform);
-                Ui.Label("Number", slot.transform);
-                Ui.Img("Bonus", slot.transform, "bonus");
-                score.gamehistoryObjs[i] = slot.transform;
-            }
-            score.bonusImages = Ui.Arts("bonus_x", 5);
+            ScoreCard_STW score = ScoreCard<ScoreCard_STW>(t, 10, "Number:text", "Bonus:img");
+            foreach (Transform slot in score.gamehistoryObjs) slot.gameObject.AddComponent<Image>();
             score.numberColors = Enumerable.Range(0, 10).Select(i => new Color(i / 10f, 0, 1 - i / 10f, 1)).ToArray();
             game.scoreCard = score;
 
@@ -227,36 +244,8 @@ namespace Start
             game.infoLayer = Ui.Obj("InfoLayer", t).transform;
             game.winDialog = WinDialog<Windialog_STW>(t);
 
-            InfoPanel_STW info = Ui.Add<InfoPanel_STW>("InfoPanel", t, false);
-            Transform it = info.transform;
-            info.closeBtn = Ui.Btn("Close", it, "Close");
-            info.historyBtn = Ui.Btn("HistoryTab", it, "History");
-            info.resultBtn = Ui.Btn("ResultTab", it, "Result");
-            info.rulesBtn = Ui.Btn("RulesTab", it, "Rules");
-            info.reportBtn = Ui.Btn("ReportTab", it, "Report");
-            info.enableBtnBg = Ui.Art("tab_on");
-            info.disableBtnBg = Ui.Art("tab_off");
-            info.historyPanel = Ui.Obj("History", it, false);
-            info.gameHistoryCont = List("List", info.historyPanel.transform);
-            info.playTotalT = Ui.Label("PlayTotal", info.historyPanel.transform);
-            info.wonTotalT = Ui.Label("WonTotal", info.historyPanel.transform);
-            info.endPTotalT = Ui.Label("EndPointTotal", info.historyPanel.transform);
-            info.resultPanel = Ui.Obj("Result", it, false);
-            info.resultCont = List("List", info.resultPanel.transform);
-            info.rulesPanel = Ui.Obj("Rules", it, false);
-            Ui.Label("Text", info.rulesPanel.transform, "Bet on the digits 0-9; even and odd bet on five digits at once. The wheel stops on one digit.");
-            info.reportPanel = Ui.Obj("Report", it, false);
-            info.reportCont = List("List", info.reportPanel.transform);
-            info.reportCalender0 = Calendar("From", info.reportPanel.transform);
-            info.reportCalender1 = Calendar("To", info.reportPanel.transform);
-            info.reportViewBtn = Ui.Btn("View", info.reportPanel.transform, "View");
-            info.reportPrintBtn = Ui.Btn("Print", info.reportPanel.transform, "Print");
-            info.historyloadingpanel = Ui.Obj("HistoryLoading", it, false);
-            info.reportloadingpanel = Ui.Obj("ReportLoading", it, false);
-            info.historyPrefab = Row<HistoryItem_STW>("HistoryItem");
-            info.resultPrefab = Player.Prefab("ResultItem");
-            info.reportPrefab = Row<ReportObj_STW>("ReportItem");
-            game.infoPanel = info;
+            game.infoPanel = InfoPanel<InfoPanel_STW>(t, "Bet on the digits 0-9; even and odd bet on five digits at once. The wheel stops on one digit.",
+                ("historyPrefab", Row<HistoryItem_STW>("HistoryItem")), ("resultPrefab", Player.Prefab("ResultItem")), ("reportPrefab", Row<ReportObj_STW>("ReportItem")));
         }
     
 
@@ -330,16 +319,7 @@ namespace Start
             game.statusBlinker = Ui.Add<Animator>("StatusBlinker", t);
             game.statusBlinker.gameObject.AddComponent<StatusBlink>();
 
-            ScoreCard_TC score = Ui.Add<ScoreCard_TC>("ScoreCard", t);
-            score.gamehistoryObjs = new Transform[8];
-            for (int i = 0; i < 8; i++)
-            {
-                Transform slot = Ui.Obj("Result" + i, score.transform).transform;
-                Ui.Label("Number", slot);
-                Ui.Label("LastTwo", slot);
-                Ui.Label("Last", slot);
-                score.gamehistoryObjs[i] = slot;
-            }
+            ScoreCard_TC score = ScoreCard<ScoreCard_TC>(t, 8, "Number:text", "LastTwo:text", "Last:text");
             score.drawTimeTxt = new Text[0];
             game.scoreCard = score;
 
@@ -507,17 +487,7 @@ namespace Start
             game.roomIDTxt = Ui.Label("RoomID", t);
             game.statusMsgTxt = Ui.Label("Status", t);
 
-            ScoreCard_JJ score = Ui.Add<ScoreCard_JJ>("ScoreCard", t);
-            score.gamehistoryObjs = new Transform[8];
-            for (int i = 0; i < 8; i++)
-            {
-                Transform slot = Ui.Obj("Result" + i, score.transform).transform;
-                Ui.Img("Value", slot);
-                Ui.Img("Suit", slot);
-                Ui.Img("Bonus", slot);
-                score.gamehistoryObjs[i] = slot;
-            }
-            score.bonusImages = Ui.Arts("bonus_x", 5);
+            ScoreCard_JJ score = ScoreCard<ScoreCard_JJ>(t, 8, "Value:img", "Suit:img", "Bonus:img");
             score.cardValueI = wheel.cardValueI;
             score.cardSuiteI = wheel.cardSuiteI;
             game.scoreCard = score;
@@ -593,18 +563,7 @@ namespace Start
             game.timerBg = Ui.Img("TimerBar", t);
             game.instructionPanel = Ui.Add<SC1.InstructionPanel_SC>("InstructionPanel", t);
 
-            SC1.ScoreCard_SC score = Ui.Add<SC1.ScoreCard_SC>("ScoreCard", t);
-            score.gamehistoryObjs = new Transform[8];
-            for (int i = 0; i < 8; i++)
-            {
-                Transform slot = Ui.Obj("Result" + i, score.transform).transform;
-                Ui.Img("Value", slot);
-                Ui.Img("Suit", slot);
-                Ui.Img("Bonus", slot);
-                Ui.Obj("New", slot);
-                score.gamehistoryObjs[i] = slot;
-            }
-            score.bonusImages = Ui.Arts("bonus_x", 5);
+            SC1.ScoreCard_SC score = ScoreCard<SC1.ScoreCard_SC>(t, 8, "Value:img", "Suit:img", "Bonus:img", "New:obj");
             score.cardValueI = wheel.cardValueI;
             score.cardSuiteI = wheel.cardSuiteI;
             game.scoreCard = score;
@@ -662,20 +621,7 @@ namespace Start
             game.timerBg = Ui.Img("TimerBar", t);
             game.instructionPanel = Ui.Add<FC1.InstructionPanel_FC>("InstructionPanel", t);
 
-            FC1.ScoreCard_FC score = Ui.Add<FC1.ScoreCard_FC>("ScoreCard", t);
-            score.gamehistoryObjs = new Transform[8];
-            for (int i = 0; i < 8; i++)
-            {
-                Transform slot = Ui.Obj("Result" + i, score.transform).transform;
-                Transform card = Ui.Obj("Card", slot).transform;
-                Ui.Label("Value", card);
-                Ui.Img("Suit", card);
-                Ui.Img("Bonus", slot);
-                Ui.Obj("New", slot);
-                score.gamehistoryObjs[i] = slot;
-            }
-            score.bonusImages = Ui.Arts("bonus_x", 5);
-            game.scoreCard = score;
+            game.scoreCard = ScoreCard<FC1.ScoreCard_FC>(t, 8, "Card/Value:text", "Card/Suit:img", "Bonus:img", "New:obj");
 
             game.buttonBlocker = Ui.Obj("Blocker", t, false);
             game.infoLayer = Ui.Obj("InfoLayer", t).transform;
@@ -716,20 +662,8 @@ namespace Start
             game.timerBg = Ui.Img("TimerBar", t);
             game.instructionPanel = Ui.Add<SYVOLOR.InstructionPanel_20C>("InstructionPanel", t);
 
-            SYVOLOR.ScoreCard_20C score = Ui.Add<SYVOLOR.ScoreCard_20C>("ScoreCard", t);
-            score.gamehistoryObjs = new Transform[8];
-            for (int i = 0; i < 8; i++)
-            {
-                Transform slot = Ui.Obj("Result" + i, score.transform).transform;
-                Ui.Obj("New", slot);
-                Transform card = Ui.Obj("Card", slot).transform;
-                Ui.Label("Value", card);
-                Ui.Img("Suit", card);
-                Ui.Img("Bonus", slot);
-                score.gamehistoryObjs[i] = slot;
-            }
+            SYVOLOR.ScoreCard_20C score = ScoreCard<SYVOLOR.ScoreCard_20C>(t, 8, "New:obj", "Card/Value:text", "Card/Suit:img", "Bonus:img");
             score.cardSuiteI = Suits(4);
-            score.bonusImages = Ui.Arts("bonus_x", 5);
             game.scoreCard = score;
 
             game.buttonBlocker = Ui.Obj("Blocker", t, false);
@@ -819,15 +753,7 @@ namespace Start
             game.statusBlinker = Ui.Add<Animator>("StatusBlinker", t);
             game.winFrameAnim = Ui.Obj("WinFrame", t, false);
 
-            ScoreCard_DC_AB score = Ui.Add<ScoreCard_DC_AB>("ScoreCard", t);
-            score.gamehistoryObjs = new Transform[8];
-            for (int i = 0; i < 8; i++)
-            {
-                Transform slot = Ui.Obj("Result" + i, score.transform).transform;
-                foreach (string n in new[] { "Bahar", "Andar", "Number", "Bonus" }) Ui.Label(n, slot);
-                score.gamehistoryObjs[i] = slot;
-            }
-            game.scoreCard = score;
+            game.scoreCard = ScoreCard<ScoreCard_DC_AB>(t, 8, "Bahar:text", "Andar:text", "Number:text", "Bonus:text");
 
             game.buttonBlocker = Ui.Obj("Blocker", t, false);
             game.infoLayer = Ui.Obj("InfoLayer", t).transform;

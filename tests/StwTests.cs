@@ -1,5 +1,3 @@
-using System.Net.Http;
-using SFSLitJson;
 using UnityEngine;
 using Xunit;
 
@@ -91,24 +89,7 @@ namespace Tests
             Player.Click(g + "BetChips/Chip5");
             Player.Click(g + "Seats/7");
             User.WaitFor(() => !User.Active(g + "Blocker") && User.Text(g + "InPlay") == "0", 40);
-
-            Player.Click(g + "Info");
-            string info = g + "InfoPanel/";
-            User.WaitFor(() => Player.Find(info + "History/List/Viewport/Content/0H") != null);
-            Assert.Equal("5", User.Text(info + "History/List/Viewport/Content/0H/playTxt"));
-            Player.Click(info + "RulesTab");
-            Assert.True(User.Active(info + "Rules/Text"));
-            Assert.False(User.Active(info + "History"));
-
-            Player.Click(info + "ReportTab");
-            Player.Click(info + "Report/From/PreviousDay");
-            Player.Click(info + "Report/View");
-            string content = info + "Report/List/Viewport/Content";
-            User.WaitFor(() => Player.Find(content).transform.childCount == 1 && Games.Interactable(info + "Report/View"));
-            string from = User.Text(info + "Report/From/Date"), to = User.Text(info + "Report/To/Date");
-            string answer = new HttpClient().GetStringAsync("http://127.0.0.1/SS/SS_API/api/playerGames.php?username=carol&fromDate=" + from + "&toDate=" + to).Result;
-            string played = ((int)JsonMapper.ToObject(answer)["playedChips"]).ToString("F");
-            Assert.Equal(played, User.Text(content + "/ReportItem(Clone)/betTxt"));
+            Games.CheckInfoPanel(g, "carol", 5);
         }
 
         [Fact]

@@ -1,5 +1,3 @@
-using System.Net.Http;
-using SFSLitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -106,18 +104,7 @@ namespace Tests
             Player.Click(info + "closeBtn");
             User.WaitFor(() => !User.Active(g + "Blocker") && User.Text(g + "InPlay") == "0", 40);
 
-            Player.Click(g + "Info");
-            Player.Click(info + "historyBtn");
-            User.WaitFor(() => User.Text(info + "gameHistoryCont/Viewport/Content/0H/playTxt") == "5");
-            Player.Click(info + "rulesBtn");
-            Assert.True(User.Active(info + "rulesPanel/Text"));
-            Player.Click(info + "reportBtn");
-            Player.Click(info + "reportViewBtn");
-            string content = info + "reportCont/Viewport/Content";
-            User.WaitFor(() => Player.Find(content + "/ReportItem(Clone)") != null && Games.Interactable(info + "reportViewBtn"));
-            string day = User.Text(info + "reportCalender0/Date");
-            string answer = new HttpClient().GetStringAsync("http://127.0.0.1/api/playerGames.php?username=carol&fromDate=" + day + "&toDate=" + day).Result;
-            Assert.Equal(((int)JsonMapper.ToObject(answer)["playedChips"]).ToString("F"), User.Text(content + "/ReportItem(Clone)/betTxt"));
+            Games.CheckInfoPanel(g, "carol", 5);
         }
     }
 }
