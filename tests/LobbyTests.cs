@@ -230,6 +230,11 @@ namespace Tests
         public void ExitLogsOutInTheLobbyAndQuitsAtTheLoginPanel()
         {
             User.StartAndLogIn();
+            Player.Click("Canvas/FrontPanel/Lobby/Games/STW1");
+            User.WaitFor(() => User.Active("Canvas/GameContainer/GameSTW/Seats/9"));
+            User.WaitFor(() => Player.Find("Canvas/Header/GameTab/CloseGame").GetComponent<Button>().interactable, 25);
+            Player.Click("Canvas/Header/GameTab/CloseGame");
+            User.WaitFor(() => User.Active("Canvas/FrontPanel/Lobby/Games") && !SceneManager.GetSceneByName("GameSTW").isLoaded);
             Player.Click("Canvas/ExitContainer/Exit");
             User.WaitFor(() => User.Active("Canvas/FrontPanel/Login") && !User.Active("Canvas/Header"));
             Assert.False(Application.isQuitting);
@@ -274,6 +279,9 @@ namespace Tests
                 User.WaitFor(() => User.Text(Popup + "/AlertTxt") == Constants.UNABLE_TO_CONNECT_SERVER);
                 Assert.Equal(LobbyState.STOPPED, UIManager.Instance.lobbyState);
                 Assert.True(User.Active("Canvas/RetryConnection"));
+                User.WaitFor(() => !SceneManager.GetSceneByName("GameSTW").isLoaded);
+                world.Server.Stop();
+                User.WaitFor(() => User.Active("Canvas/NetworkError") && UIManager.Instance.lobbyState == LobbyState.RECONNECTING, 20);
             }
             finally
             {

@@ -165,6 +165,7 @@ namespace Aptitude
                         }
                     }
                     SceneManager.UnloadSceneAsync(s);
+                    iGame = null;
                 }
             }
         }
