@@ -206,8 +206,13 @@ namespace Tests
             User.WaitFor(() => User.Active("Canvas/GameContainer/GameSTW/Seats/9"));
             Assert.False(User.Active("Canvas/LoaderPanel"));
             Assert.Equal("SPIN THE WHEEL", User.Text("Canvas/Header/GameTab/GameName"));
-            User.WaitFor(() => Player.Find("Canvas/Header/GameTab/CloseGame").GetComponent<Button>().interactable, 25);
+            CloseSTWToTheLobby();
+        }
 
+        /// <summary>Clicks Close game once it is enabled, and waits for the lobby and for the game's scene to unload.</summary>
+        static void CloseSTWToTheLobby()
+        {
+            User.WaitFor(() => Games.Interactable("Canvas/Header/GameTab/CloseGame"), 25);
             Player.Click("Canvas/Header/GameTab/CloseGame");
             User.WaitFor(() => User.Active("Canvas/FrontPanel/Lobby/Games") && Player.Find("Canvas/GameContainer/GameSTW") == null);
             User.WaitFor(() => !SceneManager.GetSceneByName("GameSTW").isLoaded);
@@ -232,9 +237,7 @@ namespace Tests
             User.StartAndLogIn();
             Player.Click("Canvas/FrontPanel/Lobby/Games/STW1");
             User.WaitFor(() => User.Active("Canvas/GameContainer/GameSTW/Seats/9"));
-            User.WaitFor(() => Player.Find("Canvas/Header/GameTab/CloseGame").GetComponent<Button>().interactable, 25);
-            Player.Click("Canvas/Header/GameTab/CloseGame");
-            User.WaitFor(() => User.Active("Canvas/FrontPanel/Lobby/Games") && !SceneManager.GetSceneByName("GameSTW").isLoaded);
+            CloseSTWToTheLobby();
             Player.Click("Canvas/ExitContainer/Exit");
             User.WaitFor(() => User.Active("Canvas/FrontPanel/Login") && !User.Active("Canvas/Header"));
             Assert.False(Application.isQuitting);
