@@ -83,7 +83,7 @@ namespace Start
 
         static List<AnimationCurve> SpinCurve()
         {
-            return new List<AnimationCurve> { new AnimationCurve(new Vector2(0, 0), new Vector2(0.7f, 0.9f), new Vector2(1, 1)) };
+            return new List<AnimationCurve> { new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.7f, 0.9f), new Keyframe(1, 1)) };
         }
 
         /// <summary>A wheel ring: segments in the order given, each digit mapped to its segment.</summary>
@@ -377,8 +377,9 @@ namespace Start
         }
 
         /// <summary>The two-ring card wheel the card games share: the outer ring gives the value, the inner
-        /// ring the suit, the centre shows the card. Rings have one segment per value or suit.</summary>
-        static TWheel CardWheel<TWheel, TRing, THighlight>(Transform parent, string[] values, int suits)
+        /// ring the suit, the centre shows the card: its value as a text when valueText, else as an image.
+        /// Rings have one segment per value or suit.</summary>
+        static TWheel CardWheel<TWheel, TRing, THighlight>(Transform parent, string[] values, int suits, bool valueText)
             where TWheel : MonoBehaviour where TRing : MonoBehaviour where THighlight : MonoBehaviour
         {
             TWheel wheel = Ui.Add<TWheel>("Wheel", parent);
@@ -392,7 +393,7 @@ namespace Start
             Set(wheel, "bonusValSprite", Ui.Arts("bonus_x", 5));
             Set(wheel, "bonusValueImg", Ui.Img("BonusValue", wheel.transform));
             Transform result = Ui.Obj("Card", wheel.transform).transform;
-            Ui.Img("Value", result).gameObject.AddComponent<Text>();
+            if (valueText) Ui.Label("Value", result); else Ui.Img("Value", result);
             Ui.Img("Suit", result);
             Set(wheel, "resultObj", result);
             Set(wheel, "cardValueI", values.Select(v => Ui.Art("value_" + v)).ToArray());
@@ -446,7 +447,7 @@ namespace Start
             game.gameName = "JHANDA JHULAN";
             game.gameTimeLimit = 90;
             string[] values = { "J", "Q", "K" };
-            WheelController_JJ wheel = CardWheel<WheelController_JJ, Wheel_JJ, Highlight_JJ>(t, values, 4);
+            WheelController_JJ wheel = CardWheel<WheelController_JJ, Wheel_JJ, Highlight_JJ>(t, values, 4, false);
             wheel.centerWheel.AddComponent<WheelCentre_JJ>();
             game.wheelController = wheel;
 
@@ -532,7 +533,7 @@ namespace Start
             game.gameName = "SUPER CARDS";
             game.gameIDMark = "SC";
             string[] values = { "A", "K", "Q", "J" };
-            SC1.WheelController_SC wheel = CardWheel<SC1.WheelController_SC, SC1.Wheel_SC, SC1.Highlight_SC>(t, values, 4);
+            SC1.WheelController_SC wheel = CardWheel<SC1.WheelController_SC, SC1.Wheel_SC, SC1.Highlight_SC>(t, values, 4, false);
             wheel.centerWheel.AddComponent<SC1.InnerWheel_SC>();
             game.wheelController = wheel;
 
@@ -591,7 +592,7 @@ namespace Start
             game.gameName = "FUN CARDS";
             game.gameIDMark = "FC";
             game.gameTimeLimit = 90;
-            FC1.WheelController_FC wheel = CardWheel<FC1.WheelController_FC, FC1.Wheel_FC, FC1.Highlight_FC>(t, game.CardValueI, 4);
+            FC1.WheelController_FC wheel = CardWheel<FC1.WheelController_FC, FC1.Wheel_FC, FC1.Highlight_FC>(t, game.CardValueI, 4, true);
             wheel.centerWheel.AddComponent<FC1.InnerWheel_FC>();
             game.wheelController = wheel;
             game.CardSuiteI = Suits(4);
@@ -640,7 +641,7 @@ namespace Start
             game.gameName = "20 CARDS";
             game.gameIDMark = "TW";
             string[] values = { "A", "K", "Q", "J", "10" };
-            SYVOLOR.WheelController_20C wheel = CardWheel<SYVOLOR.WheelController_20C, SYVOLOR.Wheel_20C, SYVOLOR.Highlight_20C>(t, values, 4);
+            SYVOLOR.WheelController_20C wheel = CardWheel<SYVOLOR.WheelController_20C, SYVOLOR.Wheel_20C, SYVOLOR.Highlight_20C>(t, values, 4, true);
             wheel.centerWheel.AddComponent<SYVOLOR.InnerWheel_20C>();
             game.wheelController = wheel;
 

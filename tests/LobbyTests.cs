@@ -50,8 +50,15 @@ namespace Tests
                 Assert.Equal(world.Data.buildSize, new FileInfo(saved).Length);
                 Assert.Equal(1f, Player.Find("Canvas/UpdatePanel/Progress").GetComponent<Slider>().value);
                 Assert.Equal("Loader", SceneManager.GetActiveScene().name);
+
+                File.Delete(saved);
+                world.Data.build = "Missing.exe";
+                Player.Launch(0);
+                User.WaitFor(() => User.Text("Canvas/UpdatePanel/Status")?.StartsWith("Download failed: 404") == true);
+                Player.Wait(0.5f);
+                Assert.False(File.Exists(saved));
             }
-            finally { SetVersion("1.0"); }
+            finally { SetVersion("1.0"); world.Data.build = "Game.exe"; }
         }
 
         [Fact]
@@ -154,6 +161,7 @@ namespace Tests
             User.LogIn("demo", "demo123");
             User.WaitFor(() => User.Active("Canvas/FrontPanel/Lobby/Games"));
             User.StartGame();
+            Assert.DoesNotContain("demo123", File.ReadAllText(PlayerPrefs.FilePath));
             Assert.Equal("", Player.Find(Login + "UserName").GetComponent<InputField>().text);
             Assert.False(Player.Find(Login + "RememberMe").GetComponent<Toggle>().isOn);
         }

@@ -169,22 +169,28 @@ namespace UnityEngine
     public class Sprite : Object { }
     public class AudioClip : Object { }
 
+    public struct Keyframe
+    {
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
+    }
+
     public class AnimationCurve
     {
-        readonly List<Vector2> keys = new List<Vector2>();
-        public AnimationCurve(params Vector2[] points) { keys.AddRange(points.OrderBy(p => p.x)); }
+        readonly List<Keyframe> keys = new List<Keyframe>();
+        public AnimationCurve(params Keyframe[] keyframes) { keys.AddRange(keyframes.OrderBy(k => k.time)); }
 
         public float Evaluate(float t)
         {
             if (keys.Count == 0) return 0;
-            if (t <= keys[0].x) return keys[0].y;
+            if (t <= keys[0].time) return keys[0].value;
             for (int i = 1; i < keys.Count; i++)
-                if (t <= keys[i].x)
+                if (t <= keys[i].time)
                 {
-                    Vector2 a = keys[i - 1], b = keys[i];
-                    return a.y + (b.y - a.y) * (t - a.x) / (b.x - a.x);
+                    Keyframe a = keys[i - 1], b = keys[i];
+                    return a.value + (b.value - a.value) * (t - a.time) / (b.time - a.time);
                 }
-            return keys[keys.Count - 1].y;
+            return keys[keys.Count - 1].value;
         }
     }
 

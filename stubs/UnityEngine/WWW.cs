@@ -21,6 +21,8 @@ namespace UnityEngine
         public string error { get; private set; }
         public byte[] bytes { get { return data; } }
         public string text { get { return Encoding.UTF8.GetString(data); } }
+        /// <summary>The data as an asset bundle: bundles start with Unity's "UnityFS" signature; other data is none.</summary>
+        public AssetBundle assetBundle { get { return done && error == null && text.StartsWith("UnityFS") ? new AssetBundle { name = url } : null; } }
         public float progress { get { return done ? 1f : total > 0 ? (float)received / total : 0f; } }
 
         public WWW(string url)
@@ -59,4 +61,6 @@ namespace UnityEngine
 
         public void Dispose() { cancel.Cancel(); }
     }
+
+    public class AssetBundle : Object { }
 }

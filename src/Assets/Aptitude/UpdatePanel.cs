@@ -61,6 +61,11 @@ public class UpdatePanel : MonoBehaviour {
 		StartCoroutine(ShowProgress(www));
 
 		yield return www;
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			text.text = "Download failed: " + www.error;
+			yield break;
+		}
 		byte[] bytes = www.bytes;
 		text.text = "Saving to disk...";
 		WriteAllBytes(pathToDownload, bytes);

@@ -56,12 +56,13 @@ public class AssetBundleLoader : MonoBehaviour {
 		if (loadedBundles.Contains(bundleName)) {
 			yield break;
 		}
-		WWW www = new WWW(BundleURL(bundleName));
-		yield return www;
-		if (string.IsNullOrEmpty(www.error)) {
-			loadedBundles.Add(bundleName);
-		} else {
-			Debug.LogError("Bundle " + bundleName + " not loaded: " + www.error);
+		using (WWW www = new WWW(BundleURL(bundleName))) {
+			yield return www;
+			if (string.IsNullOrEmpty(www.error) && www.assetBundle != null) {
+				loadedBundles.Add(bundleName);
+			} else {
+				Debug.LogError("Bundle " + bundleName + " not loaded: " + www.error);
+			}
 		}
 	}
 }

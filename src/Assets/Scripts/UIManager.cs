@@ -259,9 +259,9 @@ namespace Aptitude
                     Canvas canvas = obj.GetComponent<Canvas>();
                     if (canvas != null)
                     {
-                        UnityEngine.Debug.Log("obj: " + obj.transform.GetChild(0).gameObject.name);
                         if (obj.transform.childCount > 0)
                         {
+                            UnityEngine.Debug.Log("obj: " + obj.transform.GetChild(0).gameObject.name);
                             gameObj = obj.transform.GetChild(0).gameObject;
                         }
                     }
@@ -633,7 +633,7 @@ namespace Aptitude
             {
                 JsonData jsonVale = JsonMapper.ToObject(data);
                 string userName = loginPanel.userNameField.text;
-                string passWord = loginPanel.passwordField.text;
+                string passWord = this.rememberMe ? loginPanel.passwordField.text : string.Empty;
                 bool rememberMe = this.rememberMe;
 
                 UserLoginDetails userDetails = new UserLoginDetails(userName, passWord, rememberMe);

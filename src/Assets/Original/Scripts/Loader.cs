@@ -49,13 +49,16 @@ public class Loader : MonoBehaviour {
     {
       yield return null;
     }
-    if(www.error == "404 Not Found" )
+    if(!string.IsNullOrEmpty(www.error))
     {
       alertPopup.SetActive(true);
+      www.Dispose();
+      yield break;
     }
     if(www.isDone)
     {
       data = jsonData(www);
+      www.Dispose();
     }
     else
     {

@@ -105,7 +105,7 @@ public class SFSConnect : MonoBehaviour {
 
 	public void Connect()
 	{
-		conAttemptStartTime = Time.time % 60;
+		conAttemptStartTime = Time.time;
 		sfs.Connect(cfg);
 
 	}
@@ -160,7 +160,7 @@ public class SFSConnect : MonoBehaviour {
 	private void OnConnection( BaseEvent evt )
 	{
 		
-		conAttemptEndTime = Time.time % 60;
+		conAttemptEndTime = Time.time;
 		if( (bool)evt.Params[ "success" ] )
 		{
 			noOfRetryAttempts = 0;
@@ -357,7 +357,7 @@ public class SFSConnect : MonoBehaviour {
 	private void OnConfigFileLoaded(BaseEvent evt)
 	{
 		Debug.Log ("Config File Found ");
-		conAttemptStartTime = Time.time % 60;
+		conAttemptStartTime = Time.time;
 
 	}
 	
@@ -446,7 +446,7 @@ public class SFSConnect : MonoBehaviour {
 
 	public void OnApplicationQuit()
 	{
-		if( sfs.IsConnected )
+		if( IsConnected )
 		{
 			sfs.RemoveAllEventListeners();
 			sfs.Disconnect ();

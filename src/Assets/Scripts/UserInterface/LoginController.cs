@@ -41,6 +41,13 @@ public class LoginController : MonoBehaviour
         system.SetSelectedGameObject(userNameField.gameObject, new BaseEventData(system));
     }
 
+    void OnDestroy()
+    {
+        if (SFSConnect.Instance == null) return;
+        SFSConnect.Instance.onLoginError -= OnLoginError;
+        SFSConnect.Instance.onLoginSuccess -= OnLoginSuccess;
+    }
+
     public void RemeberToggle()
     {
         if (UIManager.Instance.rememberMe)

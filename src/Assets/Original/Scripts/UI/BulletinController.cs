@@ -34,6 +34,7 @@ public class BulletinController : MonoBehaviour {
     {
        Debug.Log("ERROR: " + www.error);
     }
+    www.Dispose();
   }
 
   void OnEnable()
