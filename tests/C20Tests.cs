@@ -75,6 +75,11 @@ namespace Tests
         public void ABetOverTheBalanceGivesTheNotEnoughPointsAlert()
         {
             string g = Open("poor", "poor123");
+            Player.Click(g + "BetChips/Chip5");
+            Player.Click(g + "Random/Random4");
+            Assert.Equal("20", User.Text(g + "Inplay"));
+            Assert.False(User.Active("Canvas/Popups/AlertPopup"));
+            Player.Click(g + "Clear");
             Player.Click(g + "BetChips/Chip50");
             Player.Click(g + "Seats/00");
             Assert.Equal(Constants_20C_Texts.NotEnough, User.Text(g + "InstructionPanel/msgTxt"));

@@ -51,6 +51,8 @@ namespace Tests
             Player.Click(g + "Info");
             Player.Click(info + "historyBtn");
             User.WaitFor(() => Row(info + "gameHistoryCont", "playTxt")?.text == played.ToString());
+            RectTransform content = Player.Find(info + "gameHistoryCont/Viewport/Content").GetComponent<RectTransform>();
+            Assert.Equal(60f * content.transform.Cast<Transform>().Count(row => row.gameObject && row.Find("playTxt") != null), content.sizeDelta.y);
             Player.Click(info + "rulesBtn");
             Assert.True(User.Active(info + "rulesPanel/Text"));
             Assert.False(User.Active(info + "historyPanel"));

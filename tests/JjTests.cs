@@ -71,11 +71,27 @@ namespace Tests
             Assert.Equal(Constants_JJ.NOT_ENOUGH_POINTS, User.Text(g + "Status"));
 
             world.Server.Execute("transfer_points", "carol", "5000");
-            g = Open("carol", world.Server.User("carol").password);
-            Player.Click(g + "BetChips/Chip500");
-            for (int i = 0; i < 21; i++) Player.Click(g + "Seats/01");
-            Assert.Equal("10000", Chip(g, "01"));
-            Assert.Equal(Constants_JJ.MAX_LIMIT_REACHED, User.Text(g + "Status"));
+            world.Data.games["JJ1"].single_bet_limit = 5000;
+            try
+            {
+                g = Open("carol", world.Server.User("carol").password);
+                Player.Click(g + "BetChips/Chip500");
+                for (int i = 0; i < 11; i++) Player.Click(g + "Seats/01");
+                Assert.Equal("5000", Chip(g, "01"));
+                Assert.Equal(Constants_JJ.MAX_LIMIT_REACHED, User.Text(g + "Status"));
+            }
+            finally { world.Data.games["JJ1"].single_bet_limit = 10000; }
+
+            // Undoing a seat's bets one by one undoes the group chip only where the group's chip was last.
+            Player.Click(g + "BetChips/Chip10");
+            Player.Click(g + "Seats/20");
+            Player.Click(g + "Groups/Row0");
+            Player.Click(g + "Groups/Row0");
+            Player.Click(g + "Seats/20", true);
+            Player.Click(g + "Seats/20");
+            Player.Click(g + "Seats/20", true);
+            Player.Click(g + "Groups/Row0", true);
+            User.WaitFor(() => Chip(g, "00") == "10");
         }
 
         [Fact]

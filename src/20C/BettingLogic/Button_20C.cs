@@ -150,6 +150,7 @@ namespace SYVOLOR
                     group.UpdateTotalAmount();
                     gameS.UpdateTotalBalanceGroup();
                 }
+                parentName.RemoveAt(groupBetCount);
             }
             gameS.PlayMusic(Music.UNDO);
             gameS.SendClearSingleBetRequest(betHistory.LastOrDefault(), seat);

@@ -377,6 +377,7 @@ namespace SYVOLOR {
             var chipsRequired = 0;
             var dataArray = new SFSArray ();
             int totalReqChip = 0;
+            int startBalance = balance;
             try {
                 ValidateRandBet (section, chip);
                 List<string> section1BetSlots = null;
@@ -417,7 +418,7 @@ namespace SYVOLOR {
             } catch (Exception e) {
                 onError (e);
             }
-            if (chipsRequired <= (balance + totalReqChip)) {
+            if (chipsRequired <= (startBalance + totalReqChip)) {
                 return GameUtil.RandomBet.FULL;
             } else if (dataArray.Count > 0) {
                 return GameUtil.RandomBet.PARTIAL;
@@ -481,7 +482,7 @@ namespace SYVOLOR {
         }
         public void OnBetBtnClick () {
             SendAllBetRequest ();
-            SendClearRequest ();
+            SendClearRequest (true);
         }
         void OnClearBtnClick () {
             SendClearRequest ();
@@ -1462,7 +1463,7 @@ namespace SYVOLOR {
                 previousChipsRequired += item.Value;
             }
 
-            if (previousChipsRequired > balance) {
+            if (previousChipsRequired > balance + currentChipsRequired) {
                 throw new GameUtil.NotEnoughCoinsException ();
             }
         }

@@ -189,7 +189,16 @@ namespace SYVOLOR
 			}
             
 
+			if (!string.IsNullOrEmpty(url.error))
+			{
+				reportloadingpanel.SetActive(false);
+				reportViewBtn.interactable = true;
+				reportPrintBtn.interactable = true;
+				url.Dispose();
+				yield break;
+			}
 			string data = jsonData (url);
+			url.Dispose();
 			JsonData itemData = JsonMapper.ToObject (data);
 
 			reportHistory.Clear ();
@@ -247,7 +256,14 @@ namespace SYVOLOR
 				yield return null;
 			}
             
+			if (!string.IsNullOrEmpty(url.error))
+			{
+				historyloadingpanel.SetActive(false);
+				url.Dispose();
+				yield break;
+			}
 			string data = jsonData (url);
+			url.Dispose();
 			JsonData itemData = JsonMapper.ToObject (data);
 
 		   	Aptitude.GameController.Instance.gameHistory.Clear ();
@@ -356,7 +372,7 @@ namespace SYVOLOR
 
 			Debug.Log ("count: " + gameHistoryList.Count);
 
-			gameHistoryCont.transform.GetChild (0).GetChild (0).GetComponent<RectTransform> ().sizeDelta = new Vector2 (gameHistorysize.x, (gameHistorysize.y * (gameHistoryList.Count + (gameHistoryList.Count * 10))));
+			gameHistoryCont.transform.GetChild (0).GetChild (0).GetComponent<RectTransform> ().sizeDelta = new Vector2 (gameHistorysize.x, (gameHistorysize.y + 10) * gameHistoryList.Count);
 
 			foreach (GameUtil.GameHistory history in gameHistoryList) 
 			{

@@ -23,7 +23,7 @@ namespace SYVOLOR
 
         void Awake()
         {
-            anglePerItem = 360 / prize.Count;
+            anglePerItem = 360f / prize.Count;
         }
 
         public void StartRotation(string number)

@@ -264,7 +264,15 @@ public class InfoPanel_DC_AB : MonoBehaviour
     IEnumerator LoadReportData(WWW url) {
         Debug.Log(url.url);
         while (!url.isDone) { yield return null; }
+        if (!string.IsNullOrEmpty(url.error)) {
+            reportloadingpanel.SetActive(false);
+            reportViewBtn.interactable = true;
+            reportPrintBtn.interactable = true;
+            url.Dispose();
+            yield break;
+        }
         string data = jsonData(url);
+        url.Dispose();
         JsonData jsonHistory = JsonMapper.ToObject(data);
         reportHistory.Clear();
         string date = DateTime.Now.ToString("dd-MM-yyyy");
@@ -305,7 +313,13 @@ public class InfoPanel_DC_AB : MonoBehaviour
 
     IEnumerator LoadData(WWW url) {
         while (!url.isDone) { yield return null; }
+        if (!string.IsNullOrEmpty(url.error)) {
+            historyloadingpanel.SetActive(false);
+            url.Dispose();
+            yield break;
+        }
         string data = jsonData(url);
+        url.Dispose();
         JsonData jsonHistory = JsonMapper.ToObject(data);
         GameController.Instance.gameHistory.Clear();
         totalCurrentEntry = 0;
@@ -390,7 +404,7 @@ public class InfoPanel_DC_AB : MonoBehaviour
         int endpoint = 0;
         Vector2 paySlipSize = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 50);
         Debug.Log("count: " + gameHistoryList.Count);
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(paySlipSize.x, paySlipSize.y * (gameHistoryList.Count + (gameHistoryList.Count * 10)));
+        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(paySlipSize.x, (paySlipSize.y + 10) * gameHistoryList.Count);
         foreach (GameHistory gameHistory in gameHistoryList) {
             GameObject go = Instantiate(historyPrefab);
             go.transform.SetParent(gameHistoryCont.transform.GetChild(0).GetChild(0), false);

@@ -157,6 +157,7 @@ public class Button_JJ : MonoBehaviour, IPointerClickHandler, IPointerEnterHandl
                         }
                         gameS.UpdateTotalBalanceGroup ();
                     }
+                    parentName.RemoveAt (groupBetCount);
                 }
 
             gameS.PlayMusic(GameUtil.Music.UNDO);

@@ -860,7 +860,7 @@ public class GameSTW : MonoBehaviour, GameCentre {
             try
             {
                 // validate seat bet
-                ValidateSingleBet(currentBet, seat);
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 
                 if (seatBetDict.ContainsKey(seat))
                 {
@@ -1213,7 +1213,7 @@ public class GameSTW : MonoBehaviour, GameCentre {
             totalRebetChips += betSeat.Value;
         }
 
-        if (totalRebetChips > balance)
+        if (totalRebetChips > balance + totalMainChips)
         {
             throw new NotEnoughCoinsException();
         }

@@ -96,7 +96,16 @@ public class InfoPanel_FC : MonoBehaviour {
             yield return null;
         }
 
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            reportloadingpanel.SetActive(false);
+            reportViewBtn.interactable = true;
+            reportPrintBtn.interactable = true;
+            url.Dispose();
+            yield break;
+        }
         string data = jsonData(url);
+        url.Dispose();
         JsonData Data = JsonMapper.ToObject(data);
 
         reportHistory.Clear();
@@ -212,7 +221,13 @@ public class InfoPanel_FC : MonoBehaviour {
 			yield return null;		// wait while the page is not totally loaded
 		}
         
+		if (!string.IsNullOrEmpty(url.error)) {
+			historyloadingpanel.SetActive(false);
+			url.Dispose();
+			yield break;
+		}
 		string data = jsonData (url);
+		url.Dispose();
 		JsonData Data = JsonMapper.ToObject (data);
 
 		Aptitude.GameController.Instance.gameHistory.Clear ();
@@ -311,7 +326,7 @@ public class InfoPanel_FC : MonoBehaviour {
 		int totalPlayAmount = 0, totalWinAmount = 0, totalEndAmount = 0;
 		Vector2 size = new Vector2(gameHistoryCont.transform.GetChild (0).GetChild (0).GetComponent<RectTransform> ().sizeDelta.x, 50);
 		Debug.Log ("count: " + gameHistoryList.Count);
-		gameHistoryCont.transform.GetChild (0).GetChild (0).GetComponent<RectTransform> ().sizeDelta = new Vector2 (size.x, size.y * (gameHistoryList.Count+gameHistoryList.Count*10));
+		gameHistoryCont.transform.GetChild (0).GetChild (0).GetComponent<RectTransform> ().sizeDelta = new Vector2 (size.x, (size.y + 10) * gameHistoryList.Count);
 		foreach (GameHistory gh in gameHistoryList) 
 		{
 			GameObject child = Instantiate (historyPrefab) as GameObject;

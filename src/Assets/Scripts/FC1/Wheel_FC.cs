@@ -70,11 +70,10 @@ namespace FC1
                 timer += Time.deltaTime;
                 yield return 0;
             }
+            transform.eulerAngles = new Vector3(0.0f, 0.0f, maxAngle + startAngle);
             if(!immidiate)
                 if (OnSpinComplete != null)
                     OnSpinComplete(number);
-
-            transform.eulerAngles = new Vector3(0.0f, 0.0f, maxAngle + startAngle);
         }
 
         internal void Reset()

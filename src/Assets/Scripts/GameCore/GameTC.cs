@@ -1339,7 +1339,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         {
             try
             {
-                ValidateSingleBet(currentBet, seat);
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
                 if (seatBetDict.ContainsKey(seat))
                 {
                     inPlay -= seatBetDict[seat];
@@ -1821,7 +1821,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         {
             prevBetBalance += item.Value;
         }
-        if (prevBetBalance > balance)
+        if (prevBetBalance > balance + currentBalance)
         {
             throw new GameUtil.NotEnoughCoinsException();
         }

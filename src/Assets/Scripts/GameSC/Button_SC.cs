@@ -193,6 +193,7 @@ namespace SC1
                         }
                         gameS.UpdateTotalBalanceGroup();
                     }
+                    parentName.RemoveAt(groupBetCount);
                 }
                 gameS.PlayMusic(GameUtil.Music.UNDO);
                 gameS.SendClearSingleBetRequest(betHistory.LastOrDefault(), seat);

@@ -185,7 +185,14 @@ namespace SC1 {
                 yield return null;
             }
 
+            if (!string.IsNullOrEmpty(url.error))
+            {
+                historyloadingpanel.SetActive(false);
+                url.Dispose();
+                yield break;
+            }
             string asa = jsonData(url);
+            url.Dispose();
             JsonData itemData = JsonMapper.ToObject(asa);
             GameController.Instance.gameHistory.Clear();
             totalCurrentEntry = 0;
@@ -294,7 +301,7 @@ namespace SC1 {
             int endPoint = 0;
             Vector2 historySize = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 50);
             Debug.Log("count: " + gameHistoryList.Count);
-            gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(historySize.x, (historySize.y) * (gameHistoryList.Count + gameHistoryList.Count*10));
+            gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(historySize.x, (historySize.y + 10) * gameHistoryList.Count);
 
             foreach (GameHistory gameHistory in gameHistoryList) {
                 GameObject obj = Instantiate(historyPrefab);
@@ -415,7 +422,16 @@ namespace SC1 {
                 yield return null;
             }
 
+            if (!string.IsNullOrEmpty(url.error))
+            {
+                reportloadingpanel.SetActive(false);
+                reportViewBtn.interactable = true;
+                reportPrintBtn.interactable = true;
+                url.Dispose();
+                yield break;
+            }
             string asa = jsonData(url);
+            url.Dispose();
             JsonData itemData = JsonMapper.ToObject(asa);
 
             reportHistory.Clear();

@@ -79,12 +79,11 @@ namespace SC1 {
                 yield return 0;
             }
 
+            transform.eulerAngles = new Vector3(0.0f, 0.0f, maxAngle + startAngle);
             //Callback for completed rotation
             if (!immidiate)
                 if (OnSpinComplete != null)
                     OnSpinComplete(number);
-                
-            transform.eulerAngles = new Vector3(0.0f, 0.0f, maxAngle + startAngle);
         }
 
         internal void Reset() {

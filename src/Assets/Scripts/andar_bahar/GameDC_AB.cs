@@ -1543,7 +1543,7 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
         {
             try
             {
-                ValidateSingleBet(currentBet, seat);
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 
 
                 if (seatBetDict.ContainsKey(seat))
@@ -2097,7 +2097,7 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
             totalPrevRebet += item.Value;
         }
 
-        if (totalPrevRebet > balance)
+        if (totalPrevRebet > balance + totalPrev_inPlay)
         {
             throw new NotEnoughCoinsException();
 

@@ -21,7 +21,7 @@ public class Wheel_DC_AB : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        anglePerItem = 360 / prize.Count;
+        anglePerItem = 360f / prize.Count;
     }
     //_____________________________________
     public void StartRotation(string number)
@@ -64,11 +64,11 @@ public class Wheel_DC_AB : MonoBehaviour
             yield return 0;
         }
 
+        transform.eulerAngles = new Vector3(0.0f, 0.0f, maxAngle + startAngle);
         if(!immidiate)
         if(OnSpinComplete != null)
         OnSpinComplete(number);
 
-        transform.eulerAngles = new Vector3(0.0f, 0.0f, maxAngle + startAngle);
 
     }
 

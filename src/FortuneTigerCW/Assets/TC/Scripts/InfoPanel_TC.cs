@@ -226,7 +226,16 @@ public class InfoPanel_TC : MonoBehaviour
             yield return null;
         }
 
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            reportloadingpanel.SetActive(false);
+            reportViewBtn.interactable = true;
+            reportPrintBtn.interactable = true;
+            url.Dispose();
+            yield break;
+        }
         string data = jsonData(url);
+        url.Dispose();
         JsonData jsonObject = JsonMapper.ToObject(data);
 
         reportHistory.Clear();
@@ -384,7 +393,14 @@ public class InfoPanel_TC : MonoBehaviour
             yield return null;
         }
 
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            historyloadingpanel.SetActive(false);
+            url.Dispose();
+            yield break;
+        }
         string data = jsonData(url);
+        url.Dispose();
         JsonData jsonObject = JsonMapper.ToObject(data);
         GameController.Instance.gameHistory.Clear();
         totalCurrentEntry = 0;
@@ -493,7 +509,7 @@ public class InfoPanel_TC : MonoBehaviour
 
         Vector2 historySize = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 50);
         Debug.Log("count: " + gameHistoryList.Count);
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(historySize.x, historySize.y * (gameHistoryList.Count + gameHistoryList.Count * 10));
+        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(historySize.x, (historySize.y + 10) * gameHistoryList.Count);
 
         foreach (GameUtil.GameHistory entry in gameHistoryList)
         {

@@ -1409,7 +1409,7 @@ namespace SC1
 				{
 					int addChips = currentBet;
 
-					ValidateSingleBet(addChips, seat);
+					ValidateSingleBet(addChips - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 					if (seatBetDict.ContainsKey(seat))
 					{
 						inPlay -= seatBetDict[seat];
@@ -1896,7 +1896,7 @@ namespace SC1
 			{
 				chipsReq += entry.Value;
 			}
-			if ((chipsReq) > balance)
+			if ((chipsReq) > balance + inPlay)
 			{
 				throw new GameUtil.NotEnoughCoinsException();
 			}

@@ -187,7 +187,15 @@ public class InfoPanel_JJ : MonoBehaviour
             yield return null;
         }
 
+        if (!string.IsNullOrEmpty(url.error)) {
+            reportloadingpanel.SetActive(false);
+            reportViewBtn.interactable = true;
+            reportPrintBtn.interactable = true;
+            url.Dispose();
+            yield break;
+        }
         string data = jsonData(url);
+        url.Dispose();
         SFSLitJson.JsonData r_jsonData = SFSLitJson.JsonMapper.ToObject(data);
 
         reportHistory.Clear();
@@ -247,7 +255,13 @@ public class InfoPanel_JJ : MonoBehaviour
             yield return null;
         }
 
+        if (!string.IsNullOrEmpty(url.error)) {
+            historyloadingpanel.SetActive(false);
+            url.Dispose();
+            yield break;
+        }
         string data = jsonData(url);
+        url.Dispose();
 
         SFSLitJson.JsonData resJson = SFSLitJson.JsonMapper.ToObject(data);
 
@@ -355,7 +369,7 @@ public class InfoPanel_JJ : MonoBehaviour
 
         Debug.Log("count: " + gameHistoryList.Count);
         // Set size of History Scroller
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(prefabSize.x, prefabSize.y * (gameHistoryList.Count + gameHistoryList.Count * 10));
+        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(prefabSize.x, (prefabSize.y + 10) * gameHistoryList.Count);
 
          // setup every member
         foreach(GameUtil.GameHistory gameHistory in gameHistoryList) {

@@ -7,7 +7,7 @@ public class ReportItem_JJ : MonoBehaviour
 
     internal void UpdateReport(GameUtil.ReportObject reportObj) {
         double endPoint = reportObj.playChips - reportObj.claimedChips;
-        double ntpPer = (reportObj.ntpPoint * 100) / reportObj.playChips;
+        double ntpPer = reportObj.playChips == 0 ? 0 : (reportObj.ntpPoint * 100) / reportObj.playChips;
 
         if(reportObj.unclaimedChips > 0) {
             unclaimTxt.text = "<color=blue>" + reportObj.unclaimedChips.ToString("F") + "</color>";

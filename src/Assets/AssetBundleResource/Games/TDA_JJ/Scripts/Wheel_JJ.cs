@@ -20,7 +20,7 @@ public class Wheel_JJ : MonoBehaviour {
     public Action<string> OnSpinComplete;
 
     private void Awake() {
-        anglePerItem = (360 / prize.Count);
+        anglePerItem = (360f / prize.Count);
     }
 
     public void StartRotation(string number) {
@@ -59,10 +59,9 @@ public class Wheel_JJ : MonoBehaviour {
             yield return 0;
         }
 
+        transform.eulerAngles = new Vector3(0.0f, 0.0f, maxAngle + startAngle);
         if(!immidiate && OnSpinComplete != null)
             OnSpinComplete(number);
-
-        transform.eulerAngles = new Vector3(0.0f, 0.0f, maxAngle + startAngle);
     }
 
     internal void Reset() {

@@ -948,7 +948,7 @@ public class GameJJ : MonoBehaviour, GameUtil.GameCentre
         {
             try
             {
-                ValidateSingleBet(currentBet, seat);
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 
                 if (seatBetDict.ContainsKey(seat))
                 {
@@ -1277,7 +1277,7 @@ public class GameJJ : MonoBehaviour, GameUtil.GameCentre
             netValue += seatBetDict[seat];
         }
 
-        if (netValue > 10000)
+        if (netValue > singleBetLimit)
         {
             throw new GameUtil.MaxLimitReachedException();
         }
@@ -1318,7 +1318,7 @@ public class GameJJ : MonoBehaviour, GameUtil.GameCentre
         {
             previousTotalBet += item.Value;
         }
-        if (previousTotalBet > balance)
+        if (previousTotalBet > balance + currentTotalBet)
         {
             throw new GameUtil.NotEnoughCoinsException();
         }

@@ -169,7 +169,16 @@ public class InfoPanel_STW : MonoBehaviour
             yield return null;
         }
 
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            reportloadingpanel.SetActive(false);
+            reportViewBtn.interactable = true;
+            reportPrintBtn.interactable = true;
+            url.Dispose();
+            yield break;
+        }
         string data = jsonData(url);
+        url.Dispose();
         JsonData _data = JsonMapper.ToObject(data);
 
         reportHistory.Clear();
@@ -226,7 +235,14 @@ public class InfoPanel_STW : MonoBehaviour
             yield return null;
         }
 
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            historyloadingpanel.SetActive(false);
+            url.Dispose();
+            yield break;
+        }
         string data = jsonData(url);
+        url.Dispose();
         JsonData _data = JsonMapper.ToObject(data);
 
         GameController.Instance.gameHistory.Clear();
@@ -354,7 +370,7 @@ public class InfoPanel_STW : MonoBehaviour
 
         Debug.Log("count: " + gameHistoryList.Count);
 
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(oldsize.x, oldsize.y * (gameHistoryList.Count + gameHistoryList.Count * 10));
+        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(oldsize.x, (oldsize.y + 10) * gameHistoryList.Count);
         foreach (GameHistory gameHistroy in gameHistoryList)
         {
             var obj = Instantiate(historyPrefab);

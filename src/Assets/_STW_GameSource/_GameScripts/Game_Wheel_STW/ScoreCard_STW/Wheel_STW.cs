@@ -25,7 +25,7 @@ public class Wheel_STW : MonoBehaviour
 
     private void Awake()
     {
-        anglePerItem = 360 / prize.Count;
+        anglePerItem = 360f / prize.Count;
     }
 
     public void StartRotation(string number)

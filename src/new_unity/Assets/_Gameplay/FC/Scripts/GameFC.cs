@@ -1421,7 +1421,7 @@ namespace FC1
             if (gameState == GameUtil.GameState.COUNTDOWN)
                 try
                 {
-                    ValidateSingleBet(currentBet, seat);
+                    ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 
                     if (seatBetDict.ContainsKey(seat))
                     {
@@ -1911,7 +1911,7 @@ namespace FC1
                 takenSlotChips += betData.Value;
             }
 
-            if (takenSlotChips > balance)
+            if (takenSlotChips > balance + chipsCollected)
             {
                 throw new GameUtil.NotEnoughCoinsException();
             }
