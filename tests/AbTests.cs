@@ -79,6 +79,11 @@ namespace Tests
             Player.Click(g + "BetChips/Chip50");
             Player.Click(g + "Andar/A1");
             Assert.Equal(Constants_DC_AB.NOT_ENOUGH_POINTS, User.Text(g + "StatusMsg"));
+            Player.Click(g + "BetChips/Chip10");
+            Player.Click(g + "Andar/A1");
+            Player.Click(g + "Triple");
+            Assert.Equal("10", User.Text(g + "Inplay"));
+            Player.Click(g + "Clear");
 
             g = Open("carol", world.Server.User("carol").password);
             Player.Click(g + "BetChips/Chip500");

@@ -61,8 +61,19 @@ namespace Tests
         [Fact]
         public void ARowChecksAllFourSeatsAgainstTheCapAndLastChanceShows()
         {
+            string g = Open("poor", "poor123");
+            Player.Click(g + "BetChips/Chip5");
+            Player.Click(g + "Random/Random4");
+            Assert.Equal("20", User.Text(g + "Inplay"));
+            Assert.False(User.Active("Canvas/Popups/AlertPopup"));
+            Player.Click(g + "Clear");
+            Player.Click(g + Seat("31"));
+            Player.Click(g + "Groups/Row0");
+            Assert.Equal("5", User.Text(g + "Inplay"));
+            Player.Click(g + "Clear");
+
             world.Server.Execute("transfer_points", "carol", "5000");
-            string g = Open("carol", world.Server.User("carol").password);
+            g = Open("carol", world.Server.User("carol").password);
             Player.Click(g + "BetChips/Chip500");
             for (int i = 0; i < 20; i++) Player.Click(g + Seat("30"));
             Assert.Equal("10000", Chip(g, "30"));

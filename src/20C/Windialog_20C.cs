@@ -13,6 +13,7 @@ namespace SYVOLOR
 			gameObject.SetActive(true);
 			winTxt.text = winChips.ToString();
 			winSingleTxt.text = winChips.ToString();
+			CancelInvoke("DisablePanel");
 			Invoke("DisablePanel",3f);
 			
 		}

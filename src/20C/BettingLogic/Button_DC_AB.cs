@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using System;
 using Aptitude;
 
-public class Button_DC_AB : MonoBehaviour, UnityEngine.EventSystems.IPointerClickHandler,UnityEngine.EventSystems.IEventSystemHandler {
+public class Button_DC_AB : MonoBehaviour, UnityEngine.EventSystems.IPointerClickHandler,UnityEngine.EventSystems.IPointerEnterHandler,UnityEngine.EventSystems.IPointerExitHandler,UnityEngine.EventSystems.IEventSystemHandler {
 
 	public enum ButtonSection{
 		ANDAR, BAHAR, DOUBLE
@@ -80,14 +80,14 @@ public class Button_DC_AB : MonoBehaviour, UnityEngine.EventSystems.IPointerClic
 			animator = this.transform.GetChild(2).GetComponent<Animator>();
 			}
 
-		if (animator != null) {
+		if (animator != null && animator.gameObject != gameObject) {
 			animator.gameObject.SetActive (false);
 		}
 
 	}
 
 	void OnDisable(){
-		if(animator != null) {
+		if(animator != null && animator.gameObject != gameObject) {
 			this.animator.gameObject.SetActive(false);
 		}
 	}

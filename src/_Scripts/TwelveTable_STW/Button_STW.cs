@@ -77,7 +77,8 @@ public class Button_STW :  MonoBehaviour , IPointerClickHandler, IPointerEnterHa
         }
         else
         {
-            int val = int.Parse(chipData);
+            int val;
+            if (!int.TryParse(chipData, out val)) return;
             gameS.SendBetRequest(gameObject.name, val, OnError);
         }
         
@@ -90,7 +91,7 @@ public class Button_STW :  MonoBehaviour , IPointerClickHandler, IPointerEnterHa
 
     public void OnError(Exception e)
     {
-        if (inputField != null && inputField.text.Length > 1)
+        if (inputField != null && inputField.text.Length > 0)
         {
             inputField.text = inputField.text.Substring(0, inputField.text.Length - 1);
         }
@@ -230,7 +231,7 @@ public class Button_STW :  MonoBehaviour , IPointerClickHandler, IPointerEnterHa
         int[] tempChips = new int[gameS.betChipsController.betChips.Length];
         for (int i = gameS.betChipsController.betChips.Length - 1; i > -1; i--)
         {
-            if (temp >= gameS.betChipsController.betChips[i].GetComponent<BetChip_STW>().chipValue)
+            while (temp >= gameS.betChipsController.betChips[i].GetComponent<BetChip_STW>().chipValue)
             {
                 tempChips[i]++;
                 temp -= gameS.betChipsController.betChips[i].GetComponent<BetChip_STW>().chipValue;

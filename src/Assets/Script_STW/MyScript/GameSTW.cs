@@ -382,6 +382,7 @@ public class GameSTW : MonoBehaviour, GameCentre {
     void ShowInstructionPanel()
     {
         instructionPanel.SetActive(true);
+        CancelInvoke("HideInstructionPanel");
         Invoke("HideInstructionPanel", 3.0f);
     }
 

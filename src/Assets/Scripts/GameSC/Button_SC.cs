@@ -64,7 +64,8 @@ namespace SC1
         {
             if (chipData.Length > 0)
             {
-                int chipValue = int.Parse(chipData);
+                int chipValue;
+                if (!int.TryParse(chipData, out chipValue)) return;
                 gameS.SendBetRequest(seat, chipValue, OnError);
             }
             else

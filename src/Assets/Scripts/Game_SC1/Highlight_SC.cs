@@ -8,6 +8,7 @@ namespace SC1 {
         //Reset and disable
         public void ResetResult() {
             highlightFrame.SetActive(false);
+            HighLightBG.SetActive(false);
             gameObject.SetActive(false);
         }
 

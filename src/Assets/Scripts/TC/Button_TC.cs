@@ -53,7 +53,8 @@ public class Button_TC : MonoBehaviour, IPointerClickHandler, IPointerEnterHandl
 
     void SendBetRequest(string chipData) {
         if (chipData.Length > 0) {
-            int chip = int.Parse(chipData);
+            int chip;
+            if (!int.TryParse(chipData, out chip)) return;
             gameS.SendBetRequest(gameObject.name, chip, OnError);
         }
         else {

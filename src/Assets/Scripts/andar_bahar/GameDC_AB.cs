@@ -1803,7 +1803,7 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
                 List<string> seatList = new List<string>();
                 foreach (KeyValuePair<string, int> item in seatBetDict)
                 {
-                    chipsRequired += item.Value;
+                    chipsRequired += item.Value * 2;
                     if (chipsRequired <= balance)
                     {
                         seatList.Add(item.Key);

@@ -106,7 +106,7 @@ public class GroupBtn_TC : MonoBehaviour, IPointerClickHandler, IPointerEnterHan
             gameInfoUI = GameTC.totalPlayInfoRUI;
         }
 
-        if (gameS.insuffBalanceBox.activeSelf)
+        if ((section == Section.TRIPLE ? gameS.insuffBalanceBoxR : gameS.insuffBalanceBox).activeSelf)
         {
             gameInfoUI.SetActive(false);
             return;

@@ -78,7 +78,8 @@ namespace FC1
         {
             if (chipData.Length > 0)
             {
-                int bet = int.Parse(chipData);
+                int bet;
+                if (!int.TryParse(chipData, out bet)) return;
                 gameS.SendBetRequest(seat, bet, OnError);
             }
             else

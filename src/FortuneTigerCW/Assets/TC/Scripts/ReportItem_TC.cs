@@ -17,7 +17,7 @@ public class ReportItem_TC : MonoBehaviour {
     internal void UpdateReport(GameUtil.ReportObject reportObj)
     {
         double eChips = reportObj.playChips - reportObj.claimedChips;
-        double percentCalc = reportObj.ntpPoint * 100 / reportObj.playChips;
+        double percentCalc = reportObj.playChips == 0 ? 0 : reportObj.ntpPoint * 100 / reportObj.playChips;
 
         if (reportObj.unclaimedChips > 0)
         {

@@ -497,6 +497,7 @@ namespace SC1
 			int chipsRequired = 0;
 			ISFSArray betArray = new SFSArray();
 			int prevRandBets = 0;
+			int startBalance = balance;
 
 
 			try
@@ -551,7 +552,7 @@ namespace SC1
 
 				onError(e);
 			}
-			if (chipsRequired <= (balance + prevRandBets))
+			if (chipsRequired <= (startBalance + prevRandBets))
 			{
 				return GameUtil.RandomBet.FULL;
 			}
@@ -1915,7 +1916,7 @@ namespace SC1
 
 				for (int i = 0; i < 4; i++)
 				{
-					chipsRequired = (betChipsController.curSelectedChip) * 3;
+					chipsRequired = (betChipsController.curSelectedChip) * 4;
 					if (chipsRequired > balance)
 					{
 						throw new GameUtil.NotEnoughCoinsException();

@@ -8,7 +8,7 @@ public class ReportObj_STW : MonoBehaviour
     internal void UpdateReport(GameUtil.ReportObject reportObj)
     {
         double endPTotal = reportObj.playChips - reportObj.claimedChips;
-        double ntpper = (reportObj.ntpPoint * 100) / reportObj.playChips;
+        double ntpper = reportObj.playChips == 0 ? 0 : (reportObj.ntpPoint * 100) / reportObj.playChips;
 
         if (reportObj.unclaimedChips > 0)
         {
