@@ -117,13 +117,13 @@ namespace Aptitude
                         ISFSArray his = dt.GetSFSArray("result");
                         foreach (ISFSObject arr in his)
                         {
-                            GameUtil.SpinHistory history1 = new GameUtil.SpinHistory(arr.GetText("lucky_no"), arr.GetInt("bonus"));
-                            history.Add(history1);
+                            GameUtil.SpinHistory spinHistory = new GameUtil.SpinHistory(arr.GetText("lucky_no"), arr.GetInt("bonus"));
+                            history.Add(spinHistory);
                         }
                         string gameRules = dt.GetText("rules");
-                        int BetContainer = dt.GetInt("single_bet_limit");
-                        int BetContainerD = dt.GetInt("double_bet_limit");
-                        int BetContainerT = dt.GetInt("triple_bet_limit");
+                        int singleBetLimit = dt.GetInt("single_bet_limit");
+                        int doubleBetLimit = dt.GetInt("double_bet_limit");
+                        int tripleBetLimit = dt.GetInt("triple_bet_limit");
                         bool powerSpinMode = dt.GetBool("power_spin_mode");
                         int powerSpinValue = 0;
                         if (powerSpinMode)
@@ -152,7 +152,7 @@ namespace Aptitude
                             }
                         }
                         bool started = dt.GetBool("started");
-                        UIManager.Instance.UpdateInitResponse(username, playerBalance, inPlay, roundID, gameTime, gameRules, BetContainer, BetContainerD, BetContainerT, powerSpinMode, powerSpinValue, history, started);
+                        UIManager.Instance.UpdateInitResponse(username, playerBalance, inPlay, roundID, gameTime, gameRules, singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinMode, powerSpinValue, history, started);
                         break;
                     case "timer":
                         break;
@@ -205,8 +205,8 @@ namespace Aptitude
                         history = new List<GameUtil.SpinHistory>();
                         foreach (ISFSObject arr in his)
                         {
-                            GameUtil.SpinHistory history1 = new GameUtil.SpinHistory(arr.GetText("lucky_no"), arr.GetInt("bonus"));
-                            history.Add(history1);
+                            GameUtil.SpinHistory spinHistory = new GameUtil.SpinHistory(arr.GetText("lucky_no"), arr.GetInt("bonus"));
+                            history.Add(spinHistory);
                         }
                         UIManager.Instance.UpdateLuckyResponse(luckyNo, win, totalWon, winAmount, history,
                              playerBalance, gameID, powerSpinMode, powerSpinValue);
@@ -249,9 +249,9 @@ namespace Aptitude
                         powerSpinMode = false;
                         powerSpinValue = 1;
                         gameRules = dt.GetText("rules");
-                        BetContainer = dt.GetInt("single_bet_limit");
-                        BetContainerD = dt.GetInt("double_bet_limit");
-                        BetContainerT = dt.GetInt("triple_bet_limit");
+                        singleBetLimit = dt.GetInt("single_bet_limit");
+                        doubleBetLimit = dt.GetInt("double_bet_limit");
+                        tripleBetLimit = dt.GetInt("triple_bet_limit");
                         roundID = dt.GetInt("spin_no").ToString();
                         gameTime = dt.GetInt("sec");
                         UIManager.Instance.UpdateResetResponse(roundID, gameTime);
@@ -263,35 +263,35 @@ namespace Aptitude
 
                         break;
                     case "reBet":
-                        ISFSArray rebetbet = dt.GetSFSArray("seats");
+                        ISFSArray rebetSeats = dt.GetSFSArray("seats");
                         playerBalance = dt.GetInt("balance");
                         inPlayTemp = dt.GetInt("inplay");
-                        UIManager.Instance.UpdateRebetResponse(rebetbet, playerBalance, inPlayTemp);
+                        UIManager.Instance.UpdateRebetResponse(rebetSeats, playerBalance, inPlayTemp);
                         break;
                     case "clrsb":
                         playerBalance = dt.GetInt("balance");
                         string seatno = dt.GetText("seatno");
-                        int bet1 = dt.GetInt("bet");
+                        int lastBet = dt.GetInt("bet");
                         inPlayTemp = dt.GetInt("inplay");
-                        UIManager.Instance.UpdateClrSbResponse(playerBalance, seatno, bet1, inPlayTemp);
+                        UIManager.Instance.UpdateClrSbResponse(playerBalance, seatno, lastBet, inPlayTemp);
                         break;
                     case "betarr":
-                        ISFSArray bet2 = dt.GetSFSArray("bets");
+                        ISFSArray betsArray = dt.GetSFSArray("bets");
                         inPlayTemp = dt.GetInt("inplay");
                         playerBalance = dt.GetInt("balance");
-                        UIManager.Instance.UpdateBetArrResponse(bet2, inPlayTemp, playerBalance);
+                        UIManager.Instance.UpdateBetArrResponse(betsArray, inPlayTemp, playerBalance);
                         break;
                     case "clrmb":
-                        ISFSArray bet3 = dt.GetSFSArray("bets");
+                        ISFSArray undoBets = dt.GetSFSArray("bets");
                         playerBalance = dt.GetInt("balance");
                         inPlayTemp = dt.GetInt("inplay");
-                        UIManager.Instance.UpdateClrMbResponse(bet3, playerBalance, inPlayTemp);
+                        UIManager.Instance.UpdateClrMbResponse(undoBets, playerBalance, inPlayTemp);
                         break;
                     case "randomBet":
-                        ISFSArray bet4 = dt.GetSFSArray("bets");
+                        ISFSArray randomBets = dt.GetSFSArray("bets");
                         playerBalance = dt.GetInt("balance");
                         inPlayTemp = dt.GetInt("inplay");
-                        UIManager.Instance.UpdateRandomBetResponse(bet4, playerBalance, inPlayTemp);
+                        UIManager.Instance.UpdateRandomBetResponse(randomBets, playerBalance, inPlayTemp);
                         break;
                     case "paySlip":
 

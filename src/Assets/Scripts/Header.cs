@@ -111,11 +111,11 @@ public class Header : MonoBehaviour {
 
 				lobbyTab.interactable = false;
 
-				((Text) lobbyTab.transform.GetChild(0).GetComponent<Text>()).color = new Color32(255, 255, 255, 255); 
+				lobbyTab.transform.GetChild(0).GetComponent<Text>().color = new Color32(255, 255, 255, 255); 
 
 				amuseTxt.gameObject.SetActive(true);
 
-                keyBtn.GetComponent<Button>().interactable = true;
+                keyBtn.interactable = true;
 
                 userNameBG.enabled = true;
 
@@ -148,7 +148,7 @@ public class Header : MonoBehaviour {
 				
 				lobbyTab.interactable = true;
 
-				((Text) lobbyTab.transform.GetChild(0).GetComponent<Text>()).color = new Color32(128, 128, 128, 255); 
+				lobbyTab.transform.GetChild(0).GetComponent<Text>().color = new Color32(128, 128, 128, 255); 
 
                 gameNameTxt.text = UIManager.Instance.gameName;
 
@@ -158,7 +158,7 @@ public class Header : MonoBehaviour {
 
                 userNameBG.enabled = true;
 
-                balanceBG.GetComponent<Image>().sprite = balanceBGGame;
+                balanceBG.sprite = balanceBGGame;
 
                 usernameTxt.color = new Color32(255, 255, 255, 255);
 
@@ -179,12 +179,12 @@ public class Header : MonoBehaviour {
 	public void EnablePasswordButton(bool enable){
 
 		if(enable){
-			keyBtn.GetComponent<Image>().sprite = enableKeySprite;
+			keyBtn.image.sprite = enableKeySprite;
 		}else{
-            keyBtn.GetComponent<Image>().sprite = disableKeySprite;
+            keyBtn.image.sprite = disableKeySprite;
 		}
 
-        keyBtn.GetComponent<Button>().interactable = enable;
+        keyBtn.interactable = enable;
 	}
 
 	internal void UpdateBalance(int balance){

@@ -28,11 +28,11 @@ public class Loader : MonoBehaviour {
     updatePanel.gameObject.SetActive(false);
   }
 
-  string jsonData(WWW url)
+  string ResponseText(WWW www)
   {
-    if(url.isDone)
+    if(www.isDone)
     {
-      return url.text;
+      return www.text;
     }
     //if url not loaded
     return "not loaded";
@@ -57,7 +57,7 @@ public class Loader : MonoBehaviour {
     }
     if(www.isDone)
     {
-      data = jsonData(www);
+      data = ResponseText(www);
       www.Dispose();
     }
     else

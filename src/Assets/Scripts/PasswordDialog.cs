@@ -87,7 +87,7 @@ public class PasswordDialog : MonoBehaviour
                 Selectable next = system.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnDown();
                 if (next == null)
                 {
-                    next = curPassword.GetComponent<Selectable>();
+                    next = curPassword;
                 }
                 if (next != null)
                 {

@@ -53,7 +53,7 @@ namespace Aptitude
             {
                 if (instance == null)
                 {
-                    instance = FindObjectOfType<UIManager>() as UIManager;
+                    instance = FindObjectOfType<UIManager>();
                 }
                 return instance;
             }
@@ -271,12 +271,12 @@ namespace Aptitude
 
             gameInstance = gameObj;
             gameInstance.transform.SetParent(gameContainer.transform);
-            gameInstance.transform.transform.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-            gameInstance.transform.transform.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-            gameInstance.transform.transform.GetComponent<RectTransform>().transform.position = new Vector3(0, 0, 0);
-            gameInstance.GetComponent<RectTransform>().transform.localScale = new Vector3(1, 1, 1);
-            gameInstance.transform.transform.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-            gameInstance.transform.transform.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+            gameInstance.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+            gameInstance.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+            gameInstance.transform.position = new Vector3(0, 0, 0);
+            gameInstance.transform.localScale = new Vector3(1, 1, 1);
+            gameInstance.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+            gameInstance.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
             AssignInterface();
             InitGame(currentGameID);
             gameInstance.SetActive(true);
@@ -293,31 +293,24 @@ namespace Aptitude
             switch (gameType)
             {
                 case GameType.TC1:
-                    iGame = new GameTC();
                     iGame = gameInstance.GetComponent<GameTC>();
                     break;
                 case GameType.STW1:
-                    iGame = new GameSTW();
                     iGame = gameInstance.GetComponent<GameSTW>();
                     break;
                 case GameType.JJ1:
-                    iGame = new GameJJ();
                     iGame = gameInstance.GetComponent<GameJJ>();
                     break;
                 case GameType.DC_AB1:
-                    iGame = new GameDC_AB();
                     iGame = gameInstance.GetComponent<GameDC_AB>();
                     break;
                 case GameType.SC1:
-                    iGame = new SC1.GameSC();
                     iGame = gameInstance.GetComponent<SC1.GameSC>();
                     break;
                 case GameType.FC1:
-                    iGame = new FC1.GameFC();
                     iGame = gameInstance.GetComponent<FC1.GameFC>();
                     break;
                 case GameType.SYVOLOR:
-                    iGame = new SYVOLOR.Game20C();
                     iGame = gameInstance.GetComponent<SYVOLOR.Game20C>();
                     break;
             }
@@ -484,11 +477,11 @@ namespace Aptitude
             }
             if (gameTime < 5)
             {
-                header.GetComponent<Header>().EnableCloseGameBtn(false);
+                header.EnableCloseGameBtn(false);
             }
             else
             {
-                header.GetComponent<Header>().EnableCloseGameBtn(true);
+                header.EnableCloseGameBtn(true);
             }
             iGame.UpdateInitResponse(balance, inplay, roomID, gameTime, rules,
                 singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinMode, powerSpinValue,
@@ -537,7 +530,7 @@ namespace Aptitude
 
         public void UpdateResetResponse(string roomID, int gameTime)
         {
-            header.GetComponent<Header>().EnableCloseGameBtn(true);
+            header.EnableCloseGameBtn(true);
             iGame.UpdateResetResponse(roomID, gameTime);
         }
 
@@ -631,21 +624,18 @@ namespace Aptitude
             string data = PlayerPrefs.GetString(Application.identifier);
             if (data != string.Empty)
             {
-                JsonData jsonVale = JsonMapper.ToObject(data);
                 string userName = loginPanel.userNameField.text;
                 string passWord = this.rememberMe ? loginPanel.passwordField.text : string.Empty;
                 bool rememberMe = this.rememberMe;
 
                 UserLoginDetails userDetails = new UserLoginDetails(userName, passWord, rememberMe);
-                JsonData jsonData = (JsonData)JsonMapper.ToJson(userDetails);
                 Debug.Log("Saving Data");
-                PlayerPrefs.SetString(Application.identifier, jsonData.ToString());
+                PlayerPrefs.SetString(Application.identifier, JsonMapper.ToJson(userDetails));
             }
             else
             {
                 UserLoginDetails userDetails = new UserLoginDetails(string.Empty, string.Empty, false);
-                JsonData jsonData = (JsonData)JsonMapper.ToJson(userDetails);
-                PlayerPrefs.SetString(Application.identifier, jsonData.ToString());
+                PlayerPrefs.SetString(Application.identifier, JsonMapper.ToJson(userDetails));
             }
         }
 
@@ -678,15 +668,13 @@ namespace Aptitude
                 else
                 {
                     UserLoginDetails userDetails = new UserLoginDetails(string.Empty, string.Empty, false);
-                    JsonData jsonData = (JsonData)JsonMapper.ToJson(userDetails);
-                    PlayerPrefs.SetString(Application.identifier, jsonData.ToString());
+                    PlayerPrefs.SetString(Application.identifier, JsonMapper.ToJson(userDetails));
                 }
             }
             else
             {
                 UserLoginDetails userDetails = new UserLoginDetails(string.Empty, string.Empty, false);
-                JsonData jsonData = (JsonData)JsonMapper.ToJson(userDetails);
-                PlayerPrefs.SetString(Application.identifier, jsonData.ToString());
+                PlayerPrefs.SetString(Application.identifier, JsonMapper.ToJson(userDetails));
             }
             Debug.Log("loading user data endded");
         }

@@ -96,8 +96,8 @@ public class UpdatePanel : MonoBehaviour {
 			writer.Write( bytes, readStart, chunkSize );
 			readStart += chunkSize;
 			bytesLeftToWrite -= chunkSize;
-			slider.value = (float)readStart/(float)bytes.Length;
-			text.text = "Saving to disk...\n" + string.Format("{0:P1}", (float)readStart/(float)bytes.Length);
+			slider.value = (float)readStart/bytes.Length;
+			text.text = "Saving to disk...\n" + string.Format("{0:P1}", (float)readStart/bytes.Length);
 		}
 		writer.Close();
 		stream.Close();

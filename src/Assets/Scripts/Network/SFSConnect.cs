@@ -77,14 +77,14 @@ public class SFSConnect : MonoBehaviour {
 	public static bool IsInitialized
 	{
 		get {
-			return (object)sfs != null;
+			return sfs != null;
 		}
 	}
 
 	public static bool IsConnected
 	{
 		get {
-			return (object)sfs != null && sfs.IsConnected;
+			return sfs != null && sfs.IsConnected;
 		}
 	}
 
