@@ -115,7 +115,7 @@ namespace SYVOLOR
             }
         }
 
-        public void clearV()
+        public void ClearValue()
         {
             GroupbetCount = 0;
             chipValueHistory.Clear();

@@ -1593,7 +1593,7 @@ namespace SYVOLOR {
         public void ClearGroupButtonValue () {
             GroupBtn_20C[] result = FindObjectsOfType<GroupBtn_20C> ();
             foreach (GroupBtn_20C item in result) {
-                item.clearV ();
+                item.ClearValue ();
             }
         }
         private void UpdateSpinHistory (List<GameUtil.SpinHistory> dt) {

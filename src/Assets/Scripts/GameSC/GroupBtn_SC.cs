@@ -115,7 +115,7 @@ namespace SC1
             }
         }
 
-        public void clearV()
+        public void ClearValue()
         {
             GroupbetCount = 0;
             chipValueHistory.Clear();

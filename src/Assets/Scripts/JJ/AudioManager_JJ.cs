@@ -69,9 +69,9 @@ public class AudioManager_JJ : MonoBehaviour
         }
     }
 
-    public void Mute(bool mute)
+    public void Mute(bool soundOn)
     {
-        effectsAudioSource.mute = !mute;
+        effectsAudioSource.mute = !soundOn;
         wheelSpinSound.Stop();
     }
 

@@ -26,7 +26,6 @@ public class Button_JJ : MonoBehaviour, IPointerClickHandler, IPointerEnterHandl
     public List<string> parents = new List<string>();
     public bool lastbetGroup;
 
-    int temp;
     private GameJJ gameS{
         get
         {
@@ -175,10 +174,10 @@ public class Button_JJ : MonoBehaviour, IPointerClickHandler, IPointerEnterHandl
 
     public void OnUndo(int chip)
     {
-        int temp = betHistory.LastOrDefault();
+        int lastChip = betHistory.LastOrDefault();
         betHistory.RemoveLast();
 
-        lastBet -= temp;
+        lastBet -= lastChip;
 
         ValueUpdates(chip, true);
 
@@ -211,8 +210,8 @@ public class Button_JJ : MonoBehaviour, IPointerClickHandler, IPointerEnterHandl
             gameS.EnableGameButtons(GameUtil.ButtonType.ODD, true);
             if (!undo)
             {
-                int temp = chip - lastBet;
-                betHistory.AddLast(temp);
+                int addedChips = chip - lastBet;
+                betHistory.AddLast(addedChips);
                 lastBet = chip;
             }
             UpdateState(ButtonState.BET);
@@ -311,7 +310,7 @@ public class Button_JJ : MonoBehaviour, IPointerClickHandler, IPointerEnterHandl
 
     public void ClearPlay(bool enable)
     {
-        if(gameObject.gameObject.transform.GetChild(3).GetChild(1).GetComponent<Text>().text == "Play" && enable == true)
+        if(transform.GetChild(3).GetChild(1).GetComponent<Text>().text == "Play" && enable == true)
             transform.GetChild(3).GetChild(1).GetComponent<Text>().text = string.Empty;
     }
 }

@@ -269,33 +269,33 @@ public class GameJJ : MonoBehaviour, GameUtil.GameCentre
     {
         foreach (GroupBtn_JJ item in rowButton)
         {
-            GameObject g1 = Instantiate(chipVPrefab, item.transform);
-            g1.transform.localPosition = new Vector3(28f, -10f);
-            item.valueChipG = g1;
+            GameObject valueChip = Instantiate(chipVPrefab, item.transform);
+            valueChip.transform.localPosition = new Vector3(28f, -10f);
+            item.valueChipG = valueChip;
 
-            g1.GetComponent<Image>().enabled = false;
-            g1.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
-            g1.transform.GetChild(1).GetComponent<Text>().text = "Play";
+            valueChip.GetComponent<Image>().enabled = false;
+            valueChip.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
+            valueChip.transform.GetChild(1).GetComponent<Text>().text = "Play";
         }
         foreach (GroupBtn_JJ item in columnButton)
         {
-            GameObject g1 = Instantiate(chipVPrefab, item.transform);
-            item.valueChipG = g1;
-            g1.transform.localPosition = new Vector3(25f, -10f);
-            g1.GetComponent<Image>().enabled = false;
-            g1.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
-            g1.transform.GetChild(1).GetComponent<Text>().text = "Play";
+            GameObject valueChip = Instantiate(chipVPrefab, item.transform);
+            item.valueChipG = valueChip;
+            valueChip.transform.localPosition = new Vector3(25f, -10f);
+            valueChip.GetComponent<Image>().enabled = false;
+            valueChip.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
+            valueChip.transform.GetChild(1).GetComponent<Text>().text = "Play";
         }
         foreach (Button_JJ item in betButton)
         {
-            GameObject g1 = Instantiate(chipVPrefab, item.transform);
-            g1.transform.localPosition = new Vector3(-4f, -24f);
-            g1.GetComponent<Image>().enabled = false;
-            g1.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
-            g1.transform.GetChild(1).GetComponent<Text>().text = "Play";
-            item.GetComponent<Button_JJ>().Reset();
-            item.GetComponent<Button_JJ>().InitButton();
-            item.valueChipG = g1;
+            GameObject valueChip = Instantiate(chipVPrefab, item.transform);
+            valueChip.transform.localPosition = new Vector3(-4f, -24f);
+            valueChip.GetComponent<Image>().enabled = false;
+            valueChip.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
+            valueChip.transform.GetChild(1).GetComponent<Text>().text = "Play";
+            item.Reset();
+            item.InitButton();
+            item.valueChipG = valueChip;
             item.DisableInputField();
         }
     }
@@ -857,25 +857,25 @@ public class GameJJ : MonoBehaviour, GameUtil.GameCentre
         //group single bet array
         if (groupBetDict.Count > 0)
         {
-            foreach (KeyValuePair<string, int> item2 in groupBetDict)
+            foreach (KeyValuePair<string, int> groupBet in groupBetDict)
             {
-                string grpButtonName = item2.Key;
+                string grpButtonName = groupBet.Key;
                 GroupBtn_JJ grpBtn = GameObject.Find(grpButtonName).GetComponent<GroupBtn_JJ>();
-                ISFSObject obj2 = new SFSObject();
-                ISFSArray bArr2 = new SFSArray();
+                ISFSObject groupObj = new SFSObject();
+                ISFSArray groupSeats = new SFSArray();
 
-                obj2.PutText("group_id", "GRP" + grpBtn.ConnectButtons.Length);
+                groupObj.PutText("group_id", "GRP" + grpBtn.ConnectButtons.Length);
 
                 //to update multiple single bet 
                 foreach (string singleBetBtn in grpBtn.ConnectButtons)
                 {
                     ISFSObject sobj = new SFSObject();
                     sobj.PutText("seat", singleBetBtn);
-                    bArr2.AddSFSObject(sobj);
+                    groupSeats.AddSFSObject(sobj);
                 }
-                obj2.PutSFSArray("seats", bArr2);
-                obj2.PutInt("bet", item2.Value);
-                betsArr.AddSFSObject(obj2);
+                groupObj.PutSFSArray("seats", groupSeats);
+                groupObj.PutInt("bet", groupBet.Value);
+                betsArr.AddSFSObject(groupObj);
             }
         }
 
@@ -1395,7 +1395,7 @@ public class GameJJ : MonoBehaviour, GameUtil.GameCentre
 
             EnableGameButtons(GameUtil.ButtonType.CLEAR, false); //player cannot press clear since there is no bet
             EnableGameButtons(GameUtil.ButtonType.DOUBLE, false); //player cannot press double since there is no bet
-            EnableGameButtons(GameUtil.ButtonType.REPEAT, previousBetDict.Count > 0 ? true : false); //Player can press repeat only if there are available previous bets
+            EnableGameButtons(GameUtil.ButtonType.REPEAT, previousBetDict.Count > 0); //Player can press repeat only if there are available previous bets
         }
     }
 
@@ -1476,7 +1476,7 @@ public class GameJJ : MonoBehaviour, GameUtil.GameCentre
 
         foreach (GroupBtn_JJ item in group)
         {
-            item.clearV();
+            item.ClearValue();
         }
     }
 

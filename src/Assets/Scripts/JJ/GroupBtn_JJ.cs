@@ -113,7 +113,7 @@ public class GroupBtn_JJ : MonoBehaviour, IPointerClickHandler
         }
     }
 
-    public void clearV()
+    public void ClearValue()
     {
         GroupbetCount = 0;
         chipValueHistory.Clear();

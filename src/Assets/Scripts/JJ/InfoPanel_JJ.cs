@@ -194,7 +194,7 @@ public class InfoPanel_JJ : MonoBehaviour
             url.Dispose();
             yield break;
         }
-        string data = jsonData(url);
+        string data = ResponseText(url);
         url.Dispose();
         SFSLitJson.JsonData r_jsonData = SFSLitJson.JsonMapper.ToObject(data);
 
@@ -260,7 +260,7 @@ public class InfoPanel_JJ : MonoBehaviour
             url.Dispose();
             yield break;
         }
-        string data = jsonData(url);
+        string data = ResponseText(url);
         url.Dispose();
 
         SFSLitJson.JsonData resJson = SFSLitJson.JsonMapper.ToObject(data);
@@ -282,19 +282,19 @@ public class InfoPanel_JJ : MonoBehaviour
         }
 
         for (int i = 0; i < preData.Count; i++) {
-            int pCs = (int)preData[i]["playedChips"], wCs = (int)preData[i]["winChips"];
-            int gameIdd = (int)preData[i]["gameId"], PSV = (int)preData[i]["bonusSpinVal"];
-            string LN = (string)preData[i]["luckyNo"];
+            int playedChips = (int)preData[i]["playedChips"], winChips = (int)preData[i]["winChips"];
+            int gameNumber = (int)preData[i]["gameId"], bonusSpinValue = (int)preData[i]["bonusSpinVal"];
+            string luckyNo = (string)preData[i]["luckyNo"];
             // set bets
             System.Collections.Generic.List<GameUtil.Bets>
-                gBets = new System.Collections.Generic.List<GameUtil.Bets>(),
-                pBets = new System.Collections.Generic.List<GameUtil.Bets>(), sBets = new System.Collections.Generic.List<GameUtil.Bets>();
+                singleBets = new System.Collections.Generic.List<GameUtil.Bets>(),
+                doubleBets = new System.Collections.Generic.List<GameUtil.Bets>(), tripleBets = new System.Collections.Generic.List<GameUtil.Bets>();
 
-            string gID = gameIdd.ToString();
-            int length = gID.Length / 2;
-            string firstText = gID.Substring(0, length);
-            string secondText = gID.Substring(length, gID.Length - length);
-            gID = firstText + "JJ" + secondText;
+            string gameId = gameNumber.ToString();
+            int length = gameId.Length / 2;
+            string firstText = gameId.Substring(0, length);
+            string secondText = gameId.Substring(length, gameId.Length - length);
+            gameId = firstText + "JJ" + secondText;
         
             // set number bets 
             for (int j = 0; j < preData[i]["bets"].Count; j++)
@@ -305,45 +305,45 @@ public class InfoPanel_JJ : MonoBehaviour
                 GameUtil.Bets _bets = new GameUtil.Bets(sNo, c, p);
                 if (sNo.Length == 1)
                 {
-                    gBets.Add(_bets);
+                    singleBets.Add(_bets);
                 }
                 else if (sNo.Length == 2)
                 {
-                    pBets.Add(_bets);
+                    doubleBets.Add(_bets);
                 }
                 else if (sNo.Length == 3)
                 {
-                    sBets.Add(_bets);
+                    tripleBets.Add(_bets);
                 }
             }
         
             // sort bets by number
-            gBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
+            singleBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
             {
                 return x.seatNo.CompareTo(y.seatNo);
             });
         
-            pBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
+            doubleBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
             {
                 return x.seatNo.CompareTo(y.seatNo);
             });
         
-            sBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
+            tripleBets.Sort(delegate (GameUtil.Bets x, GameUtil.Bets y)
             {
                 return x.seatNo.CompareTo(y.seatNo);
             });
 
             // group bets
-            System.Collections.Generic.List<GameUtil.GroupBets> lGBets = new System.Collections.Generic.List<GameUtil.GroupBets>();
+            System.Collections.Generic.List<GameUtil.GroupBets> groupBets = new System.Collections.Generic.List<GameUtil.GroupBets>();
 
             for (int j = 0; j < preData[i]["groupBets"].Count; j++) {
                 string grp = (string)preData[i]["groupBets"][j]["group"], sNo = (string)preData[i]["groupBets"][j]["seatNo"];
                 int c = (int)preData[i]["groupBets"][j]["chips"];
                 double p = (int)preData[i]["groupBets"][j]["prize"];
                 GameUtil.GroupBets _gBet = new GameUtil.GroupBets(grp, sNo, c, p);
-                lGBets.Add(_gBet);
+                groupBets.Add(_gBet);
             }
-            GameUtil.GameHistory game = new GameUtil.GameHistory(pCs, wCs, gID, PSV, LN, gBets, pBets, sBets, lGBets);
+            GameUtil.GameHistory game = new GameUtil.GameHistory(playedChips, winChips, gameId, bonusSpinValue, luckyNo, singleBets, doubleBets, tripleBets, groupBets);
             Aptitude.GameController.Instance.gameHistory.Add(game);
         }
         
@@ -400,7 +400,7 @@ public class InfoPanel_JJ : MonoBehaviour
     }
 
     // Others
-    string jsonData(WWW url) {
+    string ResponseText(WWW url) {
         if (url.isDone) {
             return url.text;
         }

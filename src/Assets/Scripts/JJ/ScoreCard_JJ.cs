@@ -22,10 +22,10 @@ public class ScoreCard_JJ : MonoBehaviour
     internal void ShowSpinHistory(Dictionary<int, GameUtil.SpinHistory> spinHistoryDict) {
         for (int i = 0; i < gamehistoryObjs.Length; i++) {
 
-            string luck1 = spinHistoryDict[i].luckyNo.Substring(0, 1);
-            string luck2 = spinHistoryDict[i].luckyNo.Substring(1, 1);
-            gamehistoryObjs[i].GetChild(0).GetComponent<Image>().sprite = cardValueI[int.Parse(luck1)];
-            gamehistoryObjs[i].GetChild(1).GetComponent<Image>().sprite = cardSuiteI[int.Parse(luck2)];
+            string cardValue = spinHistoryDict[i].luckyNo.Substring(0, 1);
+            string cardSuit = spinHistoryDict[i].luckyNo.Substring(1, 1);
+            gamehistoryObjs[i].GetChild(0).GetComponent<Image>().sprite = cardValueI[int.Parse(cardValue)];
+            gamehistoryObjs[i].GetChild(1).GetComponent<Image>().sprite = cardSuiteI[int.Parse(cardSuit)];
             gamehistoryObjs[i].GetChild(2).gameObject.SetActive( spinHistoryDict[i].bonusSpin > 1);
             gamehistoryObjs[i].GetChild(2).GetComponent<Image>().sprite = bonusImages[(spinHistoryDict[i].bonusSpin == 0 ? 0 : spinHistoryDict[i].bonusSpin - 1)];
         }

@@ -138,8 +138,8 @@ public class WheelController_JJ : MonoBehaviour {
         bonusValueImg.transform.localPosition = new Vector3(0, 0, 0);
         bonusValueImg.transform.localScale = new Vector3(1, 1, 1);
         bonusValueImg.gameObject.SetActive(false);
-        resultObj.transform.localPosition = Vector3.zero;
-        resultObj.transform.localScale = new Vector3(1, 1, 1);
+        resultObj.localPosition = Vector3.zero;
+        resultObj.localScale = new Vector3(1, 1, 1);
         resultObj.gameObject.SetActive(false);
         UpdateWinNumber(string.Empty);
     }
@@ -154,15 +154,15 @@ public class WheelController_JJ : MonoBehaviour {
         {
             case BonusType.BONUS_1:
                 bonusValueImg.gameObject.SetActive(false);
-                resultObj.transform.localPosition = Vector3.zero;
+                resultObj.localPosition = Vector3.zero;
                 break;
             case BonusType.BONUS_2:
                 bonusValueImg.gameObject.SetActive(true);
-                resultObj.transform.localPosition = new Vector3(0, 10, 0);
+                resultObj.localPosition = new Vector3(0, 10, 0);
                 break;
             case BonusType.NO_BONUS:
                 bonusValueImg.gameObject.SetActive(false);
-                resultObj.transform.localPosition = Vector3.zero;
+                resultObj.localPosition = Vector3.zero;
                 break;
         }
         
@@ -205,7 +205,7 @@ public class WheelController_JJ : MonoBehaviour {
                 {
                     bonusValueImg.gameObject.SetActive(true);
                     bonusValueImg.transform.localPosition = new Vector3(0, 0, 0);
-                    resultObj.transform.localPosition = new Vector3(0, 0, 0);
+                    resultObj.localPosition = new Vector3(0, 0, 0);
                     
                     bonusValueImg.color = new Color(255, 255, 255, 0);
                     bonusValueImg.transform.localScale = new Vector3(1, 1, 1);

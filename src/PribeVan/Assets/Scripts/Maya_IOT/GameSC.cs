@@ -2073,7 +2073,7 @@ namespace SC1
 			var result = FindObjectsOfType<GroupBtn_SC>();
 			foreach (GroupBtn_SC r in result)
 			{
-				r.clearV();
+				r.ClearValue();
 			}
 		}
 		#endregion
