@@ -1001,31 +1001,31 @@ namespace SYVOLOR {
             SFSArray tempDataArray = new SFSArray ();
             foreach (var item in seatBetDict) {
                 ISFSObject obj = new SFSObject ();
-                ISFSObject object2 = new SFSObject ();
-                ISFSArray tempDataArray2 = new SFSArray ();
+                ISFSObject seatBet = new SFSObject ();
+                ISFSArray seatArray = new SFSArray ();
 
-                object2.PutText ("group_id", "TWC_GRP1");
+                seatBet.PutText ("group_id", "TWC_GRP1");
                 obj.PutText ("seat", item.Key);
-                tempDataArray2.AddSFSObject (obj);
-                object2.PutSFSArray ("seats", tempDataArray2);
-                object2.PutInt ("bet", item.Value);
+                seatArray.AddSFSObject (obj);
+                seatBet.PutSFSArray ("seats", seatArray);
+                seatBet.PutInt ("bet", item.Value);
 
-                tempDataArray.AddSFSObject (object2);
+                tempDataArray.AddSFSObject (seatBet);
             }
 
             if (groupBetDict.Count > 0) {
                 foreach (var item in groupBetDict) {
-                    GroupBtn_20C ButtonsController = GameObject.Find (item.Key).GetComponent<GroupBtn_20C> ();
+                    GroupBtn_20C groupButton = GameObject.Find (item.Key).GetComponent<GroupBtn_20C> ();
                     ISFSObject tempObject = new SFSObject ();
-                    ISFSArray tempDataArray3 = new SFSArray ();
+                    ISFSArray groupSeats = new SFSArray ();
 
-                    tempObject.PutText ("group_id", "TWC_GRP" + ButtonsController.ConnectButtons.Length);
-                    foreach (var item2 in ButtonsController.ConnectButtons) {
-                        ISFSObject tempObj2 = new SFSObject ();
-                        tempObj2.PutText ("seat", item2);
-                        tempDataArray3.AddSFSObject (tempObj2);
+                    tempObject.PutText ("group_id", "TWC_GRP" + groupButton.ConnectButtons.Length);
+                    foreach (var seat in groupButton.ConnectButtons) {
+                        ISFSObject seatObj = new SFSObject ();
+                        seatObj.PutText ("seat", seat);
+                        groupSeats.AddSFSObject (seatObj);
                     }
-                    tempObject.PutSFSArray ("seats", tempDataArray3);
+                    tempObject.PutSFSArray ("seats", groupSeats);
                     tempObject.PutInt ("bet", item.Value);
 
                     tempDataArray.AddSFSObject (tempObject);
@@ -1059,11 +1059,11 @@ namespace SYVOLOR {
             EnableWinLabel (false);
             SwitchSpritePlayWin (false);
             if (GameObject.Find (seatNo).GetComponent<Button_20C> ()) {
-                Button_20C ButtonsController = GameObject.Find (seatNo).GetComponent<Button_20C> ();
-                ButtonsController.ValueUpdates (chip, false);
+                Button_20C groupButton = GameObject.Find (seatNo).GetComponent<Button_20C> ();
+                groupButton.ValueUpdates (chip, false);
             } else if (GameObject.Find (seatNo).GetComponent<GroupBtn_20C> ()) {
-                GroupBtn_20C ButtonsController = GameObject.Find (seatNo).GetComponent<GroupBtn_20C> ();
-                ButtonsController.ValueUpdates (chip, false);
+                GroupBtn_20C groupButton = GameObject.Find (seatNo).GetComponent<GroupBtn_20C> ();
+                groupButton.ValueUpdates (chip, false);
             }
         }
 
@@ -1348,12 +1348,12 @@ namespace SYVOLOR {
                     var currentBet = betChipsController.curSelectedChip;
                     ValidateMultiBet (section, row, tab, name);
 
-                    GroupBtn_20C ButtonsController = GameObject.Find (name).GetComponent<GroupBtn_20C> ();
-                    ++ButtonsController.GroupbetCount;
-                    ButtonsController.chipValueHistory.Add (betChipsController.curSelectedChip);
+                    GroupBtn_20C groupButton = GameObject.Find (name).GetComponent<GroupBtn_20C> ();
+                    ++groupButton.GroupbetCount;
+                    groupButton.chipValueHistory.Add (betChipsController.curSelectedChip);
 
-                    for (int i = 0; i < ButtonsController.ConnectButtons.Length; i++) {
-                        var item = ButtonsController.ConnectButtons[i];
+                    for (int i = 0; i < groupButton.ConnectButtons.Length; i++) {
+                        var item = groupButton.ConnectButtons[i];
                         Button_20C TempController = GameObject.Find (item).GetComponent<Button_20C> ();
                         ++TempController.groupBetCount;
                         TempController.parentName.Add (name);
@@ -1547,8 +1547,8 @@ namespace SYVOLOR {
         }
         private void OnUndo (string seat, int netChips) {
             if (GameObject.Find (seat).GetComponent<Button_20C> ()) {
-                Button_20C ButtonsController = GameObject.Find (seat).GetComponent<Button_20C> ();
-                ButtonsController.OnUndo (netChips);
+                Button_20C groupButton = GameObject.Find (seat).GetComponent<Button_20C> ();
+                groupButton.OnUndo (netChips);
             }
         }
 

@@ -197,7 +197,7 @@ namespace SYVOLOR
 				url.Dispose();
 				yield break;
 			}
-			string data = jsonData (url);
+			string data = ResponseText (url);
 			url.Dispose();
 			JsonData itemData = JsonMapper.ToObject (data);
 
@@ -242,7 +242,7 @@ namespace SYVOLOR
             reportCont.transform.GetChild (0).GetChild (0).GetComponent<RectTransform> ().sizeDelta = new Vector2 (gameHistorysize.x, (gameHistorysize.y + 10) * reportList.Count);
 
 			foreach (GameUtil.ReportObject history in reportList) {
-				GameObject historyItem = Instantiate (reportPrefab) as GameObject;
+				GameObject historyItem = Instantiate (reportPrefab);
 				historyItem.transform.SetParent (reportCont.transform.GetChild (0).GetChild (0), false);
 				historyItem.GetComponent<ReportItem_JJ> ().UpdateReport (history);
 			}
@@ -262,14 +262,14 @@ namespace SYVOLOR
 				url.Dispose();
 				yield break;
 			}
-			string data = jsonData (url);
+			string data = ResponseText (url);
 			url.Dispose();
 			JsonData itemData = JsonMapper.ToObject (data);
 
 		   	Aptitude.GameController.Instance.gameHistory.Clear ();
 
             totalCurrentEntry = 0;
-            JsonData data1 = itemData["data"];
+            JsonData entries = itemData["data"];
 			int totalEntrys = (int)itemData["totalCount"];
             totalPages = 0;
 
@@ -284,66 +284,66 @@ namespace SYVOLOR
                 totalPages++;
 
 
-            for ( int i = 0; i < data1.Count; i ++)  
+            for ( int i = 0; i < entries.Count; i ++)  
 			{
-				int pCs = (int)data1[i]["playedChips"];
-				int wCs = (int)data1[i]["winChips"];
-				int gameIdd = (int)data1[i]["gameId"];
-				int PSV = (int)data1 [i] ["bonusSpinVal"];
-				string LN = (string)data1 [i] ["luckyNo"];
+				int playedChips = (int)entries[i]["playedChips"];
+				int winChips = (int)entries[i]["winChips"];
+				int gameNumber = (int)entries[i]["gameId"];
+				int bonusSpinValue = (int)entries [i] ["bonusSpinVal"];
+				string luckyNo = (string)entries [i] ["luckyNo"];
 				
-				List<GameUtil.Bets> PS = new List<GameUtil.Bets>();
-				List<GameUtil.Bets> TS = new List<GameUtil.Bets>();
-				List<GameUtil.Bets> HS = new List<GameUtil.Bets>();
+				List<GameUtil.Bets> singleBets = new List<GameUtil.Bets>();
+				List<GameUtil.Bets> doubleBets = new List<GameUtil.Bets>();
+				List<GameUtil.Bets> tripleBets = new List<GameUtil.Bets>();
 
-				string gameIN = gameIdd.ToString ();
-				int length = gameIN.Length / 2;
-				string g1 = gameIN.Substring (0, length);
-				string g2 = gameIN.Substring (length, gameIN.Length - length);
-				gameIN = g1 + gameS.gameIDMark + g2;
+				string gameId = gameNumber.ToString ();
+				int length = gameId.Length / 2;
+				string firstHalf = gameId.Substring (0, length);
+				string secondHalf = gameId.Substring (length, gameId.Length - length);
+				gameId = firstHalf + gameS.gameIDMark + secondHalf;
 
-				for (int j = 0; j < data1 [i] ["bets"].Count; j++) {
-					string g = (string)data1 [i] ["bets"] [j] ["seatNo"];
-					int c = (int)data1 [i] ["bets"] [j] ["chips"];
-					double p = (double)data1 [i] ["bets"] [j] ["prize"];
+				for (int j = 0; j < entries [i] ["bets"].Count; j++) {
+					string g = (string)entries [i] ["bets"] [j] ["seatNo"];
+					int c = (int)entries [i] ["bets"] [j] ["chips"];
+					double p = (double)entries [i] ["bets"] [j] ["prize"];
 
 					GameUtil.Bets bets = new GameUtil.Bets (g, c, p);
 
 					if (g.Length == 1) {
-						PS.Add (bets);
+						singleBets.Add (bets);
 					} else if (g.Length == 2) {
-						TS.Add (bets);
+						doubleBets.Add (bets);
 					} else if (g.Length == 3) {
-						HS.Add (bets);
+						tripleBets.Add (bets);
 					}
 				}
 
-				PS.Sort (delegate(GameUtil.Bets x, GameUtil.Bets y) {
+				singleBets.Sort (delegate(GameUtil.Bets x, GameUtil.Bets y) {
 					return x.seatNo.CompareTo (y.seatNo);
 				});
-				TS.Sort (delegate(GameUtil.Bets x, GameUtil.Bets y) {
+				doubleBets.Sort (delegate(GameUtil.Bets x, GameUtil.Bets y) {
 					return x.seatNo.CompareTo (y.seatNo);
 				});
-				HS.Sort (delegate(GameUtil.Bets x, GameUtil.Bets y) {
+				tripleBets.Sort (delegate(GameUtil.Bets x, GameUtil.Bets y) {
 					return x.seatNo.CompareTo (y.seatNo);
 				});
 
-				List<GameUtil.GroupBets>GroupBets = new List<GameUtil.GroupBets>();
+				List<GameUtil.GroupBets>groupBets = new List<GameUtil.GroupBets>();
 
-				for (int k = 0; k < data1[i]["groupBets"].Count; k++) 
+				for (int k = 0; k < entries[i]["groupBets"].Count; k++) 
 				{
-					string g = (string)data1[i]["groupBets"][k]["group"];
-					string ss = (string)data1[i]["groupBets"][k]["seatNo"];
-					int cc = (int)data1[i]["groupBets"][k]["chips"];
+					string g = (string)entries[i]["groupBets"][k]["group"];
+					string ss = (string)entries[i]["groupBets"][k]["seatNo"];
+					int cc = (int)entries[i]["groupBets"][k]["chips"];
 
-					double pp = (int)data1[i]["groupBets"][k]["prize"];
+					double pp = (int)entries[i]["groupBets"][k]["prize"];
 
-					GameUtil.GroupBets groupbets = new GameUtil.GroupBets(g,ss,cc,pp);
-					GroupBets.Add (groupbets);
+					GameUtil.GroupBets groupBet = new GameUtil.GroupBets(g,ss,cc,pp);
+					groupBets.Add (groupBet);
 				}
 
-				GameUtil.GameHistory gameHistoy = new GameUtil.GameHistory(pCs, wCs, gameIN, PSV, LN, PS, TS, HS, GroupBets);
-				Aptitude.GameController.Instance.gameHistory.Add (gameHistoy);
+				GameUtil.GameHistory history = new GameUtil.GameHistory(playedChips, winChips, gameId, bonusSpinValue, luckyNo, singleBets, doubleBets, tripleBets, groupBets);
+				Aptitude.GameController.Instance.gameHistory.Add (history);
 			}
             PrepareGameHistory();
 		}
@@ -351,8 +351,7 @@ namespace SYVOLOR
 		void PrepareGameHistory()
 		{
 			ClearGameHistory (gameHistoryCont);
-			Aptitude.GameController gameContInstance = Aptitude.GameController.Instance;
-			PopulateGameHistory (gameContInstance.gameHistory);
+			PopulateGameHistory (Aptitude.GameController.Instance.gameHistory);
 		}
 
 		void ClearGameHistory(GameObject gameHistoryContainer)
@@ -376,7 +375,7 @@ namespace SYVOLOR
 
 			foreach (GameUtil.GameHistory history in gameHistoryList) 
 			{
-				GameObject historyItem = Instantiate (historyPrefab) as GameObject;
+				GameObject historyItem = Instantiate (historyPrefab);
 				historyItem.transform.SetParent (gameHistoryCont.transform.GetChild (0).GetChild (0), false);
 				historyItem.GetComponent<HistoryItem_20C> ().UpdateHistory (count+1, history);
 
@@ -400,7 +399,7 @@ namespace SYVOLOR
 		}
         #endregion
 
-        string jsonData(WWW url)
+        string ResponseText(WWW url)
         {	
 			if (url.isDone) {
 				return url.text;

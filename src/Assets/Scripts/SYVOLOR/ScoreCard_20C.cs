@@ -27,11 +27,11 @@ namespace SYVOLOR
         {
             for (int i = 0; i < gamehistoryObjs.Length; i ++)
             {
-                string card_Value = spinHistoryDict[i].luckyNo.Substring(0, 1);
-                string card_Suites = spinHistoryDict[i].luckyNo.Substring(1, 1);
+                string cardValue = spinHistoryDict[i].luckyNo.Substring(0, 1);
+                string cardSuit = spinHistoryDict[i].luckyNo.Substring(1, 1);
 
-                gamehistoryObjs[i].GetChild(1).GetChild(0).GetComponent<Text>().text = cardValueI[int.Parse(card_Value)];
-                gamehistoryObjs[i].GetChild(1).GetChild(1).GetComponent<Image>().sprite = cardSuiteI[int.Parse(card_Suites)];
+                gamehistoryObjs[i].GetChild(1).GetChild(0).GetComponent<Text>().text = cardValueI[int.Parse(cardValue)];
+                gamehistoryObjs[i].GetChild(1).GetChild(1).GetComponent<Image>().sprite = cardSuiteI[int.Parse(cardSuit)];
 
 
                 gamehistoryObjs[i].GetChild(0).gameObject.SetActive(false);

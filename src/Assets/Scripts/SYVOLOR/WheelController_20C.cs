@@ -47,8 +47,8 @@ namespace SYVOLOR
 		{
 			outerWheel.OnSpinComplete = null;
 			innerWheel.OnSpinComplete = null;
-			outerWheel.OnSpinComplete += new Action<string>(OnSpinCompleteOuter);
-			innerWheel.OnSpinComplete += new Action<string>(OnSpinCompleteInner);
+			outerWheel.OnSpinComplete += OnSpinCompleteOuter;
+			innerWheel.OnSpinComplete += OnSpinCompleteInner;
 
 			ResetWheelComponents();
 
@@ -126,14 +126,14 @@ namespace SYVOLOR
 
 		internal void AddListeners()
 		{
-			outerWheel.OnSpinComplete += new Action<string>(OnSpinCompleteOuter);
-			innerWheel.OnSpinComplete += new Action<string>(OnSpinCompleteInner);
+			outerWheel.OnSpinComplete += OnSpinCompleteOuter;
+			innerWheel.OnSpinComplete += OnSpinCompleteInner;
 		}
 
 		internal void RemoveListeners()
 		{
-			outerWheel.OnSpinComplete -= new Action<string>(OnSpinCompleteOuter);
-			innerWheel.OnSpinComplete -= new Action<string>(OnSpinCompleteInner);
+			outerWheel.OnSpinComplete -= OnSpinCompleteOuter;
+			innerWheel.OnSpinComplete -= OnSpinCompleteInner;
 		}
 
 		public void ResetWheelComponents(){
@@ -145,8 +145,8 @@ namespace SYVOLOR
 			bonusValueImg.transform.localPosition = new Vector3(0,0,0);
 			bonusValueImg.transform.localScale = new Vector3(1,1,1);
 			bonusValueImg.gameObject.SetActive(false);
-			resultObj.transform.localPosition = Vector3.zero;
-			resultObj.transform.localScale = new Vector3(1,1,1);
+			resultObj.localPosition = Vector3.zero;
+			resultObj.localScale = new Vector3(1,1,1);
 			resultObj.gameObject.SetActive(false);
 			UpdateWinNumber(string.Empty);
 		}
@@ -159,15 +159,15 @@ namespace SYVOLOR
 			switch (bonusType) {
 			case BonusType.BONUS_1:
 				bonusValueImg.gameObject.SetActive(false);
-				resultObj.transform.localPosition = Vector3.zero;
+				resultObj.localPosition = Vector3.zero;
 				break;
 			case BonusType.BONUS_2:
 				bonusValueImg.gameObject.SetActive(true);
-				resultObj.transform.localPosition = new Vector3(0,10,0);
+				resultObj.localPosition = new Vector3(0,10,0);
 				break;
 			case BonusType.NO_BONUS:
 				bonusValueImg.gameObject.SetActive(false);
-				resultObj.transform.localPosition = Vector3.zero;
+				resultObj.localPosition = Vector3.zero;
 				break;
 			}
 			resultObj.gameObject.SetActive(true);
@@ -195,7 +195,7 @@ namespace SYVOLOR
 					if(prevBonusSpin){
 						bonusValueImg.gameObject.SetActive(gameS.playerBonus);
 						bonusValueImg.transform.localPosition = new Vector3(0,0,0);
-						resultObj.transform.localPosition   = new Vector3(0,0,0);
+						resultObj.localPosition   = new Vector3(0,0,0);
 						bonusValueImg.color = new Color(255,255,255,0);
 						bonusValueImg.transform.localScale = new Vector3(1,1,1);
 						LeanTween.cancel(bonusValueImg.GetComponent<RectTransform>());
