@@ -236,81 +236,81 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
                 EnableWinLabel(true);
                 scoreCard.ShowSpinHistory(spinHistoryDict);
 
-                string maybeluckyNumber = winNumer;
-                string luckyNumber1 = winNumer.Substring(1, 2);
-                string luckyNumber2 = winNumer.Substring(2, 1);
+                string tripleNumber = winNumer;
+                string doubleNumber = winNumer.Substring(1, 2);
+                string singleNumber = winNumer.Substring(2, 1);
 
-                GameObject luckySection2 = doubleBtnContainer.transform.Find(luckyNumber1).gameObject;
-                GameObject luckySection1 = singleBtnContainer.transform.Find(luckyNumber2).gameObject;
+                GameObject doubleWinSeat = doubleBtnContainer.transform.Find(doubleNumber).gameObject;
+                GameObject singleWinSeat = singleBtnContainer.transform.Find(singleNumber).gameObject;
                 Vector3 position = new Vector3(20,40,0);
                 if (winTotal.singleWin > 0)
                 {
-                    string betSeat = luckySection1.GetComponent<Button_TC>().seat;
+                    string betSeat = singleWinSeat.GetComponent<Button_TC>().seat;
                     int playFor = seatBetDict[betSeat];
-                    luckySection1.GetComponent<Image>().sprite = winNumImg;
+                    singleWinSeat.GetComponent<Image>().sprite = winNumImg;
 
                     if (Aptitude.GameController.Instance.betPriceMap.ContainsKey(betSeat.Length))
                     {
                         winSingleBetSlotInfoUI.SetActive(true);
-                        winSingleBetSlotInfoUI.transform.position = luckySection1.transform.position + position;
+                        winSingleBetSlotInfoUI.transform.position = singleWinSeat.transform.position + position;
                         winSingleBetSlotInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = betSeat;
                         winSingleBetSlotInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = playFor.ToString();
                         winSingleBetSlotInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = winTotal.singleWin.ToString();
                     }
-                    PlayWinPS(luckySection1.transform, 1);
+                    PlayWinPS(singleWinSeat.transform, 1);
                     
                 }
                 else
                 {
-                    luckySection1.GetComponent<Image>().sprite = winNumImg;
+                    singleWinSeat.GetComponent<Image>().sprite = winNumImg;
                 }
 
                 if (winTotal.doubleWin > 0)
                 {
-                    string betSeat = luckySection2.GetComponent<Button_TC>().seat;
+                    string betSeat = doubleWinSeat.GetComponent<Button_TC>().seat;
                     int playFor = seatBetDict[betSeat];
-                    luckySection2.GetComponent<Image>().sprite = winNumImg;
+                    doubleWinSeat.GetComponent<Image>().sprite = winNumImg;
 
                     if (Aptitude.GameController.Instance.betPriceMap.ContainsKey(betSeat.Length))
                     {
                         winDoubleBetSlotInfoUI.SetActive(true);
-                        winDoubleBetSlotInfoUI.transform.position = luckySection2.transform.position + position;
+                        winDoubleBetSlotInfoUI.transform.position = doubleWinSeat.transform.position + position;
                         winDoubleBetSlotInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = betSeat;
                         winDoubleBetSlotInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = playFor.ToString();
                         winDoubleBetSlotInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = winTotal.doubleWin.ToString();
                     }
-                    PlayWinPS(luckySection2.transform, 2);
+                    PlayWinPS(doubleWinSeat.transform, 2);
                 }
                 else
                 {
-                    luckySection2.GetComponent<Image>().sprite = winNumImg;
+                    doubleWinSeat.GetComponent<Image>().sprite = winNumImg;
                 }
 
-                int tabId = Convert.ToInt32(maybeluckyNumber.Substring(0, 1));
+                int tabId = Convert.ToInt32(tripleNumber.Substring(0, 1));
                 tripleTabManager.TabClicked(tabId);
                 GameObject triplesContainer = tripleTabManager.GetTabById(tabId);
-                GameObject luckySection3 = triplesContainer.transform.Find(maybeluckyNumber).gameObject;
+                GameObject tripleWinSeat = triplesContainer.transform.Find(tripleNumber).gameObject;
                 GameController gameController = GameController.Instance;
                 if (winTotal.tripleWin > 0)
                 {
                      position = new Vector3(-20, 40, 0);
-                    string betSeat = luckySection3.GetComponent<Button_TC>().seat;
+                    string betSeat = tripleWinSeat.GetComponent<Button_TC>().seat;
                     int playFor = seatBetDict[betSeat];
-                    luckySection3.GetComponent<Image>().sprite = winNumImg;
+                    tripleWinSeat.GetComponent<Image>().sprite = winNumImg;
 
                     if (gameController.betPriceMap.ContainsKey(betSeat.Length))
                     {
                         winTripleBetSlotInfoRUI.SetActive(true);
-                        winTripleBetSlotInfoRUI.transform.position = luckySection3.transform.position + position;
+                        winTripleBetSlotInfoRUI.transform.position = tripleWinSeat.transform.position + position;
                         winTripleBetSlotInfoRUI.transform.Find("NumberTxt").GetComponent<Text>().text = betSeat;
                         winTripleBetSlotInfoRUI.transform.Find("PlayForTxt").GetComponent<Text>().text = playFor.ToString();
                         winTripleBetSlotInfoRUI.transform.Find("WinTxt").GetComponent<Text>().text = winTotal.tripleWin.ToString();
                     }
-                    PlayWinPS(luckySection3.transform, 3);
+                    PlayWinPS(tripleWinSeat.transform, 3);
                 }
                 else
                 {
-                    luckySection3.GetComponent<Image>().sprite = winNumImg;
+                    tripleWinSeat.GetComponent<Image>().sprite = winNumImg;
                 }
 
                 if (totalWinAmount > 0)
@@ -538,19 +538,19 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         {
             case 1:
                 section1WinPS.SetActive(true);
-                section1WinPS.transform.position = parent.transform.position;
+                section1WinPS.transform.position = parent.position;
                 section1WinPS.transform.parent = this.transform;
                 section1WinPS.transform.localScale = new Vector3(1, 1, 1);
                 break;
             case 2:
                 section2WinPS.SetActive(true);
-                section2WinPS.transform.position = parent.transform.position;
+                section2WinPS.transform.position = parent.position;
                 section2WinPS.transform.parent = this.transform;
                 section2WinPS.transform.localScale = new Vector3(1, 1, 1);
                 break;
             case 3:
                 section3WinPS.SetActive(true);
-                section3WinPS.transform.position = parent.transform.position;
+                section3WinPS.transform.position = parent.position;
                 section3WinPS.transform.parent = this.transform;
                 section3WinPS.transform.localScale = new Vector3(1, 1, 1);
                 break;
@@ -568,8 +568,7 @@ public class GameTC : MonoBehaviour, GameUtil.GameCentre
         {
             int tabId = Convert.ToInt32(seatNo.Substring(0, 1));
             GameObject triplesContainer = tripleTabManager.GetTabById(tabId);
-            GameObject GetSlot = triplesContainer.transform.Find(seatNo).gameObject;
-            return GetSlot;
+            return triplesContainer.transform.Find(seatNo).gameObject;
         }
         else
         {

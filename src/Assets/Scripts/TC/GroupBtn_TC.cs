@@ -48,50 +48,50 @@ public class GroupBtn_TC : MonoBehaviour, IPointerClickHandler, IPointerEnterHan
         {
             gameS.PlayMusic(GameUtil.Music.UNDO);
 
-            Dictionary<string, int> trellisBetDict = new Dictionary<string, int>();
-            string trellisName = null;
+            Dictionary<string, int> undoBets = new Dictionary<string, int>();
+            string seat = null;
 
             for (int i = 0; i < 10; i++)
             {
                 if (rowBtn)
                 {
                     if (section == Section.DOUBLE)
-                        trellisName = ((i) + int.Parse(seatName) * 10).ToString("D2");
+                        seat = ((i) + int.Parse(seatName) * 10).ToString("D2");
                     else if (section == Section.TRIPLE)
                     {
-                        int temp = tab == 0 ? 0 : tab * 100;
-                        trellisName = (temp + ((i) + int.Parse(seatName) * 10)).ToString("D3");
+                        int tabOffset = tab == 0 ? 0 : tab * 100;
+                        seat = (tabOffset + ((i) + int.Parse(seatName) * 10)).ToString("D3");
                     }
                 }
                 else
                 {
                     if (section == Section.DOUBLE)
-                        trellisName = ((i) * 10 + int.Parse(seatName)).ToString("D2");
+                        seat = ((i) * 10 + int.Parse(seatName)).ToString("D2");
                     else if (section == Section.TRIPLE)
                     {
-                        int temp = tab == 0 ? 0 : tab * 100;
-                        trellisName = (temp + ((i) * 10 + int.Parse(seatName))).ToString("D3");
+                        int tabOffset = tab == 0 ? 0 : tab * 100;
+                        seat = (tabOffset + ((i) * 10 + int.Parse(seatName))).ToString("D3");
                     }
                 }
 
-                if (gameS.seatBetDict.ContainsKey(trellisName))
+                if (gameS.seatBetDict.ContainsKey(seat))
                 {
-                    Button_TC b = null;
-                    if (GameObject.Find(trellisName).GetComponent<Button_TC>())
+                    Button_TC seatButton = null;
+                    if (GameObject.Find(seat).GetComponent<Button_TC>())
                     {
-                        b = GameObject.Find(trellisName).GetComponent<Button_TC>();
+                        seatButton = GameObject.Find(seat).GetComponent<Button_TC>();
                     }
-                    if (trellisName.Length == 3)
+                    if (seat.Length == 3)
                     {
-                        int id = int.Parse(trellisName.Substring(0, 1));
+                        int id = int.Parse(seat.Substring(0, 1));
                         GameObject tabObj = gameS.tripleTabManager.GetTabById(id);
-                        b = tabObj.transform.Find(trellisName).GetComponent<Button_TC>();
+                        seatButton = tabObj.transform.Find(seat).GetComponent<Button_TC>();
                     }
-                    int lastBetPlayed = b.betHistory.LastOrDefault();
-                    trellisBetDict.Add(trellisName, lastBetPlayed);
+                    int lastBetPlayed = seatButton.betHistory.LastOrDefault();
+                    undoBets.Add(seat, lastBetPlayed);
                 }
             }
-            gameS.SendUndoGroupBetRequest(trellisBetDict);
+            gameS.SendUndoGroupBetRequest(undoBets);
         }
     }
 
@@ -194,33 +194,33 @@ public class GroupBtn_TC : MonoBehaviour, IPointerClickHandler, IPointerEnterHan
     public int GetTotalWinAmt()
     {
         int totWinningAmt = 0;
-        string trellisName = null;
+        string seat = null;
         for (int i = 0; i < 10; i++)
         {
-            trellisName = null;
+            seat = null;
             if (rowBtn)
             {
                 if (section == Section.DOUBLE)
-                    trellisName = ((i) + System.Convert.ToInt32(seatName) * 10).ToString("D2");
+                    seat = ((i) + System.Convert.ToInt32(seatName) * 10).ToString("D2");
                 else if (section == Section.TRIPLE)
                 {
-                    int temp = tab == 0 ? 0 : tab * 100;
-                    trellisName = (temp + ((i) + System.Convert.ToInt32(seatName) * 10)).ToString("D3");
+                    int tabOffset = tab == 0 ? 0 : tab * 100;
+                    seat = (tabOffset + ((i) + System.Convert.ToInt32(seatName) * 10)).ToString("D3");
                 }
             }
             else
             {
                 if (section == Section.DOUBLE)
-                    trellisName = ((i) * 10 + System.Convert.ToInt32(seatName)).ToString("D2");
+                    seat = ((i) * 10 + System.Convert.ToInt32(seatName)).ToString("D2");
                 else if (section == Section.TRIPLE)
                 {
-                    int temp = tab == 0 ? 0 : tab * 100;
-                    trellisName = (temp + ((i) * 10 + System.Convert.ToInt32(seatName))).ToString("D3");
+                    int tabOffset = tab == 0 ? 0 : tab * 100;
+                    seat = (tabOffset + ((i) * 10 + System.Convert.ToInt32(seatName))).ToString("D3");
                 }
             }
-            if (gameS.seatBetDict.ContainsKey(trellisName))
+            if (gameS.seatBetDict.ContainsKey(seat))
             {
-                totWinningAmt += gameS.seatBetDict[trellisName];
+                totWinningAmt += gameS.seatBetDict[seat];
             }
         }
         return totWinningAmt;

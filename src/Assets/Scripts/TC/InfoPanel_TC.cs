@@ -234,7 +234,7 @@ public class InfoPanel_TC : MonoBehaviour
             url.Dispose();
             yield break;
         }
-        string data = jsonData(url);
+        string data = ResponseText(url);
         url.Dispose();
         JsonData jsonObject = JsonMapper.ToObject(data);
 
@@ -277,7 +277,7 @@ public class InfoPanel_TC : MonoBehaviour
 
         foreach (GameUtil.ReportObject entry in reportList)
         {
-            GameObject report = Instantiate(reportPrefab) as GameObject;
+            GameObject report = Instantiate(reportPrefab);
             report.transform.SetParent(reportCont.transform.GetChild(0).GetChild(0), false);
 
             report.GetComponent<ReportItem_TC>().UpdateReport(entry);
@@ -363,15 +363,15 @@ public class InfoPanel_TC : MonoBehaviour
             switch (section)
             {
                 case 1:
-                    payslip = Instantiate(paySlipPrefab) as GameObject;
+                    payslip = Instantiate(paySlipPrefab);
                     payslip.transform.SetParent(singlePaySlipCont.transform.GetChild(0).GetChild(0), false);
                     break;
                 case 2:
-                    payslip = Instantiate(paySlipPrefab) as GameObject;
+                    payslip = Instantiate(paySlipPrefab);
                     payslip.transform.SetParent(doublePaySlipCont.transform.GetChild(0).GetChild(0), false);
                     break;
                 case 3:
-                    payslip = Instantiate(paySlipPrefab) as GameObject;
+                    payslip = Instantiate(paySlipPrefab);
                     payslip.transform.SetParent(triplePaySlipCont.transform.GetChild(0).GetChild(0), false);
                     break;
             }
@@ -399,13 +399,13 @@ public class InfoPanel_TC : MonoBehaviour
             url.Dispose();
             yield break;
         }
-        string data = jsonData(url);
+        string data = ResponseText(url);
         url.Dispose();
         JsonData jsonObject = JsonMapper.ToObject(data);
         GameController.Instance.gameHistory.Clear();
         totalCurrentEntry = 0;
 
-        JsonData checkCount = jsonObject["data"];
+        JsonData entries = jsonObject["data"];
 
         int totalEntrys = (int)jsonObject["totalCount"];
         totalPages = 0;
@@ -421,26 +421,26 @@ public class InfoPanel_TC : MonoBehaviour
             totalPages += 1;
         }
 
-        for (int i = 0; i < checkCount.Count; i++)
+        for (int i = 0; i < entries.Count; i++)
         {
-            int pCs = (int)jsonObject["data"][i]["playedChips"];
-            int wCs = (int)jsonObject["data"][i]["winChips"];
-            int gameIdd = (int)jsonObject["data"][i]["gameId"];
+            int playedChips = (int)jsonObject["data"][i]["playedChips"];
+            int winChips = (int)jsonObject["data"][i]["winChips"];
+            int gameNumber = (int)jsonObject["data"][i]["gameId"];
 
-            int PSV = (int)jsonObject["data"][i]["bonusSpinVal"];
-            string LN = (string)jsonObject["data"][i]["luckyNo"];
+            int bonusSpinValue = (int)jsonObject["data"][i]["bonusSpinVal"];
+            string luckyNo = (string)jsonObject["data"][i]["luckyNo"];
 
             List<GameUtil.Bets> singleBetList = new List<GameUtil.Bets>();
             List<GameUtil.Bets> doubleBetList = new List<GameUtil.Bets>();
             List<GameUtil.Bets> tripleBetList = new List<GameUtil.Bets>();
 
-            string gameId = gameIdd.ToString();
+            string gameId = gameNumber.ToString();
 
             int lenght = gameId.Length/2;
-            string strtR = gameId.Substring(0, lenght);
-            string lastR = gameId.Substring((lenght), (gameId.Length - lenght));
+            string firstHalf = gameId.Substring(0, lenght);
+            string secondHalf = gameId.Substring((lenght), (gameId.Length - lenght));
 
-            gameId = strtR +"TC"+ lastR;
+            gameId = firstHalf +"TC"+ secondHalf;
 
             for (int j = 0; j < jsonObject["data"][i]["bets"].Count; j++)
             {
@@ -470,15 +470,15 @@ public class InfoPanel_TC : MonoBehaviour
             List<GameUtil.GroupBets> groupBetList = new List<GameUtil.GroupBets>();
             for (int j = 0; j < jsonObject["data"][i]["groupBets"].Count; j++)
             {
-                string groupIid = (string)jsonObject["data"][i]["groupBets"][j]["group"];
-                string seatNoo = (string)jsonObject["data"][i]["groupBets"][j]["seatNo"];
-                int pCc = (int)jsonObject["data"][i]["groupBets"][j]["chips"];
-                double pPp = (int)jsonObject["data"][i]["groupBets"][j]["prize"];
-                GameUtil.GroupBets groupBet = new GameUtil.GroupBets(groupIid, seatNoo, pCc, pPp);
+                string group = (string)jsonObject["data"][i]["groupBets"][j]["group"];
+                string groupSeat = (string)jsonObject["data"][i]["groupBets"][j]["seatNo"];
+                int groupChips = (int)jsonObject["data"][i]["groupBets"][j]["chips"];
+                double groupPrize = (int)jsonObject["data"][i]["groupBets"][j]["prize"];
+                GameUtil.GroupBets groupBet = new GameUtil.GroupBets(group, groupSeat, groupChips, groupPrize);
                 groupBetList.Add(groupBet);
             }
 
-            GameUtil.GameHistory history = new GameUtil.GameHistory(pCs, wCs, gameId, PSV, LN, singleBetList, doubleBetList, tripleBetList, groupBetList);
+            GameUtil.GameHistory history = new GameUtil.GameHistory(playedChips, winChips, gameId, bonusSpinValue, luckyNo, singleBetList, doubleBetList, tripleBetList, groupBetList);
             GameController.Instance.gameHistory.Add(history);
         }
 
@@ -488,8 +488,7 @@ public class InfoPanel_TC : MonoBehaviour
     void PrepareGameHistory()
     {
         ClearGameHistory(gameHistoryCont);
-        GameController gameController = GameController.Instance;
-        PopulateGameHistory(gameController.gameHistory);
+        PopulateGameHistory(GameController.Instance.gameHistory);
     }
 
     void ClearGameHistory(GameObject gameHistoryContainer)
@@ -513,7 +512,7 @@ public class InfoPanel_TC : MonoBehaviour
 
         foreach (GameUtil.GameHistory entry in gameHistoryList)
         {
-            GameObject history = Instantiate(historyPrefab) as GameObject;
+            GameObject history = Instantiate(historyPrefab);
             history.transform.SetParent(gameHistoryCont.transform.GetChild(0).GetChild(0), false);
 
             history.GetComponent<HistoryItem_TC>().UpdateHistory(i + 1, entry);
@@ -551,7 +550,7 @@ public class InfoPanel_TC : MonoBehaviour
     /// <summary>
     /// Returns the downloaded text, or a marker if loading has not finished
     /// </summary>
-    string jsonData(WWW url)
+    string ResponseText(WWW url)
     {
         if (url.isDone)
         {
