@@ -65,8 +65,8 @@ public class AudioManager_DC_AB : MonoBehaviour {
 		}
 	}
 
-	public void Mute(bool mute){
-		effectsAudioSource.mute = !mute;
+	public void Mute(bool soundOn){
+		effectsAudioSource.mute = !soundOn;
 
 		wheelSpinSound.Stop();
 	}

@@ -367,8 +367,8 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
                     wheelController.ShowWinAnim(false);
                 }
 
-                buttonBlocker.gameObject.SetActive(false);
-                UIManager.Instance.header.GetComponent<Header>().EnableCloseGameBtn(true);
+                buttonBlocker.SetActive(false);
+                UIManager.Instance.header.EnableCloseGameBtn(true);
                 EnableGameButtons(ButtonType.INFO, true);
                 break;
         }
@@ -440,7 +440,7 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
         }
         for (int i = 0; i < 10; i++)
         {
-            var obj = Instantiate(andarBetSlotPrefab) as GameObject;
+            var obj = Instantiate(andarBetSlotPrefab);
             obj.transform.SetParent(andarBetContainer.transform);
             obj.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
@@ -467,7 +467,7 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
         }
         for (int i = 0; i < 10; i++)
         {
-            var obj = Instantiate(baharBetSlotPrefab) as GameObject;
+            var obj = Instantiate(baharBetSlotPrefab);
             obj.transform.SetParent(baharBetContainer.transform);
             obj.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
@@ -516,14 +516,14 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
             {
                 if (i % 2 == 0)
                 {
-                    obj = Instantiate(doubleBetSlotPrefabR) as GameObject;
+                    obj = Instantiate(doubleBetSlotPrefabR);
                     obj.GetComponent<Button_DC_AB>().redBtn = true;
                     obj.GetComponent<Image>().sprite = redImg;
                     obj.transform.GetChild(1).GetComponent<Text>().color = new Color32(255, 0, 255, 255);
                 }
                 else
                 {
-                    obj = Instantiate(doubleBetSlotPrefabG) as GameObject;
+                    obj = Instantiate(doubleBetSlotPrefabG);
                     obj.GetComponent<Image>().sprite = greenImg;
                     obj.transform.GetChild(1).GetComponent<Text>().color = new Color32(50, 200, 50, 255);
                 }
@@ -532,13 +532,13 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
             {
                 if (i % 2 == 0)
                 {
-                    obj = Instantiate(doubleBetSlotPrefabG) as GameObject;
+                    obj = Instantiate(doubleBetSlotPrefabG);
                     obj.GetComponent<Image>().sprite = greenImg;
                     obj.transform.GetChild(1).GetComponent<Text>().color = new Color32(50, 200, 50, 255);
                 }
                 else
                 {
-                    obj = Instantiate(doubleBetSlotPrefabR) as GameObject;
+                    obj = Instantiate(doubleBetSlotPrefabR);
                     obj.GetComponent<Button_DC_AB>().redBtn = true;
                     obj.GetComponent<Image>().sprite = redImg;
                     obj.transform.GetChild(1).GetComponent<Text>().color = new Color32(255, 0, 255, 255);
@@ -566,37 +566,37 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
 
     public void InitSlotInfo()
     {
-        betSlotInfoUI = Instantiate(betSlotInfoPrefab) as GameObject;
+        betSlotInfoUI = Instantiate(betSlotInfoPrefab);
         betSlotInfoUI.SetActive(false);
         betSlotInfoUI.transform.SetParent(infoLayer.transform);
         betSlotInfoUI.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
-        winSingleBetSlotInfoUI = Instantiate(betSlotInfoPrefab) as GameObject;
+        winSingleBetSlotInfoUI = Instantiate(betSlotInfoPrefab);
         winSingleBetSlotInfoUI.SetActive(false);
         winSingleBetSlotInfoUI.transform.SetParent(infoLayer.transform);
         winSingleBetSlotInfoUI.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
-        winBaharBetSlotInfoUI = Instantiate(betSlotInfoPrefab) as GameObject;
+        winBaharBetSlotInfoUI = Instantiate(betSlotInfoPrefab);
         winBaharBetSlotInfoUI.SetActive(false);
         winBaharBetSlotInfoUI.transform.SetParent(infoLayer.transform);
 
-        winDoubleBetSlotInfoUI = Instantiate(betSlotInfoPrefab) as GameObject;
+        winDoubleBetSlotInfoUI = Instantiate(betSlotInfoPrefab);
         winDoubleBetSlotInfoUI.SetActive(false);
         winDoubleBetSlotInfoUI.transform.SetParent(infoLayer.transform);
         winDoubleBetSlotInfoUI.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
-        totalPlayInfoUI = Instantiate(totalPlayInfoPrefab) as GameObject;
+        totalPlayInfoUI = Instantiate(totalPlayInfoPrefab);
         totalPlayInfoUI.SetActive(false);
         totalPlayInfoUI.transform.SetParent(infoLayer.transform);
         totalPlayInfoUI.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
 
-        betSlotInfoRUI = Instantiate(betSlotInfoRPrefab) as GameObject;
+        betSlotInfoRUI = Instantiate(betSlotInfoRPrefab);
         betSlotInfoRUI.SetActive(false);
         betSlotInfoRUI.transform.SetParent(infoLayer.transform);
         betSlotInfoRUI.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
-        totalPlayInfoRUI = Instantiate(totalPlayInfoRPrefab) as GameObject;
+        totalPlayInfoRUI = Instantiate(totalPlayInfoRPrefab);
         totalPlayInfoRUI.SetActive(false);
         totalPlayInfoRUI.transform.SetParent(infoLayer.transform);
         totalPlayInfoRUI.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
@@ -608,13 +608,13 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
         {
             case 1:
                 section1WinPS.SetActive(true);
-                section1WinPS.transform.position = parent.transform.position;
+                section1WinPS.transform.position = parent.position;
                 section1WinPS.transform.parent = transform;
                 section1WinPS.transform.localScale = new Vector3(1, 1, 1);
                 break;
             case 2:
                 section2WinPS.SetActive(true);
-                section2WinPS.transform.position = parent.transform.position;
+                section2WinPS.transform.position = parent.position;
                 section2WinPS.transform.parent = transform;
                 section2WinPS.transform.localScale = new Vector3(1, 1, 1);
                 break;
@@ -680,10 +680,10 @@ public class GameDC_AB : MonoBehaviour, GameUtil.GameCentre
 
             List<string> sec2SeatsList = null;
             List<string> currSeats = new List<string>();
-            int list5sec = 0;
+            int slotCount = 0;
             if (section == 2)
             {
-                list5sec = section2Slots.Count;
+                slotCount = section2Slots.Count;
                 sec2SeatsList = new List<string>(section2Slots);
             }
 

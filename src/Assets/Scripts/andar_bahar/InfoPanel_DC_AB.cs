@@ -214,7 +214,7 @@ public class InfoPanel_DC_AB : MonoBehaviour
     }
 
     void ClearPayslip(GameObject payslipContainer) {
-        if ((bool)payslipContainer) {
+        if (payslipContainer) {
             foreach (Transform child in payslipContainer.transform.GetChild(0).GetChild(0)) {
                 UnityEngine.Object.Destroy(child.gameObject);
             }
@@ -271,7 +271,7 @@ public class InfoPanel_DC_AB : MonoBehaviour
             url.Dispose();
             yield break;
         }
-        string data = jsonData(url);
+        string data = ResponseText(url);
         url.Dispose();
         JsonData jsonHistory = JsonMapper.ToObject(data);
         reportHistory.Clear();
@@ -318,12 +318,12 @@ public class InfoPanel_DC_AB : MonoBehaviour
             url.Dispose();
             yield break;
         }
-        string data = jsonData(url);
+        string data = ResponseText(url);
         url.Dispose();
         JsonData jsonHistory = JsonMapper.ToObject(data);
         GameController.Instance.gameHistory.Clear();
         totalCurrentEntry = 0;
-        JsonData gDatas = jsonHistory["data"];
+        JsonData entries = jsonHistory["data"];
         int totalEntrys = (int)jsonHistory["totalCount"];
         totalPages = 0;
         Debug.Log(totalEntrys + " total entrys");
@@ -334,51 +334,51 @@ public class InfoPanel_DC_AB : MonoBehaviour
         if (totalEntrys > 0)
             totalPages++;
 
-        for (int j = 0; j < gDatas.Count; j++) {
-            int pCs = (int)gDatas[j]["playedChips"];
-            int wCs = (int)gDatas[j]["winChips"];
-            int gameIdd = (int)gDatas[j]["gameId"];
-            int PSV = (int)gDatas[j]["bonusSpinVal"];
-            string LN = (string)gDatas[j]["luckyNo"];
+        for (int j = 0; j < entries.Count; j++) {
+            int playedChips = (int)entries[j]["playedChips"];
+            int winChips = (int)entries[j]["winChips"];
+            int gameNumber = (int)entries[j]["gameId"];
+            int bonusSpinValue = (int)entries[j]["bonusSpinVal"];
+            string luckyNo = (string)entries[j]["luckyNo"];
 
-            List<Bets> bets1 = new List<Bets>();
-            List<Bets> bets2 = new List<Bets>();
-            List<Bets> bets3 = new List<Bets>();
-            string tempgameId = gameIdd.ToString();
-            int len = tempgameId.Length / 2;
-            string first = tempgameId.Substring(0, len);
-            string second = tempgameId.Substring(len, tempgameId.Length - len);
-            tempgameId = first + "AB" + second;
-            for (int i = 0; i < gDatas[j]["bets"].Count; i++) {
-                string seatNo = (string)gDatas[j]["bets"][i]["seatNo"];
+            List<Bets> singleBets = new List<Bets>();
+            List<Bets> doubleBets = new List<Bets>();
+            List<Bets> tripleBets = new List<Bets>();
+            string gameId = gameNumber.ToString();
+            int len = gameId.Length / 2;
+            string first = gameId.Substring(0, len);
+            string second = gameId.Substring(len, gameId.Length - len);
+            gameId = first + "AB" + second;
+            for (int i = 0; i < entries[j]["bets"].Count; i++) {
+                string seatNo = (string)entries[j]["bets"][i]["seatNo"];
 
-                int chips = (int)gDatas[j]["bets"][i]["chips"];
-                double prize = (int)gDatas[j]["bets"][i]["prize"];
+                int chips = (int)entries[j]["bets"][i]["chips"];
+                double prize = (int)entries[j]["bets"][i]["prize"];
                 Bets b = new Bets(seatNo, chips, prize);
                 if (seatNo.Length == 1) {
-                    bets1.Add(b);
+                    singleBets.Add(b);
 
                 } else if (seatNo.Length == 2) {
-                    bets2.Add(b);
+                    doubleBets.Add(b);
 
                 } else if (seatNo.Length == 3) {
-                    bets3.Add(b);
+                    tripleBets.Add(b);
 
                 }
             }
-            bets1.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
-            bets2.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
-            bets3.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
+            singleBets.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
+            doubleBets.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
+            tripleBets.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
             List<GroupBets> groupbets = new List<GroupBets>();
-            for (int i = 0; i < gDatas[j]["groupBets"].Count; i++) {
-                string group = (string)gDatas[j]["groupBets"][i]["group"];
-                string seatNo = (string)gDatas[j]["groupBets"][i]["seatNo"];
-                int chips = (int)gDatas[j]["groupBets"][i]["chips"];
-                double prize = (int)gDatas[j]["groupBets"][i]["prize"];
+            for (int i = 0; i < entries[j]["groupBets"].Count; i++) {
+                string group = (string)entries[j]["groupBets"][i]["group"];
+                string seatNo = (string)entries[j]["groupBets"][i]["seatNo"];
+                int chips = (int)entries[j]["groupBets"][i]["chips"];
+                double prize = (int)entries[j]["groupBets"][i]["prize"];
                 GroupBets g = new GroupBets(group, seatNo, chips, prize);
                 groupbets.Add(g);
             }
-            GameHistory gameHistory = new GameHistory(pCs, wCs, tempgameId, PSV, LN, bets1, bets2, bets3, groupbets);
+            GameHistory gameHistory = new GameHistory(playedChips, winChips, gameId, bonusSpinValue, luckyNo, singleBets, doubleBets, tripleBets, groupbets);
             GameController.Instance.gameHistory.Add(gameHistory);
         }
 
@@ -387,8 +387,7 @@ public class InfoPanel_DC_AB : MonoBehaviour
 
     void PrepareGameHistory() {
         ClearGameHistory(gameHistoryCont);
-        GameController gameController = GameController.Instance;
-        PopulateGameHistory(gameController.gameHistory);
+        PopulateGameHistory(GameController.Instance.gameHistory);
     }
 
     void ClearGameHistory(GameObject gameHistoryContainer) {
@@ -418,16 +417,16 @@ public class InfoPanel_DC_AB : MonoBehaviour
             go.transform.localPosition = new Vector3(50, -(i * go.GetComponent<RectTransform>().sizeDelta.y + i * 10), 0);
             i++;
         }
-        if ((bool)playTotalT)
+        if (playTotalT)
             playTotalT.text = playchips.ToString();
-        if ((bool)wonTotalT)
+        if (wonTotalT)
             wonTotalT.text = wonchips.ToString();
-        if ((bool)endPTotalT)
+        if (endPTotalT)
             endPTotalT.text = endpoint.ToString();
         historyloadingpanel.SetActive(false);
     }
 
-    string jsonData(WWW url) {
+    string ResponseText(WWW url) {
         if (url.isDone) {
             return url.text;
 

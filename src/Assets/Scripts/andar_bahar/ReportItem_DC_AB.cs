@@ -18,7 +18,7 @@ public class ReportItem_DC_AB : MonoBehaviour
 
 	internal void UpdateReport(ReportObject reportObj) {
 		var endpoint = reportObj.playChips - reportObj.claimedChips;
-		var per = reportObj.playChips == 0 ? 0 : ((double)reportObj.ntpPoint * 100) / (double)reportObj.playChips;
+		var per = reportObj.playChips == 0 ? 0 : (reportObj.ntpPoint * 100) / reportObj.playChips;
 
 		if(reportObj.unclaimedChips > 0) {
 			unclaimTxt.text = "<color=blue>" + reportObj.unclaimedChips.ToString("F") + "</color>";
