@@ -77,9 +77,9 @@ public class AudioManager_STW : MonoBehaviour
         }
     }
 
-    public void Mute(bool mute)
+    public void Mute(bool soundOn)
     {
-        effectsAudioSource.mute = mute == false;
+        effectsAudioSource.mute = soundOn == false;
         wheelSpinSound.Stop();
     }
 

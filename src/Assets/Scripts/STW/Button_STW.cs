@@ -23,7 +23,6 @@ public class Button_STW :  MonoBehaviour , IPointerClickHandler, IPointerEnterHa
     public GameObject ChipContainer;
     public GameObject chipImage;
 
-    private int temp;
     
     private GameSTW gameS
     {
@@ -227,14 +226,14 @@ public class Button_STW :  MonoBehaviour , IPointerClickHandler, IPointerEnterHa
 
     private void BetButtonChipUpdate()
     {
-        temp = betButtonValue;
+        int remaining = betButtonValue;
         int[] tempChips = new int[gameS.betChipsController.betChips.Length];
         for (int i = gameS.betChipsController.betChips.Length - 1; i > -1; i--)
         {
-            while (temp >= gameS.betChipsController.betChips[i].GetComponent<BetChip_STW>().chipValue)
+            while (remaining >= gameS.betChipsController.betChips[i].chipValue)
             {
                 tempChips[i]++;
-                temp -= gameS.betChipsController.betChips[i].GetComponent<BetChip_STW>().chipValue;
+                remaining -= gameS.betChipsController.betChips[i].chipValue;
             }
         }
 

@@ -235,7 +235,7 @@ public class GameSTW : MonoBehaviour, GameCentre {
 
         for (int i = 0; i < 10; i++)
         {
-            GameObject singleBtn = Instantiate(singleBetPrefab, singleBtnContainer) as GameObject;
+            GameObject singleBtn = Instantiate(singleBetPrefab, singleBtnContainer);
             if(i % 2 == 0)
             {
                 singleBtn.GetComponent<Button_STW>().redBtn = true;
@@ -746,7 +746,7 @@ public class GameSTW : MonoBehaviour, GameCentre {
     {
         lock (lock_)
         {
-            this.gameTime -= (float)seconds;
+            this.gameTime -= seconds;
             if (this.gameTime < 0f)
             {
                 this.gameTime = 0f;

@@ -146,12 +146,12 @@ public class InfoPanel_STW : MonoBehaviour
         reportCalender0.transform.GetChild(0).gameObject.SetActive(false);
         reportCalender1.transform.GetChild(0).gameObject.SetActive(false);
 
-        string fromreportCalender0 = reportCalender0.date;
-        string fromreportCalender1 = reportCalender1.date;
+        string fromDate = reportCalender0.date;
+        string toDate = reportCalender1.date;
 
         string url = string.Empty;
 
-        url = Aptitude.GameController.baseURL + "playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromreportCalender0 + "&toDate=" + fromreportCalender1;
+        url = Aptitude.GameController.baseURL + "playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
 
         WWW localFile = new WWW(url);
         StartCoroutine(LoadReportData(localFile));
@@ -177,7 +177,7 @@ public class InfoPanel_STW : MonoBehaviour
             url.Dispose();
             yield break;
         }
-        string data = jsonData(url);
+        string data = ResponseText(url);
         url.Dispose();
         JsonData _data = JsonMapper.ToObject(data);
 
@@ -241,14 +241,14 @@ public class InfoPanel_STW : MonoBehaviour
             url.Dispose();
             yield break;
         }
-        string data = jsonData(url);
+        string data = ResponseText(url);
         url.Dispose();
         JsonData _data = JsonMapper.ToObject(data);
 
         GameController.Instance.gameHistory.Clear();
 
         totalCurrentEntry = 0;
-        JsonData dataParent = _data["data"];
+        JsonData entries = _data["data"];
         int totalEntrys = (int)_data["totalCount"];
         totalPages = 0;
 
@@ -263,81 +263,81 @@ public class InfoPanel_STW : MonoBehaviour
         if (totalEntrys > 0)
             totalPages++;
 
-        for (int i = 0; i < dataParent.Count; i++)
+        for (int i = 0; i < entries.Count; i++)
         {
-            int pCs = (int)dataParent[i]["playedChips"];
-            int wCs = (int)dataParent[i]["winChips"];
-            int gameIdd = (int)dataParent[i]["gameId"];
-            int PSV = (int)dataParent[i]["bonusSpinVal"];
-            string LN = (string)dataParent[i]["luckyNo"];
+            int playedChips = (int)entries[i]["playedChips"];
+            int winChips = (int)entries[i]["winChips"];
+            int gameNumber = (int)entries[i]["gameId"];
+            int bonusSpinValue = (int)entries[i]["bonusSpinVal"];
+            string luckyNo = (string)entries[i]["luckyNo"];
 
-            List<Bets> oneBets2 = new List<Bets>();
-            List<Bets> twoBets2 = new List<Bets>();
-            List<Bets> threeBets2 = new List<Bets>();
+            List<Bets> singleBets = new List<Bets>();
+            List<Bets> doubleBets = new List<Bets>();
+            List<Bets> tripleBets = new List<Bets>();
 
-            string gameIDRs = gameIdd.ToString();
-            int halfLenth = gameIDRs.Length / 2;
-            string owner = gameIDRs.Substring(0, halfLenth);
-            string value = gameIDRs.Substring(halfLenth, gameIDRs.Length - halfLenth);
-            gameIDRs = owner + "STW" + value;
+            string gameId = gameNumber.ToString();
+            int halfLenth = gameId.Length / 2;
+            string firstHalf = gameId.Substring(0, halfLenth);
+            string secondHalf = gameId.Substring(halfLenth, gameId.Length - halfLenth);
+            gameId = firstHalf + "STW" + secondHalf;
 
-            for (int j = 0; j < dataParent[i]["bets"].Count; j++)
+            for (int j = 0; j < entries[i]["bets"].Count; j++)
             {
-                string seatNo = (string)dataParent[i]["bets"][j]["seatNo"];
-                int chips = (int)dataParent[i]["bets"][j]["chips"];
-                double prize = (int)dataParent[i]["bets"][j]["prize"];
+                string seatNo = (string)entries[i]["bets"][j]["seatNo"];
+                int chips = (int)entries[i]["bets"][j]["chips"];
+                double prize = (int)entries[i]["bets"][j]["prize"];
 
                 Bets bet = new Bets(seatNo, chips, prize);
 
                 if (seatNo.Length == 1)
                 {
-                    oneBets2.Add(bet);
+                    singleBets.Add(bet);
 
                 }
                 else if (seatNo.Length == 2)
                 {
-                    twoBets2.Add(bet);
+                    doubleBets.Add(bet);
                 }
                 else if (seatNo.Length == 3)
                 {
 
-                    threeBets2.Add(bet);
+                    tripleBets.Add(bet);
                 }
             }
 
             // THIS CODE IS FOR SORTING BETS indexWise
-            oneBets2.Sort(delegate (Bets x, Bets y)
+            singleBets.Sort(delegate (Bets x, Bets y)
             {
                 return x.seatNo.CompareTo(y.seatNo);
             });
 
-            twoBets2.Sort(delegate (Bets x, Bets y)
+            doubleBets.Sort(delegate (Bets x, Bets y)
             {
                 return x.seatNo.CompareTo(y.seatNo);
             });
 
-            threeBets2.Sort(delegate (Bets x, Bets y)
+            tripleBets.Sort(delegate (Bets x, Bets y)
             {
                 return x.seatNo.CompareTo(y.seatNo);
             });
 
             List<GroupBets> groupBets = new List<GroupBets>();
 
-            for (int j = 0; j < dataParent[i]["groupBets"].Count; j++)
+            for (int j = 0; j < entries[i]["groupBets"].Count; j++)
             {
-                string group = (string)dataParent[i]["groupBets"][j]["group"];
-                string seatNo = (string)dataParent[i]["groupBets"][j]["seatNo"];
-                int chips = (int)dataParent[i]["groupBets"][j]["chips"];
-                double prize = (int)dataParent[i]["groupBets"][j]["prize"];
+                string group = (string)entries[i]["groupBets"][j]["group"];
+                string seatNo = (string)entries[i]["groupBets"][j]["seatNo"];
+                int chips = (int)entries[i]["groupBets"][j]["chips"];
+                double prize = (int)entries[i]["groupBets"][j]["prize"];
 
                 GroupBets gBet = new GroupBets(group, seatNo, chips, prize);
 
                 groupBets.Add(gBet);
             }
 
-            GameHistory _gameHistroy = new GameHistory(pCs, wCs, gameIDRs, PSV, LN, oneBets2, twoBets2, threeBets2, groupBets);
+            GameHistory history = new GameHistory(playedChips, winChips, gameId, bonusSpinValue, luckyNo, singleBets, doubleBets, tripleBets, groupBets);
 
-            GameController.Instance.gameHistory.Add(_gameHistroy);
+            GameController.Instance.gameHistory.Add(history);
         }
 
         // PREPARE GAME HISTORY
@@ -348,8 +348,7 @@ public class InfoPanel_STW : MonoBehaviour
     {
         ClearGameHistory(gameHistoryCont);
 
-        var _gController = GameController.Instance;
-        PopulateGameHistory(_gController.gameHistory);
+        PopulateGameHistory(GameController.Instance.gameHistory);
     }
 
     private void ClearGameHistory(GameObject gameHistoryContainer)
@@ -396,7 +395,7 @@ public class InfoPanel_STW : MonoBehaviour
         historyloadingpanel.SetActive(false);
     }
 
-    private string jsonData(WWW url)
+    private string ResponseText(WWW url)
     {
         if (url.isDone)
         {

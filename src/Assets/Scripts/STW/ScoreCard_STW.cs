@@ -34,16 +34,16 @@ public class ScoreCard_STW : MonoBehaviour
             if (spinHistoryDict[i].bonusSpin > 1)
             {
                 //Bonus and show special spin image
-                gamehistoryObjs[i].transform.GetChild(1).gameObject.SetActive(true);
+                gamehistoryObjs[i].GetChild(1).gameObject.SetActive(true);
 
-                gamehistoryObjs[i].transform.GetChild(0).GetComponent<RectTransform>().offsetMin = new Vector2(0, 20);
+                gamehistoryObjs[i].GetChild(0).GetComponent<RectTransform>().offsetMin = new Vector2(0, 20);
                 gamehistoryObjs[i].GetChild(1).GetComponent<Image>().sprite = bonusImages[spinHistoryDict[i].bonusSpin - 1];
             }
             else
             {
-                gamehistoryObjs[i].transform.GetChild(1).gameObject.SetActive(false);
+                gamehistoryObjs[i].GetChild(1).gameObject.SetActive(false);
 
-                gamehistoryObjs[i].transform.GetChild(0).GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+                gamehistoryObjs[i].GetChild(0).GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
             }
         }
     }
