@@ -31,7 +31,6 @@ namespace FC1
         public int groupBetCount;
         public bool lastbetGroup;
 
-        int temp;
 
         private GameFC gameS
         {

@@ -1336,7 +1336,7 @@ namespace FC1
                 seats.AddSFSObject(dt);
 
                 betD.PutSFSArray("seats", seats);
-                betD.PutInt("bet", (int)betData.Value);
+                betD.PutInt("bet", betData.Value);
 
                 bet.AddSFSObject(betD);
             }

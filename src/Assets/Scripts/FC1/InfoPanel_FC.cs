@@ -104,7 +104,7 @@ public class InfoPanel_FC : MonoBehaviour {
             url.Dispose();
             yield break;
         }
-        string data = jsonData(url);
+        string data = ResponseText(url);
         url.Dispose();
         JsonData Data = JsonMapper.ToObject(data);
 
@@ -154,7 +154,7 @@ public class InfoPanel_FC : MonoBehaviour {
         
         foreach (ReportObject history in reportList)
         {
-            GameObject child = Instantiate(reportPrefab) as GameObject;
+            GameObject child = Instantiate(reportPrefab);
             child.transform.SetParent(reportCont.transform.GetChild(0).GetChild(0), false);
             child.GetComponent<ReportItem_JJ>().UpdateReport(history);
         }
@@ -171,13 +171,13 @@ public class InfoPanel_FC : MonoBehaviour {
         reportCalender1.transform.GetChild(0).gameObject.SetActive(false);
 
 
-        string _fromTs = reportCalender0.date;
+        string fromDate = reportCalender0.date;
 
-        string _toTs = reportCalender1.date;
+        string toDate = reportCalender1.date;
 
         string url = string.Empty;
 
-        url = Aptitude.GameController.baseURL + "playerGames.php?username=" + Aptitude.GameController.Instance.userName + "&fromDate=" + _fromTs + "&toDate=" + _toTs;
+        url = Aptitude.GameController.baseURL + "playerGames.php?username=" + Aptitude.GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
         WWW www = new WWW(url);
         StartCoroutine(LoadReportData(www));
     }
@@ -192,10 +192,10 @@ public class InfoPanel_FC : MonoBehaviour {
         System.DateTime currentData = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day);
         System.TimeSpan timeSpan = currentData - origin;
 
-        string _fromTs = timeSpan.TotalMilliseconds.ToString("####");
-        string _toTs = timeSpan.TotalMilliseconds.ToString("####");
+        string fromDate = timeSpan.TotalMilliseconds.ToString("####");
+        string toDate = timeSpan.TotalMilliseconds.ToString("####");
 
-        string url = Aptitude.GameController.baseURL + "playerGames.php?username=" + Aptitude.GameController.Instance.userName + "&fromDate=" + _fromTs + "&toDate=" + _toTs;
+        string url = Aptitude.GameController.baseURL + "playerGames.php?username=" + Aptitude.GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
 
         WWW www = new WWW(url);
         StartCoroutine(LoadReportData(www));
@@ -212,7 +212,7 @@ public class InfoPanel_FC : MonoBehaviour {
 
     }
 
-	string jsonData(WWW url){
+	string ResponseText(WWW url){
 		return (url.isDone ? url.text : "not loaded" );
 	}
 
@@ -226,7 +226,7 @@ public class InfoPanel_FC : MonoBehaviour {
 			url.Dispose();
 			yield break;
 		}
-		string data = jsonData (url);
+		string data = ResponseText (url);
 		url.Dispose();
 		JsonData Data = JsonMapper.ToObject (data);
 
@@ -248,20 +248,20 @@ public class InfoPanel_FC : MonoBehaviour {
 			totalPages++;
 		}
 		for (int i = 0; i < list.Count; i++) {
-			int pCs = (int)list [i] ["playedChips"];
-			int wCs = (int)list [i] ["winChips"];
-			int gameIdd = (int)list [i] ["gameId"];
-            int PSV = (int)list[i]["bonusSpinVal"];
-            string LN = (string)list[i]["luckyNo"];
-            List<Bets> b1 = new List<Bets> ();
-			List<Bets> b2 = new List<Bets> ();
-			List<Bets> b3 = new List<Bets> ();
+			int playedChips = (int)list [i] ["playedChips"];
+			int winChips = (int)list [i] ["winChips"];
+			int gameNumber = (int)list [i] ["gameId"];
+            int bonusSpinValue = (int)list[i]["bonusSpinVal"];
+            string luckyNo = (string)list[i]["luckyNo"];
+            List<Bets> singleBets = new List<Bets> ();
+			List<Bets> doubleBets = new List<Bets> ();
+			List<Bets> tripleBets = new List<Bets> ();
             
-			string s = gameIdd.ToString ();
-			int leng = s.Length / 2;
-			string left = s.Substring (0, leng);
-			string right = s.Substring (leng, s.Length - leng);
-			s = left +gameS.gameIDMark+ right;
+			string gameId = gameNumber.ToString ();
+			int leng = gameId.Length / 2;
+			string firstHalf = gameId.Substring (0, leng);
+			string secondHalf = gameId.Substring (leng, gameId.Length - leng);
+			gameId = firstHalf +gameS.gameIDMark+ secondHalf;
 			for (int j = 0; j < list [i] ["bets"].Count; j++) {
 				string betSeatNo = (string)list [i] ["bets"] [j] ["seatNo"];
 				int chips = (int)list [i] ["bets"] [j] ["chips"];
@@ -269,21 +269,21 @@ public class InfoPanel_FC : MonoBehaviour {
 				Bets bet = new Bets (betSeatNo, chips, prize);
 				if (betSeatNo.Length == 1)
                 {
-					b1.Add (bet);
+					singleBets.Add (bet);
 				} else if (betSeatNo.Length == 2){
-					b2.Add (bet);
+					doubleBets.Add (bet);
 				} else if (betSeatNo.Length == 3){
-					b3.Add (bet);
+					tripleBets.Add (bet);
 				}
             }
 
-			b1.Sort (delegate(Bets x, Bets y) {
+			singleBets.Sort (delegate(Bets x, Bets y) {
 				return x.seatNo.CompareTo (y.seatNo);
 			});
-			b2.Sort (delegate(Bets x, Bets y) {
+			doubleBets.Sort (delegate(Bets x, Bets y) {
 				return x.seatNo.CompareTo (y.seatNo);
 			});
-			b3.Sort (delegate(Bets x, Bets y) {
+			tripleBets.Sort (delegate(Bets x, Bets y) {
 				return x.seatNo.CompareTo (y.seatNo);
 			});
 			List<GroupBets> groupBets = new List<GroupBets> ();
@@ -295,8 +295,8 @@ public class InfoPanel_FC : MonoBehaviour {
 				GroupBets groupBet = new GroupBets (group, groupBetSeatNo, chips, prize);
 				groupBets.Add (groupBet);
 			}
-			GameHistory gameHistroy = new GameHistory (pCs, wCs, s, PSV, LN, b1, b2, b3, groupBets);
-			Aptitude.GameController.Instance.gameHistory.Add (gameHistroy);
+			GameHistory history = new GameHistory (playedChips, winChips, gameId, bonusSpinValue, luckyNo, singleBets, doubleBets, tripleBets, groupBets);
+			Aptitude.GameController.Instance.gameHistory.Add (history);
 		}
 		PrepareGameHistory ();
 
@@ -309,8 +309,7 @@ public class InfoPanel_FC : MonoBehaviour {
 		ClearGameHistory (gameHistoryCont);
 
 		//add the history in the objects
-		Aptitude.GameController ac = Aptitude.GameController.Instance;
-		PopulateGameHistory (ac.gameHistory);
+		PopulateGameHistory (Aptitude.GameController.Instance.gameHistory);
     }
 
 	void ClearGameHistory (GameObject gameHistoryContainer) {
@@ -329,7 +328,7 @@ public class InfoPanel_FC : MonoBehaviour {
 		gameHistoryCont.transform.GetChild (0).GetChild (0).GetComponent<RectTransform> ().sizeDelta = new Vector2 (size.x, (size.y + 10) * gameHistoryList.Count);
 		foreach (GameHistory gh in gameHistoryList) 
 		{
-			GameObject child = Instantiate (historyPrefab) as GameObject;
+			GameObject child = Instantiate (historyPrefab);
 			child.transform.SetParent(gameHistoryCont.transform.GetChild(0).GetChild(0),false);
 			child.GetComponent<HistoryItem_FC> ().UpdateHistory (sNo + 1, gh);
 			totalPlayAmount += gh.playedChips;

@@ -44,11 +44,11 @@ namespace FC1
 
                 if (spinHistoryDict[i].bonusSpin > 1)
                 {
-                    gamehistoryObjs[i].transform.GetChild(1).gameObject.SetActive(true);
+                    gamehistoryObjs[i].GetChild(1).gameObject.SetActive(true);
                     gamehistoryObjs[i].GetChild(1).GetComponent<Image>().sprite = bonusImages[spinHistoryDict[i].bonusSpin - 1];
                 }
                 else {
-                    gamehistoryObjs[i].transform.GetChild(1).gameObject.SetActive(false);
+                    gamehistoryObjs[i].GetChild(1).gameObject.SetActive(false);
                 }
 
             }

@@ -24,7 +24,7 @@ namespace FC1
 		{
 			get
 			{
-				return base.gameObject.GetComponentInParent<GameFC>();
+				return gameObject.GetComponentInParent<GameFC>();
 			}
 		}
 
@@ -58,10 +58,10 @@ namespace FC1
 		internal void SetWinPos(string winNum)
         {
 			ResetWheelComponents();
-			string innerWheelStop = winNum.Substring(1);
-			string OuterWheelStop = winNum.Substring(0, 1);
-			outerWheel.StartRotationImmediate(innerWheelStop);
-			innerWheel.StartRotationImmediate(OuterWheelStop);
+			string outerWheelStop = winNum.Substring(1);
+			string innerWheelStop = winNum.Substring(0, 1);
+			outerWheel.StartRotationImmediate(outerWheelStop);
+			innerWheel.StartRotationImmediate(innerWheelStop);
 		}
 
 		internal void StartSpin(string winNum, bool bonusS, int bonusV)
@@ -71,14 +71,14 @@ namespace FC1
 			gameS.audioManager.StartWheelSpin();
 			prevBonusSpin = bonusS;
 
-			string innerWheelStop = winNum.Substring(1, 1);
-			string OuterWheelStop = winNum.Substring(0, 1);
+			string outerWheelStop = winNum.Substring(1, 1);
+			string innerWheelStop = winNum.Substring(0, 1);
 			if (winNum.Length == 3)
             {
-				innerWheelStop = winNum.Substring(1,2);
+				outerWheelStop = winNum.Substring(1,2);
 			}
-			outerWheel.StartRotation(innerWheelStop);
-			innerWheel.StartRotation(OuterWheelStop);
+			outerWheel.StartRotation(outerWheelStop);
+			innerWheel.StartRotation(innerWheelStop);
 
 			if(gameS.playerBonus)
 			{
@@ -148,8 +148,8 @@ namespace FC1
 			bonusValueImg.gameObject.SetActive(false);
 
 			// Win Obj
-			resultObj.transform.localPosition = Vector3.zero;
-			resultObj.transform.localScale = new Vector3(1, 1, 1);
+			resultObj.localPosition = Vector3.zero;
+			resultObj.localScale = new Vector3(1, 1, 1);
 			resultObj.gameObject.SetActive(false);
 			UpdateWinNumber(string.Empty);
 		}
@@ -166,16 +166,16 @@ namespace FC1
 			{
 				case BonusType.BONUS_1:
 					bonusValueImg.gameObject.SetActive(false);
-					resultObj.transform.localPosition = Vector3.zero;
+					resultObj.localPosition = Vector3.zero;
 					break;
 				case BonusType.BONUS_2:
 					bonusValueImg.gameObject.SetActive(gameS.bonusValue > 1);
-					resultObj.transform.localPosition = new Vector3(0, 10, 0);
+					resultObj.localPosition = new Vector3(0, 10, 0);
 					break;
 
 				case BonusType.NO_BONUS:
 					bonusValueImg.gameObject.SetActive(false);
-					resultObj.transform.localPosition = Vector3.zero;
+					resultObj.localPosition = Vector3.zero;
 					break;
 			}
 			resultObj.gameObject.SetActive(true);
@@ -221,7 +221,7 @@ namespace FC1
 					{
 						bonusValueImg.gameObject.SetActive(true);
 						bonusValueImg.transform.localPosition = new Vector3(0, 0, 0);
-						resultObj.transform.localPosition = new Vector3(0, 0, 0);
+						resultObj.localPosition = new Vector3(0, 0, 0);
 						bonusValueImg.color = new Color(255, 255, 255, 0);
 						bonusValueImg.transform.localScale = new Vector3(1, 1, 1);
 
