@@ -68,10 +68,10 @@ namespace SC1
             }
         }
 
-        public void Mute(bool mute)
+        public void Mute(bool soundOn)
         {
-            effectsAudioSource.mute = !mute;
-            wheelSpinSound.mute = !mute;
+            effectsAudioSource.mute = !soundOn;
+            wheelSpinSound.mute = !soundOn;
             wheelSpinSound.Stop();
         }
     }

@@ -19,7 +19,6 @@ namespace SC1
         private int lastBet;
         public int groupBetCount;
         public bool lastbetGroup;
-        private int temp;
 
         GameSC gameS
         {
@@ -165,32 +164,32 @@ namespace SC1
                     groupBetCount--;
                     if (parentName[groupBetCount] != "S")
                     {
-                        GroupBtn_SC temp = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupBtn_SC>();
-                        if (temp.row == true)
+                        GroupBtn_SC group = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupBtn_SC>();
+                        if (group.row == true)
                         {
-                            if (temp.childBetValue[int.Parse(seat.Substring(0, 1))] > 0)
+                            if (group.childBetValue[int.Parse(seat.Substring(0, 1))] > 0)
                             {
-                                temp.childBetValue[int.Parse(seat.Substring(0, 1))]--;
-                                if (temp.chipValueHistory.Count > 0)
+                                group.childBetValue[int.Parse(seat.Substring(0, 1))]--;
+                                if (group.chipValueHistory.Count > 0)
                                 {
-                                    temp.chipValueHistory.RemoveAt(temp.chipValueHistory.Count - 1);
+                                    group.chipValueHistory.RemoveAt(group.chipValueHistory.Count - 1);
                                 }
                             }
-                            temp.UpdateTotalAmount();
+                            group.UpdateTotalAmount();
                         }
                         else
                         {
-                            if (temp.childBetValue[int.Parse(seat.Substring(1, 1))] > 0)
+                            if (group.childBetValue[int.Parse(seat.Substring(1, 1))] > 0)
                             {
-                                temp.childBetValue[int.Parse(seat.Substring(1, 1))]--;
-                                if (temp.chipValueHistory.Count > 0)
+                                group.childBetValue[int.Parse(seat.Substring(1, 1))]--;
+                                if (group.chipValueHistory.Count > 0)
                                 {
-                                    temp.chipValueHistory.RemoveAt(temp.chipValueHistory.Count - 1);
+                                    group.chipValueHistory.RemoveAt(group.chipValueHistory.Count - 1);
                                     
                                 }
                             }
 
-                            temp.UpdateTotalAmount();
+                            group.UpdateTotalAmount();
                         }
                         gameS.UpdateTotalBalanceGroup();
                     }

@@ -283,22 +283,22 @@ namespace SC1
 
 					scoreCard.ShowSpinHistory(spinHistoryDict);
 
-					GameObject temp = null;
+					GameObject winningButton = null;
 
 					if (betBtnContainer_L.transform.Find(winNumer) != null)
 					{
 
-						temp = betBtnContainer_L.transform.Find(winNumer).gameObject;
+						winningButton = betBtnContainer_L.transform.Find(winNumer).gameObject;
 
 
 					}
 					else
 					{
 
-						temp = betBtnContainer_R.transform.Find(winNumer).gameObject;
+						winningButton = betBtnContainer_R.transform.Find(winNumer).gameObject;
 					}
 
-					temp.transform.GetChild(0).GetComponent<BtnSpriteChange_SC>().PlayAnimation();
+					winningButton.transform.GetChild(0).GetComponent<BtnSpriteChange_SC>().PlayAnimation();
 
 					if (winTotal.singleWin > 0)
 					{
@@ -412,42 +412,42 @@ namespace SC1
 			foreach (GroupBtn_SC s in rowButton)
 			{
 
-				GameObject temp = Instantiate(chipVPrefab, s.transform);
-				temp.transform.localPosition = new Vector3(0, -7.25f);
-				temp.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 40);
-				s.valueChipG = temp;
-				temp.GetComponent<Image>().enabled = false;
-				temp.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
-				temp.transform.GetChild(0).GetComponent<RectTransform>().offsetMin = new Vector2(5, -5);
-				temp.transform.GetChild(0).GetComponent<RectTransform>().offsetMax = new Vector2(-5, 5);
-				temp.transform.GetChild(0).GetComponent<Text>().color = Color.black;
+				GameObject valueChip = Instantiate(chipVPrefab, s.transform);
+				valueChip.transform.localPosition = new Vector3(0, -7.25f);
+				valueChip.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 40);
+				s.valueChipG = valueChip;
+				valueChip.GetComponent<Image>().enabled = false;
+				valueChip.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
+				valueChip.transform.GetChild(0).GetComponent<RectTransform>().offsetMin = new Vector2(5, -5);
+				valueChip.transform.GetChild(0).GetComponent<RectTransform>().offsetMax = new Vector2(-5, 5);
+				valueChip.transform.GetChild(0).GetComponent<Text>().color = Color.black;
 			}
 			foreach (GroupBtn_SC s in columnButton)
 			{
 
-				GameObject temp = Instantiate(chipVPrefab, s.transform);
-				s.valueChipG = temp;
-				temp.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 40);
-				temp.transform.localPosition = new Vector3(0, -7.25f);
-				temp.GetComponent<Image>().enabled = false;
-				temp.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
-				temp.transform.GetChild(0).GetComponent<RectTransform>().offsetMin = new Vector2(5, -5);
-				temp.transform.GetChild(0).GetComponent<RectTransform>().offsetMax = new Vector2(-5, 5);
-				temp.transform.GetChild(0).GetComponent<Text>().color = Color.black;
+				GameObject valueChip = Instantiate(chipVPrefab, s.transform);
+				s.valueChipG = valueChip;
+				valueChip.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 40);
+				valueChip.transform.localPosition = new Vector3(0, -7.25f);
+				valueChip.GetComponent<Image>().enabled = false;
+				valueChip.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
+				valueChip.transform.GetChild(0).GetComponent<RectTransform>().offsetMin = new Vector2(5, -5);
+				valueChip.transform.GetChild(0).GetComponent<RectTransform>().offsetMax = new Vector2(-5, 5);
+				valueChip.transform.GetChild(0).GetComponent<Text>().color = Color.black;
 			}
 
 			foreach (Button_SC s in betButton)
 			{
 
-				GameObject temp = Instantiate(chipVPrefab, s.transform);
-				temp.transform.localPosition = new Vector3(0, -35);
-				s.valueChipG = temp;
+				GameObject valueChip = Instantiate(chipVPrefab, s.transform);
+				valueChip.transform.localPosition = new Vector3(0, -35);
+				s.valueChipG = valueChip;
 				s.DisableInputField();
-				temp.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 40);
-				temp.GetComponent<Image>().enabled = false;
-				temp.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
-				s.GetComponent<Button_SC>().Reset();
-				s.GetComponent<Button_SC>().InitButton();
+				valueChip.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 40);
+				valueChip.GetComponent<Image>().enabled = false;
+				valueChip.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
+				s.Reset();
+				s.InitButton();
 			}
 		}
 
@@ -879,11 +879,11 @@ namespace SC1
 			spinHistoryDict.Clear();
 			foreach (GameUtil.SpinHistory sh in spinHistory)
 			{
-				string temp = sh.luckyNo;
+				string luckyNo = sh.luckyNo;
 				spinHistoryDict.Add(i, sh);
 				if (i == 0)
 				{
-					wheelController.SetWinPos(temp);
+					wheelController.SetWinPos(luckyNo);
 				}
 				i++;
 			}
@@ -1268,7 +1268,7 @@ namespace SC1
 				timerTxt.color = normalTimeColor;
 			}
 
-			timerBg.fillAmount = 1 - (float)secs / totalGameTime;
+			timerBg.fillAmount = 1 - secs / totalGameTime;
 		}
 
 		public void SendCurrentTimeRequest()
@@ -1354,15 +1354,15 @@ namespace SC1
 
 			if (GameObject.Find(seatNo).GetComponent<Button_SC>())
 			{
-				Button_SC temp = GameObject.Find(seatNo).GetComponent<Button_SC>();
-				temp.ValueUpdates(chip, false);
+				Button_SC seat = GameObject.Find(seatNo).GetComponent<Button_SC>();
+				seat.ValueUpdates(chip, false);
 			}
 
 			else if (GameObject.Find(seatNo).GetComponent<GroupBtn_SC>())
 			{
-				GroupBtn_SC temp = GameObject.Find(seatNo).GetComponent<GroupBtn_SC>();
+				GroupBtn_SC seat = GameObject.Find(seatNo).GetComponent<GroupBtn_SC>();
 
-				temp.ValueUpdates(chip, false);
+				seat.ValueUpdates(chip, false);
 			}
 
 
@@ -2018,8 +2018,8 @@ namespace SC1
 		{
 			if (GameObject.Find(seat).GetComponent<Button_SC>())
 			{
-				Button_SC temp = GameObject.Find(seat).GetComponent<Button_SC>();
-				temp.OnUndo(netChips);
+				Button_SC singleBetButton = GameObject.Find(seat).GetComponent<Button_SC>();
+				singleBetButton.OnUndo(netChips);
 			}
 
 		}

@@ -191,12 +191,12 @@ namespace SC1 {
                 url.Dispose();
                 yield break;
             }
-            string asa = jsonData(url);
+            string data = ResponseText(url);
             url.Dispose();
-            JsonData itemData = JsonMapper.ToObject(asa);
+            JsonData itemData = JsonMapper.ToObject(data);
             GameController.Instance.gameHistory.Clear();
             totalCurrentEntry = 0;
-            JsonData nArr = itemData["data"];
+            JsonData entries = itemData["data"];
            int totalEntrys = (int)itemData["totalCount"];
             totalPages = 0;
             Debug.Log(totalEntrys + " total entrys");
@@ -209,65 +209,65 @@ namespace SC1 {
             {
                 totalPages++;
             }
-            for (int i = 0; i < nArr.Count; i++) {
-                int playedChips = (int)nArr[i]["playedChips"];
-                int winChips = (int)nArr[i]["winChips"];
+            for (int i = 0; i < entries.Count; i++) {
+                int playedChips = (int)entries[i]["playedChips"];
+                int winChips = (int)entries[i]["winChips"];
 
-                int gId = (int)nArr[i]["gameId"];
-                int bonusSpinVal = (int)nArr[i]["bonusSpinVal"];
-                string luckyNo= (string)nArr[i]["luckyNo"];
-                List<Bets> newInsideBets = new List<Bets>();
-                List<Bets> newColumnBets = new List<Bets>();
-                List<Bets> newNumberBets = new List<Bets>();
+                int gameNumber = (int)entries[i]["gameId"];
+                int bonusSpinVal = (int)entries[i]["bonusSpinVal"];
+                string luckyNo= (string)entries[i]["luckyNo"];
+                List<Bets> singleBets = new List<Bets>();
+                List<Bets> doubleBets = new List<Bets>();
+                List<Bets> tripleBets = new List<Bets>();
                 
 
-                string gameId = gId.ToString();
+                string gameId = gameNumber.ToString();
                 int length = gameId.Length / 2;
-                string first = gameId.Substring(0, length);
-                string last = gameId.Substring(length, gameId.Length - length);
-                gameId = first + gameS.gameIDMark + last;
+                string firstHalf = gameId.Substring(0, length);
+                string secondHalf = gameId.Substring(length, gameId.Length - length);
+                gameId = firstHalf + gameS.gameIDMark + secondHalf;
 
 
 
-                for (int j = 0; j < nArr[i]["bets"].Count; j++) {
-                    string seatNo = (string)nArr[i]["bets"][j]["seatNo"];
-                    int chips = (int)nArr[i]["bets"][j]["chips"];
-                    double prize = (int)nArr[i]["bets"][j]["prize"];
+                for (int j = 0; j < entries[i]["bets"].Count; j++) {
+                    string seatNo = (string)entries[i]["bets"][j]["seatNo"];
+                    int chips = (int)entries[i]["bets"][j]["chips"];
+                    double prize = (int)entries[i]["bets"][j]["prize"];
                     Bets bets = new Bets(seatNo, chips, prize);
 
                     if (seatNo.Length == 1) {
-                        newInsideBets.Add(bets);
+                        singleBets.Add(bets);
                     } else if (seatNo.Length == 2) {
-                        newColumnBets.Add(bets);
+                        doubleBets.Add(bets);
                     } else if (seatNo.Length == 3) {
-                        newNumberBets.Add(bets);
+                        tripleBets.Add(bets);
                     }
                 }
 
                 //sort bets with seat number
-                newInsideBets.Sort(delegate (Bets x, Bets y) {
+                singleBets.Sort(delegate (Bets x, Bets y) {
                     return x.seatNo.CompareTo(y.seatNo);
                 });
-                newColumnBets.Sort(delegate (Bets x, Bets y) {
+                doubleBets.Sort(delegate (Bets x, Bets y) {
                     return x.seatNo.CompareTo(y.seatNo);
                 });
-                newNumberBets.Sort(delegate (Bets x, Bets y) {
+                tripleBets.Sort(delegate (Bets x, Bets y) {
                     return x.seatNo.CompareTo(y.seatNo);
                 });
 
-                List<GroupBets> newGroupBets = new List<GroupBets>();
-                for (int j = 0; j < nArr[i]["groupBets"].Count; j++) {
-                    string group = (string)nArr[i]["groupBets"][j]["group"];
-                    string seatNo = (string)nArr[i]["groupBets"][j]["seatNo"];
-                    int chips = (int)nArr[i]["groupBets"][j]["chips"];
-                    double prize = (int)nArr[i]["groupBets"][j]["prize"];
+                List<GroupBets> groupBets = new List<GroupBets>();
+                for (int j = 0; j < entries[i]["groupBets"].Count; j++) {
+                    string group = (string)entries[i]["groupBets"][j]["group"];
+                    string seatNo = (string)entries[i]["groupBets"][j]["seatNo"];
+                    int chips = (int)entries[i]["groupBets"][j]["chips"];
+                    double prize = (int)entries[i]["groupBets"][j]["prize"];
 
                     GroupBets gBets = new GroupBets(group, seatNo, chips, prize);
-                    newGroupBets.Add(gBets);
+                    groupBets.Add(gBets);
                 }
-                GameHistory gmH = new GameHistory(playedChips, winChips, gameId,bonusSpinVal, luckyNo, newInsideBets, newColumnBets, newNumberBets, newGroupBets);
+                GameHistory history = new GameHistory(playedChips, winChips, gameId,bonusSpinVal, luckyNo, singleBets, doubleBets, tripleBets, groupBets);
 
-                GameController.Instance.gameHistory.Add(gmH);
+                GameController.Instance.gameHistory.Add(history);
 
 
             }
@@ -284,9 +284,7 @@ namespace SC1 {
         void PrepareGameHistory() {
             ClearGameHistory(gameHistoryCont);
 
-            GameController GC = GameController.Instance;
-
-            PopulateGameHistory(GC.gameHistory);
+            PopulateGameHistory(GameController.Instance.gameHistory);
         }
 
         void ClearGameHistory(GameObject gameHistoryContainer) {
@@ -340,7 +338,7 @@ namespace SC1 {
             historyloadingpanel.SetActive(false);
         }
 
-        string jsonData(WWW url)
+        string ResponseText(WWW url)
         {
             if (url.isDone)
             {
@@ -401,13 +399,13 @@ namespace SC1 {
             reportPrintBtn.interactable = false;
             reportCalender0.transform.GetChild(0).gameObject.SetActive(false);
             reportCalender1.transform.GetChild(0).gameObject.SetActive(false);
-            string frm_D = reportCalender0.date;
-            string toD = reportCalender1.date;
-            string x = string.Empty;
-            x = Aptitude.GameController.baseURL + "playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + frm_D + "&toDate=" + toD;
+            string fromDate = reportCalender0.date;
+            string toDate = reportCalender1.date;
+            string reportUrl = string.Empty;
+            reportUrl = Aptitude.GameController.baseURL + "playerGames.php?username=" + GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
 
 
-            WWW www = new WWW(x);
+            WWW www = new WWW(reportUrl);
             StartCoroutine(LoadReportData(www));
         }
 
@@ -430,9 +428,9 @@ namespace SC1 {
                 url.Dispose();
                 yield break;
             }
-            string asa = jsonData(url);
+            string data = ResponseText(url);
             url.Dispose();
-            JsonData itemData = JsonMapper.ToObject(asa);
+            JsonData itemData = JsonMapper.ToObject(data);
 
             reportHistory.Clear();
             string date = DateTime.Now.ToString("dd-MM-yyyy");

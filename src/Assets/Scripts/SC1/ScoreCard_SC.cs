@@ -39,10 +39,10 @@ namespace SC1 {
 
 
                 if (spinHistoryDict[i].bonusSpin > 1) {
-                    gamehistoryObjs[i].transform.GetChild(2).gameObject.SetActive(true);
+                    gamehistoryObjs[i].GetChild(2).gameObject.SetActive(true);
                     gamehistoryObjs[i].GetChild(2).GetComponent<Image>().sprite = bonusImages[spinHistoryDict[i].bonusSpin - 1];
                 } else {
-                    gamehistoryObjs[i].transform.GetChild(2).gameObject.SetActive(false);
+                    gamehistoryObjs[i].GetChild(2).gameObject.SetActive(false);
                 }
             }
         }
